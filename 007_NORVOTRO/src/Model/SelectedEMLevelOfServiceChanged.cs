@@ -1,0 +1,7 @@
+namespace NORVOTRO.Model
+{
+    /// <summary>
+    /// Receives the newly selected level of service.
+    /// </summary>
+    public delegate void SelectedEMLevelOfServiceChanged(EMLevelOfService emLevelOfService);
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using NORVOTRO.Interface.Rpc;
+using SELNONEX;
+using FENLEVEL.VC.Common;
+
+namespace NORVOTRO.VueCentric.Rpc
+{
+    public class RpcClient : IRpcClient, ICSS_SessionEvents
+    {
+        private readonly Dictionary<int, Action<string>> _stringCallbacks = new Dictionary<int, Action<string>>();
+
+        private readonly Dictionary<int, Action<IList<string>>> _listCallbacks = 
+            new Dictionary<int, Action<IList<string>>>();
+        
+        private ICSS_Session Session
+        {
+            get { return VCInit.VCSession(); }
+        }
+
+        public string CallString(string rpc, params object[] args)
+        {
+            EnsureSession();
+            return (string) Session.CallRPCStr(rpc, args);
+        }
+
+        public void CallStringAsync(Action<string> callback, string rpc, params object[] args)
+        {
+            // Unlike the sync calls this skips EnsureSession; the callback is stored after the
+            // call returns, so a very fast reply finds no entry and is dropped.
+            var handle = Session.CallRPCAsync(rpc, args, this, false);
+            _stringCallbacks[handle] = callback;
+        }
+
+        public IAsyncResult BeginCallString(string rpc, object[] args, AsyncCallback callback, object asyncState)
+        {
+            // The result argument ensures that if the call backs too fast we will have the instance in the dictionary
+            var result = new RpcAsyncResult<string>(callback, asyncState, s => s);
+            Session.CallRPCAsync(rpc, args, result, false);
+            return result;
+        }
+
+        public string EndCallString(IAsyncResult result)
+        {
+            var typedResult = result as IRpcAsyncResult<string>;
+            if (!(result is IRpcAsyncResult<string>))
+            {
+                throw new ArgumentException("Invalid type was received for result", "result");
+            }
+
+            if (!result.IsCompleted)
+            {
+                // Blocks the calling thread until a callback arrives; on error Data stays at its
+                // default.
+                result.AsyncWaitHandle.WaitOne();
+            }
+            return typedResult.Data;
+        }
+
+        public IList<string> CallList(string rpc, params object[] args)
+        {
+            EnsureSession();
+            var result = Session.CallRPCList(rpc, args);
+            return GetList(result);
+        }
+
+        public void CallListAsync(Action<IList<string>> callback, string rpc, params object[] args)
+        {
+            var handle = Session.CallRPCAsync(rpc, args, this, false);
+            _listCallbacks[handle] = callback;
+        }
+
+        public IAsyncResult BeginCallList(string rpc, object[] args, AsyncCallback callback, object asyncState)
+        {
+            // The result argument ensures that if the call backs too fast we will have the instance in the dictionary 
+            var result = new RpcAsyncResult<IList<string>>(callback, asyncState, GetList);
+            Session.CallRPCAsync(rpc, args, result, false);
+            return result;
+        }
+
+        public IList<string> EndCallList(IAsyncResult result)
+        {
+            var typedResult = result as IRpcAsyncResult<IList<string>>;
+            if (!(result is IRpcAsyncResult<IList<string>>))
+            {
+                throw new ArgumentException("Invalid type was received for result", "result");
+            }
+
+            if (!result.IsCompleted)
+            {
+                result.AsyncWaitHandle.WaitOne();
+            }
+            return typedResult.Data;
+        }
+
+        public void Dispose()
+        {
+        }
+
+        private void EnsureSession()
+        {
+            if (Session == null)
+            {
+                throw new ObjectDisposedException("RpcClient");
+            }
+        }
+
+        private IList<string> GetList(string data)
+        {
+            var result = new ArrayList();
+            Utility.CommaTextToList(data, result);
+            // Splits the comma text into a string array; the array is returned as the list.
+            return (string[]) result.ToArray(typeof (string));
+        }
+
+        void ICSS_SessionEvents.EventCallback(string eventType, string eventStub)
+        {
+        }
+
+        void ICSS_SessionEvents.RPCCallback(int handle, string data)
+        {
+            // Both kinds of reply are parsed as a list; a string caller gets only the first
+            // element.
+            var value = GetList(data);
+            if (_stringCallbacks.ContainsKey(handle))
+            {
+                var callback = _stringCallbacks[handle];
+                _stringCallbacks.Remove(handle);
+                callback(value[0]);
+            }
+            else if (_listCallbacks.ContainsKey(handle))
+            {
+                var callback = _listCallbacks[handle];
+                _listCallbacks.Remove(handle);
+                callback(value);
+            }
+        }
+
+        void ICSS_SessionEvents.RPCCallbackError(int handle, int errorCode, string errorText)
+        {
+            // A failed call in this path throws instead of calling the stored callback, and its
+            // entry stays in the dictionary.
+            throw new Exception(errorText);
+        }
+    }
+}

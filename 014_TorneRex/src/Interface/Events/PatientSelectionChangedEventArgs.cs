@@ -1,0 +1,23 @@
+using System;
+using TorneRex.Model;
+
+namespace TorneRex.Interface.Events
+{
+    /// <summary>
+    /// NewSelection is null when the patient is cleared. OriginalSelection is null when no patient
+    /// was selected.
+    /// </summary>
+    public class PatientSelectionChangedEventArgs : EventArgs
+    {
+
+        public StringId OriginalSelection { get; private set; }
+
+        public StringId NewSelection { get; private set; }
+
+        public PatientSelectionChangedEventArgs(StringId originalSelection, StringId newSelection)
+        {
+            OriginalSelection = originalSelection;
+            NewSelection = newSelection;
+        }       
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+namespace galdaTix.View
+{
+    /// <summary>
+    /// Interaction logic for ProtocolDialogView.xaml
+    /// </summary>
+    public partial class ProtocolDialogView : BaseDialogView
+    {
+        public ProtocolDialogView()
+        {
+            // Loads the markup; ProtocolSelection and both border fields stay null until this
+            // runs.
+            InitializeComponent();
+        }
+    }
+}

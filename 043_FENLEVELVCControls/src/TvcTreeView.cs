@@ -1,0 +1,308 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace FENLEVEL.VC.Controls
+{
+  /// <summary>
+  /// Tree View Control
+  /// </summary>
+    public class TvcTreeView : System.Windows.Forms.TreeView
+    {
+        /// <summary>
+        /// Only this constructor sets the "^" delimiter and turns scrolling on; the container
+        /// constructor leaves FDelim null until NodeDelim is set.
+        /// </summary>
+        public TvcTreeView()
+        {
+            InitializeComponent();
+
+            FDelim = "^";
+            Scrollable = true;
+        }
+        
+        public TvcTreeView( IContainer container )
+        {
+            ///
+            /// Required for Windows.Forms Class Composition Designer support
+            ///
+            container.Add(this);
+            InitializeComponent();
+            // Designer-hosted trees get a single-line border instead of the default.
+            BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+        }
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        protected override void Dispose( bool disposing )
+        {
+            if (disposing)
+            {
+                if (components != null) 
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose( disposing );
+        }
+
+        #region Component Designer generated code
+        /// <summary>
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+        this.components = new System.ComponentModel.Container();
+        }
+        #endregion
+
+        public TvcTreeNode CreateNode()
+        {
+          return new TvcTreeNode();
+        }
+
+        [Category("Fenlevel"), DefaultValue(0)]
+        public int HorzScrollPos
+        {
+            get
+            {
+                return GetHorzScrollPos();
+            }
+            set
+            {
+                SetHorzScrollPos( value );
+            }
+        }
+
+        [Category("Fenlevel"), DefaultValue("^")]
+        public string NodeDelim
+        {
+            get
+            {
+                return FDelim;
+            }
+            set
+            {
+                SetNodeDelim( value );
+            }
+        }
+
+        [Category("Fenlevel"), DefaultValue(0)]
+        public int NodePiece
+        {
+            get
+            {
+                return FPiece;
+            }
+            set
+            {
+                SetNodePiece( value );
+            }
+        }
+
+        [Browsable(false)]
+        public TvcDraggingEvent OnDragging
+        {
+            get
+            {
+                return FOnDragging;
+            }
+            set
+            {
+                FOnDragging = value;
+            }
+
+        }
+
+        [Category("Fenlevel"), DefaultValue(0)]
+        public int VertScrollPos
+        {
+            get
+            {
+                return GetVertScrollPos();
+            }
+            set
+            {
+                SetVertScrollPos( value );
+            }
+        }
+
+        private System.ComponentModel.IContainer components = null;
+
+        public string FDelim;
+        TvcDraggingEvent FOnDragging;
+        public int FPiece;
+
+        public TvcTreeNode FindPieceNode( string value, string parentDelim, TvcTreeNode startNode )
+        {
+          return FindPieceNode( value, FPiece, parentDelim, startNode );
+        }
+
+        /// <summary>
+        /// Searches only the top-level Nodes collection, starting after startNode's index, so child
+        /// nodes are never matched.
+        /// </summary>
+        public TvcTreeNode FindPieceNode( string value, int piece, string parentDelim, TvcTreeNode startNode )
+        {
+          int i = 0;
+          if ( startNode != null )
+            i = startNode.Index + 1;
+          // With startNode at index 2, the scan begins at index 3; a null startNode scans from 0.
+          for ( int j = i; j < Nodes.Count; j++ )
+          {
+            TvcTreeNode node = Nodes[j] as TvcTreeNode;
+            if ( GetNodeID( node, piece, parentDelim ) == value )
+              return node;
+          }
+          return null;
+        }
+
+        public string GetExpandedIDStr( int piece, string parentDelim )
+        {
+          string result = "";
+          for ( int i = 0; i < Nodes.Count; i++ )
+          {
+            TvcTreeNode node = Nodes[i] as TvcTreeNode;
+            if ( ( node != null ) && node.IsExpanded )
+            {
+              // Delimiter goes only between IDs, so two expanded nodes "A" and "B" give "A^B" with
+              // the default delimiter.
+              if ( result != "" )
+                result += FDelim;
+              // Each ID is the chosen piece of the node's data, followed by its parents' IDs when
+              // parentDelim differs from FDelim.
+              result += GetNodeID( (TvcTreeNode)Nodes[i], piece, parentDelim );
+            }
+          }
+          return result;
+        }
+
+        public void SetExpandedIDStr( int piece, string value )
+        {
+          SetExpandedIDStr( piece, null, value );
+        }
+
+        /// <summary>
+        /// The value string is split on FDelim, the same delimiter GetExpandedIDStr joins with, so
+        /// a saved string can be fed back unchanged.
+        /// </summary>
+        public void SetExpandedIDStr( int piece, string parentDelim, string value )
+        {
+          try
+          {
+            // TopNode and SelectedNode are cast directly, so every node in the tree must be a
+            // TvcTreeNode.
+            TvcTreeNode startNode = (TvcTreeNode)TopNode;
+            TvcTreeNode selNode = (TvcTreeNode)SelectedNode;
+            // Everything is collapsed first so only the listed nodes end up expanded; the
+            // selection is put back straight after because collapsing can move it.
+            CollapseAll();
+            SelectedNode = selNode;
+            string s = value;
+            BeginUpdate();
+            do
+            {
+              int i = s.IndexOf( FDelim );
+              // No delimiter left means the rest of the string is the last ID.
+              if ( i < 0 )
+                i = s.Length;
+              string s1 = s.Substring( 0, i );
+              // The search starts after the node that was on top before collapsing, so nodes above
+              // it are not expanded.
+              TvcTreeNode node = FindPieceNode( s1, piece, parentDelim, startNode );
+              if ( node != null )
+                node.Expand();
+              // An empty value still runs the loop once, looking up an empty ID before stopping.
+              s = ( i < s.Length ) ? s.Substring( i + FDelim.Length ) : "";
+            } while ( s != "" );
+            // Restoring TopNode keeps the view scrolled where it was before the state was applied.
+            TopNode = startNode;
+            SelectedNode = selNode;
+          }
+          finally
+          {
+            EndUpdate();
+          }
+        }
+
+        public int GetHorzScrollPos()
+        {
+          return AutoScrollOffset.X;
+        }
+
+        public int GetVertScrollPos()
+        {
+          return AutoScrollOffset.Y;
+        }
+
+        public void RenameNodes()
+        {
+          // A piece of zero or less leaves labels untouched.
+          if ( ( FDelim == null ) || ( FPiece <= 0 ) )
+            return;
+          for ( int i = 0; i < Nodes.Count; i++ )
+          {
+            TvcTreeNode node = Nodes[i] as TvcTreeNode;
+            if ( node != null )
+              node.UpdateText( FENLEVEL.VC.Common.MFunctions.Piece( node.FStringData, FDelim, FPiece ), false );
+          }
+        }
+
+        public void SetNodeDelim( string value )
+        {
+          if ( FDelim != value )
+          {
+            FDelim = value;
+            RenameNodes();
+          }
+        }
+
+        public void SetHorzScrollPos( int value )
+        {
+          if ( value < 0 )
+            value = 0;
+          // Offset is applied to the copy returned by AutoScrollOffset, so the control's own value
+          // is not changed here.
+          AutoScrollOffset.Offset( value, 0 );
+        }
+
+        public void SetNodePiece( int value )
+        {
+          if ( FPiece != value )
+          {
+            FPiece = value;
+            RenameNodes();
+          }
+        }
+
+        public void SetVertScrollPos( int value )
+        {
+          if ( value < 0 )
+            value = 0;
+          AutoScrollOffset.Offset( 0, value );
+        }
+
+        public string GetNodeID( TvcTreeNode node, string parentDelim )
+        {
+          return GetNodeID( node, FPiece, parentDelim );
+        }
+
+        public string GetNodeID( TvcTreeNode node, int piece, string parentDelim )
+        {
+          string result;
+          if ( node != null )
+          {
+            result = FENLEVEL.VC.Common.MFunctions.Piece( node.FStringData, FDelim, piece );
+            // The parent chain is appended only when parentDelim is set and differs from FDelim,
+            // so nested IDs stay separable from node pieces.
+            if ( ( parentDelim != null ) && ( parentDelim != FDelim ) && ( node.Parent != null ) )
+              result += parentDelim + GetNodeID( (TvcTreeNode)node.Parent, piece, parentDelim );
+          }
+          else
+            result = "";
+          return result;
+        }
+    }
+}
