@@ -8,8 +8,6 @@ using Microsoft.Win32;
 using System.Resources;
 using FENLEVEL.VC.Common;
 using FENLEVEL.VC.Controls.Properties;
-using WordApp = Microsoft.Office.Interop.Word.Application;
-using WordDoc = Microsoft.Office.Interop.Word.Document;
 
 namespace FENLEVEL.VC.Controls
 {

@@ -189,7 +189,7 @@ namespace FENLEVEL.VC.Controls {
                     if (this.Enabled || this.DesignMode) {
                         if (FRadioStyle) {
                             resIndex = (CheckState == System.Windows.Forms.CheckState.Checked ?
-                                ControlCom.ImageIndexes.iiCRadioChecked : ControlCom.ImageIndexes.iiCRadioUnchecked);
+                                ControlCom.ImageIndexes.iiRadioChecked : ControlCom.ImageIndexes.iiRadioUnchecked);
                         }
                         else {
                             switch (CheckState) {
@@ -211,14 +211,14 @@ namespace FENLEVEL.VC.Controls {
                     else {
                         if (FRadioStyle) {
                             resIndex = (CheckState == System.Windows.Forms.CheckState.Checked ?
-                                ControlCom.ImageIndexes.iiCDisRadioChecked : ControlCom.ImageIndexes.iiCDisRadioUnchecked);
+                                ControlCom.ImageIndexes.iiRadioDisChecked : ControlCom.ImageIndexes.iiRadioDisUnchecked);
                         }
                         else {
                             switch (CheckState) {
                                 case System.Windows.Forms.CheckState.Checked: resIndex = ControlCom.ImageIndexes.iiDisChecked; break;
                                 case System.Windows.Forms.CheckState.Unchecked: resIndex = ControlCom.ImageIndexes.iiDisUnchecked; break;
                                 case System.Windows.Forms.CheckState.Indeterminate: resIndex = (FGrayStyle == GrayedStyle.GsNormal ?
-                                    ControlCom.ImageIndexes.iiCDisGrayed : ControlCom.ImageIndexes.iiCDisQMark); break;
+                                    ControlCom.ImageIndexes.iiDisGrayed : ControlCom.ImageIndexes.iiDisQMark); break;
                             }
                         }
                     }

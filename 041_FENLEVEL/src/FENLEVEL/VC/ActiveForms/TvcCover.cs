@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using FENLEVEL.VC.Common;
-using ErrLogging;
 using SELNONEX;
 using CSS_Patient;
 using vcActiveForms;

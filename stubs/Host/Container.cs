@@ -1,0 +1,436 @@
+// STAND-IN: the container (host program). It plays the container's part and nothing more: it
+// loads the run's data file into the RPC stand-in, makes its session the one the components
+// reach, creates a class by ProgId or full name, docks a control in a window or shows a form,
+// delivers the patient and encounter events, and carries out driver commands (README, "Start").
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CSS_Encounter;
+using CSS_Patient;
+using HostStandIn;
+using SELNONEX;
+
+namespace Host
+{
+    public static class Container
+    {
+        private static readonly Queue<string> commands = new Queue<string>();
+        private static System.Windows.Forms.Timer timer;
+        private static DateTime waitUntil;
+        private static int retries;
+        private static bool inFlight;
+        private static Control poster;
+
+        /// <summary>The object the container created last.</summary>
+        public static object Component;
+
+        /// <summary>The window that holds a control component.</summary>
+        public static Form Window;
+
+        /// <summary>What the driver commands print (stdout for a run).</summary>
+        public static TextWriter Out = Console.Out;
+
+        /// <summary>Loads a data file and starts a new session on it.</summary>
+        public static void Start(string dataFile)
+        {
+            RpcServer.Load(dataFile);
+            CSS_SessionClass.Start();
+            StartTimer();
+        }
+
+        /// <summary>Starts a new session on data given as lines (tests).</summary>
+        public static void StartWith(params string[] dataLines)
+        {
+            RpcServer.Parse(dataLines);
+            CSS_SessionClass.Start();
+            StartTimer();
+        }
+
+        private static void StartTimer()
+        {
+            lock (commands) commands.Clear();
+            if (timer != null) timer.Dispose();
+            inFlight = false;
+            if (poster == null)
+            {
+                poster = new Control();
+                poster.CreateControl();
+            }
+            timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate { Step(); };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Creates the class as the container does. A control is docked in a window that is shown;
+        /// a form is shown as it is (modal forms are left to the caller). Then the patient and encounter
+        /// Committed events are delivered.
+        /// </summary>
+        public static object Create(string progIdOrName)
+        {
+            Type type = ProgIds.Find(progIdOrName);
+            if (type == null)
+                throw new ArgumentException("No class has the ProgId or name " + progIdOrName);
+            Component = Activator.CreateInstance(type);
+            var control = Component as Control;
+            if (control != null && !(control is Form))
+            {
+                Window = new Form { Text = progIdOrName, Size = new Size(800, 600), Name = "Container" };
+                control.Dock = DockStyle.Fill;
+                Window.Controls.Add(control);
+                Window.Show();
+                Application.DoEvents();
+                PatientCommitted();
+                EncounterCommitted();
+            }
+            return Component;
+        }
+
+        private static IEnumerable<object> Sinks()
+        {
+            var all = new List<object>();
+            if (Component != null) all.Add(Component);
+            all.AddRange(CSS_SessionClass.Current.Registered.Where(o => o != Component));
+            return all;
+        }
+
+        public static void PatientCommitted()
+        {
+            foreach (var sink in Sinks().OfType<ICSS_PatientEvents>().ToList()) sink.Committed();
+        }
+
+        public static void EncounterCommitted()
+        {
+            foreach (var sink in Sinks().OfType<ICSS_EncounterEvents>().ToList()) sink.Committed();
+        }
+
+        /// <summary>Asks the encounter's listeners whether it may change; their answers joined.</summary>
+        public static string EncounterPending()
+        {
+            return string.Join("", Sinks().OfType<ICSS_EncounterEvents>().ToList().Select(s => s.Pending(false)));
+        }
+
+        /// <summary>Calls a component's method with text arguments converted to its parameter types.</summary>
+        public static object Call(object target, string method, string[] args)
+        {
+            MethodInfo m = target.GetType().GetMethods()
+                .Where(x => x.Name == method && x.GetParameters().Length == args.Length).FirstOrDefault();
+            if (m == null)
+                throw new ArgumentException(target.GetType().Name + " has no method " + method + " with " + args.Length + " arguments");
+            object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+            return m.Invoke(target, values);
+        }
+
+        private static object Convert(string text, Type type)
+        {
+            if (type.IsByRef) type = type.GetElementType();
+            if (type == typeof(string) || type == typeof(object)) return text;
+            if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+            if (type.IsEnum) return Enum.Parse(type, text, true);
+            return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Queues driver commands; they run in turn on the UI thread, inside modal dialogs too.</summary>
+        public static void Queue(params string[] lines)
+        {
+            lock (commands)
+                foreach (string line in lines)
+                    if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#")) commands.Enqueue(line.Trim());
+        }
+
+        /// <summary>Queues the commands and pumps messages until all have run (tests).</summary>
+        public static void Run(params string[] lines)
+        {
+            Queue(lines);
+            while (Pending > 0 || inFlight)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Application.DoEvents();
+        }
+
+        public static int Pending
+        {
+            get { lock (commands) return commands.Count; }
+        }
+
+        /// <summary>
+        /// Posts the next command to the UI thread, so that a command that opens a modal dialog does
+        /// not hold the timer: the commands after it run inside that dialog.
+        /// </summary>
+        private static void Step()
+        {
+            lock (commands)
+                if (inFlight || commands.Count == 0 || DateTime.Now < waitUntil) return;
+            inFlight = true;
+            poster.BeginInvoke(new MethodInvoker(RunNext));
+        }
+
+        private static void RunNext()
+        {
+            string line;
+            lock (commands)
+            {
+                inFlight = false;
+                if (commands.Count == 0) return;
+                line = commands.Dequeue();
+            }
+            bool done;
+            try
+            {
+                done = Execute(line);
+            }
+            catch (Exception e)
+            {
+                Out.WriteLine("ERROR " + line + ": " + (e.InnerException ?? e).Message);
+                done = true;
+            }
+            if (!done && ++retries < 100)
+            {
+                lock (commands)
+                {
+                    var rest = commands.ToArray();
+                    commands.Clear();
+                    commands.Enqueue(line);
+                    foreach (string r in rest) commands.Enqueue(r);
+                }
+                return;
+            }
+            if (!done) Out.WriteLine("NOT FOUND " + line);
+            retries = 0;
+        }
+
+        /// <summary>The open windows, the one on top first.</summary>
+        private static IEnumerable<Form> Forms()
+        {
+            return Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList();
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+
+        private static string Plain(string text)
+        {
+            return (text ?? "").Replace("&", "");
+        }
+
+        /// <summary>The control named name (or showing that text) on the top-most window that has one.</summary>
+        public static Control Find(string name)
+        {
+            foreach (Form f in Forms())
+            {
+                if (f.Name == name) return f;
+                Control c = All(f).FirstOrDefault(x => x.Name == name && x.Visible)
+                         ?? All(f).FirstOrDefault(x => Plain(x.Text) == name && x.Visible && (x is ButtonBase));
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        private static ToolStripItem FindItem(string name)
+        {
+            foreach (Form f in Forms())
+                foreach (ToolStrip strip in All(f).OfType<ToolStrip>().Concat(ContextStrips(f)))
+                    foreach (ToolStripItem item in Items(strip.Items))
+                        if (item.Name == name || Plain(item.Text) == name) return item;
+            return null;
+        }
+
+        private static IEnumerable<ToolStrip> ContextStrips(Form f)
+        {
+            return All(f).Select(c => c.ContextMenuStrip).Where(s => s != null).Distinct();
+        }
+
+        private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                yield return item;
+                var drop = item as ToolStripDropDownItem;
+                if (drop != null)
+                    foreach (ToolStripItem sub in Items(drop.DropDownItems)) yield return sub;
+            }
+        }
+
+        private static void Raise(object target, string method, EventArgs e)
+        {
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
+                new[] { e.GetType() }, null).Invoke(target, new object[] { e });
+        }
+
+        /// <summary>Carries out one command; false when its control is not there yet.</summary>
+        private static bool Execute(string line)
+        {
+            string[] w = line.Split(new[] { ' ' }, 3);
+            string verb = w[0].ToLowerInvariant();
+            string name = w.Length > 1 ? w[1] : "";
+            string value = w.Length > 2 ? w[2] : "";
+            Control c;
+            switch (verb)
+            {
+                case "wait":
+                    waitUntil = DateTime.Now.AddMilliseconds(int.Parse(name));
+                    return true;
+                case "fire":
+                    CSS_SessionClass.Current.EventFireLocal(name, value);
+                    return true;
+                case "patient":
+                    PatientCommitted();
+                    return true;
+                case "encounter":
+                    EncounterCommitted();
+                    return true;
+                case "pending":
+                    Out.WriteLine("PENDING " + EncounterPending());
+                    return true;
+                case "call":
+                    Out.WriteLine("RESULT " + Call(Component, name, value.Length == 0 ? new string[0] : value.Split(' ')));
+                    return true;
+                case "quit":
+                    Application.Exit();
+                    return true;
+                case "dump":
+                    Dump(name.Length == 0 ? null : name);
+                    return true;
+                case "shot":
+                    Form top = Forms().FirstOrDefault();
+                    if (top == null) return false;
+                    using (var bmp = new Bitmap(top.Width, top.Height))
+                    {
+                        top.DrawToBitmap(bmp, new Rectangle(0, 0, top.Width, top.Height));
+                        bmp.Save(name, ImageFormat.Png);
+                    }
+                    return true;
+                case "click":
+                    c = Find(name);
+                    if (c != null)
+                    {
+                        if (!c.Enabled) { Out.WriteLine("DISABLED " + name); return true; }
+                        if (c is IButtonControl) ((IButtonControl)c).PerformClick();
+                        else Raise(c, "OnClick", EventArgs.Empty);
+                        return true;
+                    }
+                    ToolStripItem item = FindItem(name);
+                    if (item == null) return false;
+                    if (!item.Enabled) { Out.WriteLine("DISABLED " + name); return true; }
+                    item.PerformClick();
+                    return true;
+                case "set":
+                    c = Find(name);
+                    if (c == null) return false;
+                    if (c is CheckBox) ((CheckBox)c).Checked = value == "1";
+                    else if (c is RadioButton) ((RadioButton)c).Checked = value == "1";
+                    else
+                    {
+                        c.Text = value;
+                        Raise(c, "OnValidating", new System.ComponentModel.CancelEventArgs());
+                    }
+                    return true;
+                case "select":
+                    c = Find(name);
+                    if (c == null) return false;
+                    Select(c, value);
+                    return true;
+                case "key":
+                    c = Find(name);
+                    if (c == null) return false;
+                    var key = (Keys)Enum.Parse(typeof(Keys), value, true);
+                    Raise(c, "OnKeyDown", new KeyEventArgs(key));
+                    Raise(c, "OnKeyUp", new KeyEventArgs(key));
+                    return true;
+                default:
+                    throw new ArgumentException("unknown command");
+            }
+        }
+
+        /// <summary>Selects a row (by number from 0, or by the text of its first cell) and clicks it.</summary>
+        private static void Select(Control c, string row)
+        {
+            int index;
+            bool byIndex = int.TryParse(row, out index);
+            if (c is ListView)
+            {
+                var lv = (ListView)c;
+                ListViewItem item = byIndex ? lv.Items[index] : lv.Items.Cast<ListViewItem>().First(i => i.Text == row);
+                lv.SelectedItems.Clear();
+                item.Selected = true;
+                item.Focused = true;
+                Raise(lv, "OnClick", EventArgs.Empty);
+            }
+            else if (c is DataGridView)
+            {
+                var g = (DataGridView)c;
+                DataGridViewRow r = byIndex ? g.Rows[index] : g.Rows.Cast<DataGridViewRow>().First(x => Convert(x.Cells[0].Value) == row);
+                g.ClearSelection();
+                g.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(x => x.Visible);
+                r.Selected = true;
+            }
+            else if (c is ListBox)
+            {
+                var lb = (ListBox)c;
+                lb.SelectedIndex = byIndex ? index : lb.FindStringExact(row);
+            }
+            else if (c is ComboBox)
+            {
+                var cb = (ComboBox)c;
+                cb.SelectedIndex = byIndex ? index : cb.FindStringExact(row);
+            }
+            else if (c is TreeView)
+            {
+                var tv = (TreeView)c;
+                tv.SelectedNode = tv.Nodes.Cast<TreeNode>().First(n => n.Text == row);
+            }
+            else
+                throw new ArgumentException(c.Name + " has no rows");
+        }
+
+        private static string Convert(object value)
+        {
+            return value == null ? "" : value.ToString();
+        }
+
+        /// <summary>Prints the visible controls of the top window (or of one control) with their text and rows.</summary>
+        public static void Dump(string name)
+        {
+            Control root = name == null ? Forms().FirstOrDefault() : Find(name);
+            if (root == null) { Out.WriteLine("NOTHING TO DUMP"); return; }
+            Out.WriteLine("WINDOW " + root.Name + " \"" + root.Text + "\"");
+            // Mono draws a message box's text itself; it is kept in a field of its form.
+            FieldInfo message = root.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (message != null) Out.WriteLine("  message: " + message.GetValue(root));
+            foreach (Control c in All(root).Where(x => x.Visible))
+            {
+                string text = c is ListView || c is DataGridView || c is TreeView ? "" : c.Text;
+                if (c is CheckBox) text = (((CheckBox)c).Checked ? "[x] " : "[ ] ") + text;
+                if (c is RadioButton) text = (((RadioButton)c).Checked ? "(o) " : "( ) ") + text;
+                if (text.Length > 0 || c is TextBoxBase || c is ListView || c is DataGridView || c is TreeView || c is ListBox)
+                    Out.WriteLine("  " + c.Name + (c.Enabled ? "" : " (disabled)") + ": " + text.Replace("\r\n", " | "));
+                if (c is ListView)
+                    foreach (ListViewItem i in ((ListView)c).Items)
+                        Out.WriteLine("    | " + string.Join(" | ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)));
+                if (c is DataGridView)
+                    foreach (DataGridViewRow r in ((DataGridView)c).Rows)
+                        Out.WriteLine("    | " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Where(x => x.Visible).Select(x => Convert(x.Value))));
+                if (c is ListBox)
+                    foreach (object i in ((ListBox)c).Items)
+                        Out.WriteLine("    | " + i);
+                if (c is TreeView)
+                    foreach (TreeNode n in ((TreeView)c).Nodes)
+                        Out.WriteLine("    | " + n.Text);
+            }
+        }
+    }
+}

@@ -1,0 +1,72 @@
+// STAND-IN: the container's start.
+//   Host.exe <ProgId or full class name> <data file> [method [args...]]
+// Driver commands (README, "Start") are read from standard input, one a line, while the
+// window is open; they reach modal dialogs too.
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using HostStandIn;
+
+namespace Host
+{
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: Host.exe <ProgId or class> <data file> [method [args...]]  (commands on stdin)");
+                return 2;
+            }
+            Console.Out.Flush();
+            var output = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
+            Console.SetOut(output);
+            RpcServer.Log = output;
+            Container.Out = output;
+            Application.EnableVisualStyles();
+            Container.Start(args[1]);
+            ReadCommands();
+
+            if (args.Length > 2)
+            {
+                object service = HostStandIn.ProgIds.Create(args[0]);
+                if (service == null)
+                {
+                    Console.Error.WriteLine("No class has the ProgId or name " + args[0]);
+                    return 1;
+                }
+                Container.Component = service;
+                string[] callArgs = new string[args.Length - 3];
+                Array.Copy(args, 3, callArgs, 0, callArgs.Length);
+                object result = Container.Call(service, args[2], callArgs);
+                output.WriteLine("RESULT " + result);
+                return 0;
+            }
+
+            object component = Container.Create(args[0]);
+            Form form = Container.Window ?? component as Form;
+            if (form == null)
+            {
+                output.WriteLine("CREATED " + component.GetType().FullName);
+                return 0;
+            }
+            Application.Run(form);
+            return 0;
+        }
+
+        /// <summary>Standard input feeds the driver; its end leaves the window open.</summary>
+        private static void ReadCommands()
+        {
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                    Container.Queue(line);
+            });
+            reader.IsBackground = true;
+            reader.Start();
+        }
+    }
+}

@@ -1,0 +1,239 @@
+// STAND-IN: the host's context type libraries CSS_Patient, CSS_Encounter, CSS_User, CSS_Site
+// and CIA_VIM. Each context object reads its values from its section of the run's data file
+// ([patient], [encounter], [user], [site]); the host stand-in delivers their events.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.InteropServices;
+using HostStandIn;
+
+namespace HostStandIn
+{
+    /// <summary>Values of one context section of the data file.</summary>
+    public abstract class ContextValues
+    {
+        protected abstract string SectionName { get; }
+
+        protected string Get(string name, string deflt = "")
+        {
+            DataSection s = RpcServer.Section(SectionName);
+            string v = s == null ? null : s.Value(name);
+            return v ?? deflt;
+        }
+
+        protected int GetInt(string name)
+        {
+            int v;
+            return int.TryParse(Get(name), out v) ? v : 0;
+        }
+
+        protected bool GetBool(string name)
+        {
+            string v = Get(name);
+            return v == "1" || v.Equals("true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        protected DateTime GetDate(string name)
+        {
+            DateTime v;
+            return DateTime.TryParse(Get(name), CultureInfo.InvariantCulture, DateTimeStyles.None, out v) ? v : DateTime.MinValue;
+        }
+    }
+}
+
+namespace CSS_Patient
+{
+    public interface ICSS_PatientEvents
+    {
+        void Canceled();
+        void Committed();
+        string Pending(bool Silent);
+    }
+
+    public interface ICSS_Patient
+    {
+        int Handle { get; }
+        string Name { get; }
+        string HRN { get; }
+        string Sex { get; }
+        DateTime DOB { get; }
+        string Age { get; }
+        string SSN { get; }
+    }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A11"), CoClass(typeof(PatientClass))]
+    public interface Patient : ICSS_Patient { }
+
+    [ProgId("CSS_Patient.Patient")]
+    public class PatientClass : ContextValues, Patient
+    {
+        protected override string SectionName { get { return "patient"; } }
+        public int Handle { get { return GetInt("Handle"); } }
+        public string Name { get { return Get("Name"); } }
+        public string HRN { get { return Get("HRN"); } }
+        public string Sex { get { return Get("Sex"); } }
+        public DateTime DOB { get { return GetDate("DOB"); } }
+        public string Age { get { return Get("Age"); } }
+        public string SSN { get { return Get("SSN"); } }
+    }
+}
+
+namespace CSS_Encounter
+{
+    public interface ICSS_EncounterEvents
+    {
+        void Canceled();
+        void Committed();
+        string Pending(bool Silent);
+    }
+
+    /// <summary>Options for Prepare: every member name the program uses.</summary>
+    [Flags]
+    public enum TxOptionFlags
+    {
+        None = 0,
+        Add = 0x1,
+        aoForget = 0x2,
+        aoIgnorePreselect = 0x10,
+        aoNoCreate = 0x40,
+        aoRead = 0x80,
+        aoSelect = 0x100,
+        egOptAuthenticate = 0x200,
+        egOptLock = 0x400,
+        egOptValidate = 0x800,
+        EncounterBlocks = 0x1000,
+        PatientCategory = 0x2000,
+        PlayDefaults = 0x4000,
+        RequestCommitOnRelease = 0x8000,
+        Save = 0x10000,
+        SelCreate = 0x20000,
+        SelMRU = 0x40000,
+        SKIP_INPATIENT_CHECK = 0x80000,
+        SKIP_VISIT_CHECK = 0x100000,
+        TX_ON_ANYTHING = 0x200000,
+        TxApp1 = 0x400000,
+        txoAllowImpliedUse = 0x20,
+        txoEditForm = 0x800000,
+        txoUseSelected = 0x8,
+        txoVRPCWriteBack = 0x4,
+        VerifyInServletDynamicFlows = 0x1000000,
+        VisitCategory = 0x2000000,
+        Write = 0x4000000,
+    }
+
+    public interface ICSS_Encounter
+    {
+        int Handle { get; }
+        bool Prepared { get; }
+        bool Locked { get; }
+        string VisitStr { get; }
+        string VisitCategory { get; }
+        int ProviderIEN { get; }
+        string ProviderName { get; }
+        int Location { get; }
+        string LocationName { get; }
+        DateTime DateTime { get; }
+        bool IsInpatient { get; }
+        bool Prepare(TxOptionFlags Flags);
+    }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A21"), CoClass(typeof(EncounterClass))]
+    public interface Encounter : ICSS_Encounter { }
+
+    [ProgId("CSS_Encounter.Encounter")]
+    public class EncounterClass : ContextValues, Encounter
+    {
+        protected override string SectionName { get { return "encounter"; } }
+        public int Handle { get { return GetInt("Handle"); } }
+        public bool Prepared { get { return GetBool("Prepared"); } }
+        public bool Locked { get { return GetBool("Locked"); } }
+        public string VisitStr { get { return Get("VisitStr"); } }
+        public string VisitCategory { get { return Get("VisitCategory"); } }
+        public int ProviderIEN { get { return GetInt("ProviderIEN"); } }
+        public string ProviderName { get { return Get("ProviderName"); } }
+        public int Location { get { return GetInt("Location"); } }
+        public string LocationName { get { return Get("LocationName"); } }
+        public DateTime DateTime { get { return GetDate("DateTime"); } }
+        public bool IsInpatient { get { return GetBool("IsInpatient"); } }
+
+        /// <summary>The container's answer to a request for a usable encounter: Prepared from the data file.</summary>
+        public bool Prepare(TxOptionFlags Flags)
+        {
+            return Prepared;
+        }
+    }
+}
+
+namespace CSS_User
+{
+    public interface ICSS_User
+    {
+        int Handle { get; }
+        string Name { get; }
+        string ESig { get; }
+        bool HasKey(string Key);
+    }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A31"), CoClass(typeof(UserClass))]
+    public interface User : ICSS_User { }
+
+    [ProgId("CSS_User.User")]
+    public class UserClass : ContextValues, User
+    {
+        protected override string SectionName { get { return "user"; } }
+        public int Handle { get { return GetInt("Handle"); } }
+        public string Name { get { return Get("Name"); } }
+        public string ESig { get { return Get("ESig"); } }
+
+        /// <summary>Security keys held: the comma-separated Keys value of [user].</summary>
+        public bool HasKey(string Key)
+        {
+            return Get("Keys").Split(',').Select(k => k.Trim()).Contains(Key, StringComparer.OrdinalIgnoreCase);
+        }
+    }
+}
+
+namespace CSS_Site
+{
+    public interface ICSS_Site
+    {
+        int Handle { get; }
+        string LongName { get; }
+    }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A41"), CoClass(typeof(SiteClass))]
+    public interface Site : ICSS_Site { }
+
+    [ProgId("CSS_Site.Site")]
+    public class SiteClass : ContextValues, Site
+    {
+        protected override string SectionName { get { return "site"; } }
+        public int Handle { get { return GetInt("Handle"); } }
+        public string LongName { get { return Get("LongName"); } }
+    }
+}
+
+namespace CIA_VIM
+{
+    /// <summary>The container's visit (VIM) window.</summary>
+    public interface IVIM
+    {
+        void BringToFront(object Requestor);
+    }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A51"), CoClass(typeof(VIMClass))]
+    public interface VIM : IVIM { }
+
+    [ProgId("CIA_VIM.VIM")]
+    public class VIMClass : VIM
+    {
+        /// <summary>How many times the VIM window was brought to the front (read by runs and tests).</summary>
+        public static int BroughtToFront;
+
+        public void BringToFront(object Requestor)
+        {
+            BroughtToFront++;
+            if (RpcServer.Log != null) RpcServer.Log.WriteLine("VIM BringToFront");
+        }
+    }
+}
