@@ -254,13 +254,13 @@ namespace QuasaVan
             // start. Any other text leaves the end label unchanged.
             switch (cboDuration.Text)
             {
-                case "3 months":
+                case "3 Months":
                     lblDateEnd.Text = dpDateStart.Value.AddDays(90).ToShortDateString();
                     break;
-                case "6 months":
+                case "6 Months":
                     lblDateEnd.Text = dpDateStart.Value.AddDays(180).ToShortDateString();
                     break;
-                case "12 months":
+                case "12 Months":
                     lblDateEnd.Text = dpDateStart.Value.AddDays(365).ToShortDateString();
                     break;
                 case "Indefinitely":

@@ -522,7 +522,8 @@ namespace QuasaVan
                     // The column-control layout is Header:flag:piece[:case]. The column is shown
                     // only when the flag is "0".
                     dgvData.Columns[col].Visible = MFunctions.Piece(sColumn, ":", 2) == "0";
-                    dgvData.Columns[col].Width = (col == 2 ? 460 : (dgvData.Columns[col].Visible ? 0 : 150));
+                    // .NET raises a width below MinimumWidth to it; Mono throws, so it is raised here.
+                    dgvData.Columns[col].Width = Math.Max(dgvData.Columns[col].MinimumWidth, (col == 2 ? 460 : (dgvData.Columns[col].Visible ? 0 : 150)));
                     dgvData.Columns[col].HeaderText = MFunctions.Piece(sColumn, ":");
                 }
                 dgvData.Columns[1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;

@@ -71,7 +71,7 @@ namespace BEHDirectService
             // Short-circuit order means the server ping runs only after the web check succeeds. A
             // failed web check can show its own error before this warning, so the user may see two
             // dialogs.
-            if( !InternetAvailable("http://www.google.com") || !SmtpServerReady(strDirectEmailServerAddress))
+            if( !InternetAvailable(InternetCheckUrl) || !SmtpServerReady(strDirectEmailServerAddress))
             {
                 Utility.ShowWarning(
                     String.Format("Email Server {0} is not available.  \nPlease try again later.", strDirectEmailServerAddress)
@@ -147,7 +147,7 @@ namespace BEHDirectService
 
             SendMailResult = false;
 
-            if (!InternetAvailable("http://www.google.com") || !SmtpServerReady(strDirectEmailServerAddress))
+            if (!InternetAvailable(InternetCheckUrl) || !SmtpServerReady(strDirectEmailServerAddress))
             {
                 Utility.ShowWarning(
                     String.Format("Email Server {0} is not available.  \nPlease try again later.", strDirectEmailServerAddress)
@@ -180,6 +180,15 @@ namespace BEHDirectService
 
             return SendMailResult;
 
+        }
+
+        /// <summary>
+        /// The site the online check asks: the setting (environment variable)
+        /// BEHDIRECT_INTERNET_CHECK_URL when given, else the public site.
+        /// </summary>
+        public static string InternetCheckUrl
+        {
+            get { return Environment.GetEnvironmentVariable("BEHDIRECT_INTERNET_CHECK_URL") ?? "http://www.google.com"; }
         }
 
         /// <summary>

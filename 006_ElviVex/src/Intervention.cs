@@ -727,7 +727,7 @@ namespace ElviVex
             {
                 sResult = VCInit.CallRPCStr("BGOVPHN DEL", dgvData[cnIEN, dgvData.CurrentRow.Index].Value.ToString());
                 // When the delete result is an error, the grid is not reloaded.
-                if (!ModShared.ErrorCheck(sResult, dgvData[cnIEN, dgvData.CurrentRow.Index].Value.ToString())) return;
+                if (ModShared.ErrorCheck(sResult, dgvData[cnIEN, dgvData.CurrentRow.Index].Value.ToString())) return;
                 GetInterventionLevelHistory();
             }
         }

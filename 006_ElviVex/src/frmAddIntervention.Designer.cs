@@ -32,7 +32,7 @@ namespace ElviVex
         public Button btnCancel;
         public GroupBox gbLOI;
         public RadioButton rbNone;
-        public TvcDateComboEdit vcDateBox;
+        public TvcDateBox vcDateBox;
         public RadioButton rbPrimary;
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ElviVex
             this.lblNSGcount = new System.Windows.Forms.Label();
             this.lblLTGcount = new System.Windows.Forms.Label();
             this.lblSTGcount = new System.Windows.Forms.Label();
-            this.vcDateBox = new FENLEVEL.VC.Controls.TvcDateComboEdit();
+            this.vcDateBox = new FENLEVEL.VC.Controls.TvcDateBox();
             this.btnHidden = new System.Windows.Forms.Button();
             this.gbTOD.SuspendLayout();
             this.gbLOI.SuspendLayout();

@@ -195,7 +195,7 @@ namespace BEHSNMDSvc
             _session = server.Session;
             // The server object is released as soon as its session is taken; only the session is
             // kept, until Dispose releases it.
-            Marshal.ReleaseComObject(server);
+            if (Marshal.IsComObject(server)) Marshal.ReleaseComObject(server);
         }
     }
 }

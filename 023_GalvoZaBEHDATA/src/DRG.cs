@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Specialized;
-using CIA;
+using SELNONEX;
 using FENLEVEL.VC.Common;
 
 

@@ -46,7 +46,7 @@ namespace GalvoZa.BEH.DATA
      lngMaxRecordsToDisplay,
      InParms.GC_02_strMore,
      InParms.GC_03_strParam };
-    strRPCReturn = gSession.CallRPCText(RPCName, (object)rpcParams);
+    strRPCReturn = gSession.CallRPCText(RPCName, rpcParams);
     if (strRPCReturn.Trim() == "")
     {
      throw new Exception("No data returned from " + RPCName);

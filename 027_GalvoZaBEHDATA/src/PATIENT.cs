@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Specialized;
-using GalvoZa.BEH.DATA_DEFINITIONS;
+using GalvoZa.BEH.DATA;
 using FENLEVEL.VC.Common;
 using SELNONEX;
 

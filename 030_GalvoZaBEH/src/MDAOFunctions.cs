@@ -3,17 +3,17 @@ using System.Windows.Forms;
 using System.Collections.Specialized;
 using FENLEVEL.VC.Common;
 using System.Runtime.InteropServices;
-using GARRALIN_BEH_DATA_FACILITIES;
-using GARRALIN_BEH_DATA_PROVIDERS;
-using GARRALIN_BEH_DATA_ICD9_DIAGNOSES;
-using GARRALIN_BEH_DATA_DEFINITIONS;
-using GARRALIN_BEH_DATA_CPT_PROCEDURES;
-using GARRALIN_BEH_DATA_DRG;
-using GARRALIN_BEH_RCIS_DATA_REFERRAL_TEMPLATES;
-using GARRALIN_BEH_DATA_COMMUNITIES;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.RCIS.DATA;
+using GalvoZa.BEH.DATA;
 using IHSCMDAOLib;
-using GARRALIN_BEH_MRU_FUNCTIONS;
-using GARRALIN_BEH_SPT_FUNCTIONS;
+using GalvoZa.BEH;
+using GalvoZa.BEH;
 using CSS_Patient;
 
 namespace GalvoZa.BEH
@@ -63,7 +63,9 @@ namespace GalvoZa.BEH
             RCISLocalServiceCategories = 34,
             Supervisors = 35,
             Generic = 36,
-            DataList = 37
+            DataList = 37,
+            // Names other callers use for the same lists.
+            User_File_200 = Users
         }
         /// <summary>
         /// The numbers are explicit so each member keeps its value even if the list is reordered.

@@ -3365,7 +3365,7 @@ namespace GalvoZa.BEH
                 {
                     if (SPTLib.PatientIsSensitive(ref MCServer, SelectedIENs[i]))
                     {
-                        SPTLib.DisplaySPTMessage();
+                        SPTLib.DisplaySPTMessage(SPTFunctions.SPTMessageTypeEnum.AccessRestricted);
                     }
 
                 }

@@ -20,13 +20,22 @@ namespace GalvoZa.BEH
             CPT = 1,
             EDUCATION_TOPICS = 2,
             MHSS_PROBLEM_DSM_IV_POV_CODES = 3,
-            MHSS_ACTIVITY_CODES = 4
+            MHSS_ACTIVITY_CODES = 4,
+            // Names the chooser uses for the same lists.
+            POV = MHSS_PROBLEM_DSM_IV_POV_CODES,
+            ActivityCode = MHSS_ACTIVITY_CODES,
+            EducationTopic = EDUCATION_TOPICS
         }
         public enum MRULookupType
         {
             PERSON = 1,
             USER = 2,
-            EITHER = 3
+            EITHER = 3,
+            // Names the choosers and data selectors use: the patient's list, the user's list.
+            LookupByPatient = PERSON,
+            LookupByPerson = USER,
+            ByUser = USER,
+            Provider = USER
         }
 
         /// <summary>

@@ -13,7 +13,9 @@ namespace GalvoZa.BEH
 		{
 			Short,
 			Long,
-			Denial
+			Denial,
+			// The restricted-record warning the chooser shows: the long text (access is tracked).
+			AccessRestricted = Long
 		}
 		
 		public struct PatientInfo_Structure

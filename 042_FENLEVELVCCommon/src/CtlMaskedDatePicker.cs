@@ -37,7 +37,9 @@ namespace FENLEVEL.VC.Common
     private System.DateTime _maxdate;
     private bool DateIsSet;
     private bool _blClearDate;
-    public enum DateTimeFormatType { None, ShortDate, ShortTime, DateAndTime };
+    public enum DateTimeFormatType { None, ShortDate, ShortTime, DateAndTime,
+      // Names the TIU header form uses: a masked date (and time) with calendar and buttons.
+      DateMaskedDateCalendarAndButtons = ShortDate, DateTimeMaskedDateCalendarAndButtons = DateAndTime };
     public bool NoDateSet = true;
     /// <summary>
     /// dtSelectedDate takes this value when the date is cleared.
@@ -492,6 +494,8 @@ namespace FENLEVEL.VC.Common
         // The input is upper-cased with the current culture before it is parsed.
         string cStrInput = txtDate.Text.ToUpper(System.Threading.Thread.CurrentThread.CurrentCulture);
         DateTime date = DateFunctions.FMDateStrToDate(cStrInput);
+        // The box shows dates as short dates, so its own text is read back that way.
+        if (date == new DateTime()) DateTime.TryParse(cStrInput, out date);
         // The parser returns default(DateTime) for input it cannot read. Focus stays in the box so
         // the entry can be corrected.
         if (date == new DateTime())

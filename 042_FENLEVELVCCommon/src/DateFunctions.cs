@@ -17,7 +17,7 @@ namespace FENLEVEL.VC.Common {
 		public const string FM_DATE_LY4T1 = "mmm dd,yyyy@hh:mm";
 		public const string FM_DATE_LY2T2 = "mmm dd,yy hh:mm";
 		public const string FM_DATE_LY4T2 = "mmm dd,yyyy hh:mm";
-		public const string FMTDATETIME = "dd-MMM-yyyy hh:mm";
+		public const string FMTDATETIME = "dd-MMM-yyyy HH:mm";
 		public const string FMTDATEONLY = "dd-MMM-yyyy";
 		public const string FMTTIMEONLY = "hh:mm";
 		public static DateTime NullDateTime = default(DateTime);
@@ -172,12 +172,13 @@ namespace FENLEVEL.VC.Common {
 
 		public static DateTime FMDateToDate(double fmDate) {
 			try {
-				// Relies on the double's default ToString; trailing zeros in the time are lost, so
-				// 3240115.1 has length 9 and is read with no hour at all, unlike FMStringToDate
-				// which pads it.
+				// The double's default ToString drops trailing zeros of the time; as in
+				// FMStringToDate, padding restores them, so 3240115.1 reads as hour 10.
 				string s = fmDate.ToString();
 				DateTime dateTime = new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)),
 					Convert.ToInt32(s.Substring(5, 2)));
+				if (s.Length == 9 || s.Length == 11)
+					s += 0;
 				if (s.Length >= 10)
 					dateTime = dateTime.AddHours(Convert.ToDouble(s.Substring(8, 2)));
 				if (s.Length >= 12)
@@ -292,7 +293,10 @@ namespace FENLEVEL.VC.Common {
 		public static DateTime HL7DateToDate(string hL7Date) {
 			DateTime dateTime;
 			try {
-				dateTime = DateTime.Parse(hL7Date);
+				// HL7 time stamps are YYYYMMDD[HH[MM[SS]]]; other text is parsed as a date.
+				if (!DateTime.TryParseExact(hL7Date, new[] { "yyyyMMddHHmmss", "yyyyMMddHHmm", "yyyyMMddHH", "yyyyMMdd" },
+						System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateTime))
+					dateTime = DateTime.Parse(hL7Date);
 			}
 			catch {
 				return NullDateTime;
@@ -304,12 +308,12 @@ namespace FENLEVEL.VC.Common {
 			DateTime dateTime;
 			try {
 				// The first comma piece is a day count; subtracting 21548 shifts it to the OLE
-				// automation date epoch that Convert.ToDateTime(double) expects. The second piece
-				// is seconds since midnight.
-				dateTime = Convert.ToDateTime(Convert.ToDouble(MFunctions.Piece(hODate, ",")) - 21548);
+				// automation date epoch that DateTime.FromOADate expects. The second piece is
+				// seconds since midnight.
+				dateTime = DateTime.FromOADate(Convert.ToDouble(MFunctions.Piece(hODate, ",")) - 21548);
 				string seconds = MFunctions.Piece(hODate, ",", 2);
 				if (seconds.Length != 0)
-					dateTime = dateTime.Date.AddHours(Convert.ToDouble(seconds) / 86400);
+					dateTime = dateTime.Date.AddSeconds(Convert.ToDouble(seconds));
 			}
 			catch {
 				return NullDateTime;
@@ -364,12 +368,7 @@ namespace FENLEVEL.VC.Common {
 					var timePart = MFunctions.Piece(item, " ", 2, 99);
 					var day = Utility.StrToIntDef(MFunctions.Piece(datePart, "-"), 0);
 					var year = Utility.StrToIntDef(MFunctions.Piece(datePart, "-", 3), 0);
-					// The date is built by adding years, months and days to DateTime.MinValue, so
-					// every part lands one unit past its face value.
-					dateTime = Convert.ToDateTime(0);
-					dateTime = dateTime.AddYears(year);
-					dateTime = dateTime.AddMonths(monthNum);
-					dateTime = dateTime.AddDays(day);
+					dateTime = new DateTime(year, monthNum, day);
 					if (timePart.Length != 0)
 						dateTime = dateTime.Date.AddMilliseconds(Convert.ToDouble(timePart));
 					return true;
@@ -381,10 +380,8 @@ namespace FENLEVEL.VC.Common {
 		}
 
 		public static bool IsDate(string dateTimeS, ref DateTime dateTime) {
-			// Convert.ToDateTime throws on unparsable text instead of returning a null date, so
-			// IsDate2 is reached only when the text parses to exactly DateTime.MinValue.
-			dateTime = Convert.ToDateTime(dateTimeS);
-			if (dateTime.CompareTo(NullDateTime) != 0)
+			// Text that does not parse as a date is tried as "dd-Mon-yyyy [ms]" by IsDate2.
+			if (DateTime.TryParse(dateTimeS, out dateTime) && dateTime.CompareTo(NullDateTime) != 0)
 				return true;
 
 			return IsDate2(dateTimeS, ref dateTime);

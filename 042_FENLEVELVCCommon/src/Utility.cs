@@ -78,7 +78,7 @@ namespace FENLEVEL.VC.Common
             if (pos < 1 || pos > str.Length)
                 return '\0';
 
-            return str[pos];
+            return str[pos - 1];
         }
 
         public static string CommandLineParam(string name)
@@ -101,7 +101,7 @@ namespace FENLEVEL.VC.Common
 
                 // The character after the first is also dropped when it is '-' or '/', so --name
                 // and //name are read like -name.
-                if (CharAt(tmpstr, 1) == '-' || CharAt(tmpstr, 1) == '/')
+                if (CharAt(tmpstr, 2) == '-' || CharAt(tmpstr, 2) == '/')
                     tmpstr = tmpstr.Remove(1, 1);
 
                 //(1) turn the ':' char into '='.
@@ -937,8 +937,6 @@ namespace FENLEVEL.VC.Common
                 if (string.IsNullOrEmpty(data))
                     return 0;
 
-                string marker = data.Substring(1, 2);
-
                 // The count is the text before the first countDelimiter, so "3|a|b" with "|" gives
                 // 3. A missing delimiter, or one at index 0, gives 0, and a non-numeric prefix
                 // shows a dialog and gives 0.
@@ -1547,12 +1545,12 @@ namespace FENLEVEL.VC.Common
                 // failed.
                 if (session != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(session);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(session)) System.Runtime.InteropServices.Marshal.ReleaseComObject(session);
                 }
 
                 if (site != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(site);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(site)) System.Runtime.InteropServices.Marshal.ReleaseComObject(site);
                 }
             }
         }

@@ -166,9 +166,9 @@ namespace FENLEVEL.VC.Controls
 			return DateFunctions.FMDateToDate(ServerFMNow());
 		}
 		public static DateTime ServerToday() {
-			// Takes the local machine's date, not the server's. Once set, it is kept, so a session
-			// running past midnight keeps returning the earlier day.
-			if (DateFunctions.IsNullDate(UServerToday)) UServerToday = DateTime.Today.Date;
+			// The server's date, asked once and then kept, so a session running past midnight
+			// keeps returning the earlier day.
+			if (DateFunctions.IsNullDate(UServerToday)) UServerToday = ServerNow().Date;
 			return UServerToday;
 		}
 

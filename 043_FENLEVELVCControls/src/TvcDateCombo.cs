@@ -696,7 +696,7 @@ namespace FENLEVEL.VC.Controls
 				if (Month == 0) Month = 1;
 				if (Day == 0) Day = 1;
 
-				calendar.FMDateTime = calendar.GetFMDate();
+				calendar.FMDateTime = GetFMDate();
 				calendar.DateOnly = true;
 				calendar.RequireTime = false;
 				if ( calendar.Execute() )

@@ -89,6 +89,9 @@ namespace FENLEVEL.VC.Controls
 				// date with no time.
 				if (FDateTime.TimeOfDay != TimeSpan.Zero)
 					_frm.txtTime.Text = FDateTime.ToString("HH:mm");
+				// The calendar starts on the date set; with none it keeps the server's today.
+				if (!DateFunctions.IsNullDate(FDateTime))
+					_frm.calSelect.SetDate(FDateTime.Date);
 				if (RequireTime)
 					_frm.FTimeIsRequired = true;
 				if (DateOnly)

@@ -483,7 +483,7 @@ namespace FENLEVEL.VC.Controls
         {
             if ((e.Button == MouseButtons.Left) && (Cursor != Cursors.HSplit))
             {
-                FClickCoord = e.Location;
+                FClickCoord = MouseCell(e);
                 if (FClickCoord.Y == 0)
                 {
                     InvalidateRow(0);
@@ -506,7 +506,7 @@ namespace FENLEVEL.VC.Controls
         {
             if (e.Button == MouseButtons.Left)
             {
-                Point pt = e.Location;
+                Point pt = MouseCell(e);
                 ((Control)sender).Capture = false;
                 if (pt.Y == FClickCoord.Y)
                     if ((pt.Y == 0) && (pt.X == FClickCoord.X)) //column header clicked, sort
@@ -549,6 +549,15 @@ namespace FENLEVEL.VC.Controls
             FClickCoord.X = -1; FClickCoord.Y = -1;
         }
 
+
+        /// <summary>
+        /// The cell under the mouse as (column, row), the header being row 0.
+        /// </summary>
+        private Point MouseCell(MouseEventArgs e)
+        {
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            return new Point(hit.ColumnIndex, hit.RowIndex + 1);
+        }
 
         private void vcListGrid_Paint(object sender, PaintEventArgs e)
         {
@@ -638,18 +647,19 @@ namespace FENLEVEL.VC.Controls
         }
 
         /// <summary>
-        /// Sorting needs at least two rows; with a custom sort on the column it gets row indexes,
-        /// otherwise cell text is compared as strings.
+        /// Sorts the rows the grid shows; sorting needs at least two rows. With a custom sort on
+        /// the column it gets row indexes, otherwise cell text is compared as strings.
         /// </summary>
         private void Sort()
         {
             if (FSortColumn >= 0)
             {
-                if (GetRowCount() > 1)
+                if (Rows.Count > 1)
                 {
                     _sortGrid = this;
-                    _sortComp = ((GridColumn)Columns[FSortColumn]).FCustomSort;
-                    FRows.Sort(new RowComparer());
+                    GridColumn column = base.Columns[FSortColumn] as GridColumn;
+                    _sortComp = column == null ? null : column.FCustomSort;
+                    Sort(new RowComparer());
                 }  
             }
         } 
@@ -660,8 +670,8 @@ namespace FENLEVEL.VC.Controls
             {
                 int result = 0;
                 if (_sortComp != null)
-                    _sortComp(_sortGrid, _sortGrid.FRows.IndexOf(x), _sortGrid.FRows.IndexOf(y), ref result);
-                else result = (((TRow)x).FRow[_sortGrid.FSortColumn].ToString()).CompareTo(((TRow)y).FRow[_sortGrid.FSortColumn].ToString());
+                    _sortComp(_sortGrid, ((DataGridViewRow)x).Index, ((DataGridViewRow)y).Index, ref result);
+                else result = Convert.ToString(((DataGridViewRow)x).Cells[_sortGrid.FSortColumn].Value).CompareTo(Convert.ToString(((DataGridViewRow)y).Cells[_sortGrid.FSortColumn].Value));
                 // Descending simply negates the result, so equal rows stay equal.
                 if (_sortGrid.FDescending) result *= -1;
                 return result;

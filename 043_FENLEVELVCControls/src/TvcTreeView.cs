@@ -209,9 +209,7 @@ namespace FENLEVEL.VC.Controls
               if ( i < 0 )
                 i = s.Length;
               string s1 = s.Substring( 0, i );
-              // The search starts after the node that was on top before collapsing, so nodes above
-              // it are not expanded.
-              TvcTreeNode node = FindPieceNode( s1, piece, parentDelim, startNode );
+              TvcTreeNode node = FindPieceNode( s1, piece, parentDelim, null );
               if ( node != null )
                 node.Expand();
               // An empty value still runs the loop once, looking up an empty ID before stopping.

@@ -6,8 +6,8 @@ using FENLEVEL.VC.Common;
 namespace FENLEVEL.VC.Controls
 {
     /// <summary>
-    /// Grid whose hidden columns are given as a comma list of zero-based indexes and kept by
-    /// setting their width to 0.
+    /// Grid whose hidden columns are given as a comma list of zero-based indexes; a grid column
+    /// cannot be 0 wide, so they are kept hidden.
     /// </summary>
     public class TvcWrapGrid : DataGridView
     {
@@ -45,8 +45,7 @@ namespace FENLEVEL.VC.Controls
 
         /// <summary>
         /// Replaces the whole set: entries that are not numbers, negative, or beyond the current
-        /// column count are ignored. Columns no longer hidden that still have width 0 get their
-        /// preferred width back.
+        /// column count are ignored. Columns no longer hidden are shown again.
         /// </summary>
         private void SetHiddenCols(string value)
         {
@@ -58,8 +57,7 @@ namespace FENLEVEL.VC.Controls
                     FHiddenCols[ch] = true;
             }
             for (int i = 0; i < ColumnCount; i++)
-                if (FHiddenCols[i]) Columns[i].Width = 0;
-                else if (Columns[i].Width == 0) Columns[i].Width = Columns[i].GetPreferredWidth(DataGridViewAutoSizeColumnMode.Fill, false);
+                Columns[i].Visible = !FHiddenCols[i];
             this.Invalidate();
         }
         #endregion CONTROL PROPERTIES

@@ -25,6 +25,7 @@ namespace Host
         private static DateTime waitUntil;
         private static int retries;
         private static bool inFlight;
+        private static bool creating;
         private static Control poster;
 
         /// <summary>The object the container created last.</summary>
@@ -78,6 +79,7 @@ namespace Host
             if (type == null)
                 throw new ArgumentException("No class has the ProgId or name " + progIdOrName);
             Component = Activator.CreateInstance(type);
+            if (Component is ICSS_SessionEvents && !(Component is Control)) Serve((ICSS_SessionEvents)Component);
             var control = Component as Control;
             if (control != null && !(control is Form))
             {
@@ -85,11 +87,34 @@ namespace Host
                 control.Dock = DockStyle.Fill;
                 Window.Controls.Add(control);
                 Window.Show();
+                creating = true; // driver commands wait until the component is told the context
                 Application.DoEvents();
+                creating = false;
                 PatientCommitted();
                 EncounterCommitted();
             }
             return Component;
+        }
+
+        /// <summary>
+        /// Joins a service that takes session events to the session, as the container does by its
+        /// [container] settings: public fields of the session's type get the session, Events=A,B
+        /// subscribes it to those events, and any other name=value line sets the public field named.
+        /// </summary>
+        private static void Serve(ICSS_SessionEvents service)
+        {
+            DataSection settings = RpcServer.Section("container");
+            if (settings == null) return;
+            foreach (FieldInfo f in service.GetType().GetFields().Where(f => f.FieldType == typeof(ICSS_Session) || f.FieldType == typeof(CSS_Session)))
+                f.SetValue(service, CSS_SessionClass.Current);
+            foreach (string line in settings.Lines.Where(l => l.Contains("=")))
+            {
+                string name = line.Substring(0, line.IndexOf('=')).Trim(), value = line.Substring(line.IndexOf('=') + 1);
+                if (name == "Events")
+                    foreach (string e in value.Split(',')) CSS_SessionClass.Current.EventSubscribe(e.Trim(), service);
+                else
+                    service.GetType().GetField(name).SetValue(service, Convert(value, service.GetType().GetField(name).FieldType));
+            }
         }
 
         private static IEnumerable<object> Sinks()
@@ -168,7 +193,7 @@ namespace Host
         private static void Step()
         {
             lock (commands)
-                if (inFlight || commands.Count == 0 || DateTime.Now < waitUntil) return;
+                if (inFlight || creating || commands.Count == 0 || DateTime.Now < waitUntil) return;
             inFlight = true;
             poster.BeginInvoke(new MethodInvoker(RunNext));
         }
@@ -251,7 +276,10 @@ namespace Host
 
         private static IEnumerable<ToolStrip> ContextStrips(Form f)
         {
-            return All(f).Select(c => c.ContextMenuStrip).Where(s => s != null).Distinct();
+            // the menus a control holds and shows itself (ContextMenuStrip.Show), and the controls' context menus
+            return All(f).Concat(new[] { f }).SelectMany(c => c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    .Where(x => typeof(ContextMenuStrip).IsAssignableFrom(x.FieldType)).Select(x => (ContextMenuStrip)x.GetValue(c)))
+                .Concat(All(f).Select(c => c.ContextMenuStrip)).Where(s => s != null).Distinct();
         }
 
         private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
@@ -296,6 +324,9 @@ namespace Host
                 case "pending":
                     Out.WriteLine("PENDING " + EncounterPending());
                     return true;
+                case "sign":
+                    Out.WriteLine("SIGN " + Call(CSS_SessionClass.Current.FindServiceByProgID("BEHESigService.ESigService"), "Review", new[] { "0" }));
+                    return true;
                 case "call":
                     Out.WriteLine("RESULT " + Call(Component, name, value.Length == 0 ? new string[0] : value.Split(' ')));
                     return true;
@@ -319,12 +350,13 @@ namespace Host
                     if (c != null)
                     {
                         if (!c.Enabled) { Out.WriteLine("DISABLED " + name); return true; }
+                        Raise(c, "OnMouseEnter", EventArgs.Empty); // the mouse enters a control before it clicks
                         if (c is IButtonControl) ((IButtonControl)c).PerformClick();
                         else Raise(c, "OnClick", EventArgs.Empty);
                         return true;
                     }
                     ToolStripItem item = FindItem(name);
-                    if (item == null) return false;
+                    if (item == null) return ClickHeaderOrMenu(name);
                     if (!item.Enabled) { Out.WriteLine("DISABLED " + name); return true; }
                     item.PerformClick();
                     return true;
@@ -333,11 +365,17 @@ namespace Host
                     if (c == null) return false;
                     if (c is CheckBox) ((CheckBox)c).Checked = value == "1";
                     else if (c is RadioButton) ((RadioButton)c).Checked = value == "1";
+                    else if (c is MonthCalendar) ((MonthCalendar)c).SetDate(DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
                     else
                     {
                         c.Text = value;
                         Raise(c, "OnValidating", new System.ComponentModel.CancelEventArgs());
                     }
+                    return true;
+                case "leave":
+                    c = Find(name);
+                    if (c == null) return false;
+                    Raise(c, "OnLeave", EventArgs.Empty);
                     return true;
                 case "select":
                     c = Find(name);
@@ -354,6 +392,34 @@ namespace Host
                 default:
                     throw new ArgumentException("unknown command");
             }
+        }
+
+        /// <summary>Clicks a column header, or an item of a toolbar button's drop-down menu, showing that text.</summary>
+        private static bool ClickHeaderOrMenu(string name)
+        {
+            foreach (Form f in Forms())
+                foreach (Control c in All(f).Where(x => x.Visible))
+                {
+                    if (c is ListView)
+                        foreach (ColumnHeader h in ((ListView)c).Columns)
+                            if (Plain(h.Text) == name) { Raise(c, "OnColumnClick", new ColumnClickEventArgs(h.Index)); return true; }
+                    if (c is DataGridView)
+                        foreach (DataGridViewColumn col in ((DataGridView)c).Columns)
+                            if (col.Visible && Plain(col.HeaderText) == name)
+                            {
+                                Rectangle r = ((DataGridView)c).GetCellDisplayRectangle(col.Index, -1, false);
+                                var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+                                Raise(c, "OnMouseDown", e);
+                                Raise(c, "OnMouseClick", e);
+                                Raise(c, "OnMouseUp", e);
+                                return true;
+                            }
+                    if (c is ToolBar)
+                        foreach (ToolBarButton b in ((ToolBar)c).Buttons)
+                            foreach (MenuItem m in b.DropDownMenu == null ? new MenuItem[0] : b.DropDownMenu.MenuItems.Cast<MenuItem>())
+                                if (Plain(m.Text) == name) { m.PerformClick(); return true; }
+                }
+            return false;
         }
 
         /// <summary>Selects a row (by number from 0, or by the text of its first cell) and clicks it.</summary>
@@ -416,6 +482,7 @@ namespace Host
                 string text = c is ListView || c is DataGridView || c is TreeView ? "" : c.Text;
                 if (c is CheckBox) text = (((CheckBox)c).Checked ? "[x] " : "[ ] ") + text;
                 if (c is RadioButton) text = (((RadioButton)c).Checked ? "(o) " : "( ) ") + text;
+                if (c is ToolBar) text = string.Join(" | ", ((ToolBar)c).Buttons.Cast<ToolBarButton>().Select(b => b.Text));
                 if (text.Length > 0 || c is TextBoxBase || c is ListView || c is DataGridView || c is TreeView || c is ListBox)
                     Out.WriteLine("  " + c.Name + (c.Enabled ? "" : " (disabled)") + ": " + text.Replace("\r\n", " | "));
                 if (c is ListView)
@@ -426,7 +493,7 @@ namespace Host
                         Out.WriteLine("    | " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Where(x => x.Visible).Select(x => Convert(x.Value))));
                 if (c is ListBox)
                     foreach (object i in ((ListBox)c).Items)
-                        Out.WriteLine("    | " + i);
+                        Out.WriteLine("    | " + ((ListBox)c).GetItemText(i));
                 if (c is TreeView)
                     foreach (TreeNode n in ((TreeView)c).Nodes)
                         Out.WriteLine("    | " + n.Text);

@@ -42,6 +42,10 @@ namespace Host
                 Array.Copy(args, 3, callArgs, 0, callArgs.Length);
                 object result = Container.Call(service, args[2], callArgs);
                 output.WriteLine("RESULT " + result);
+                // A dialog hands its choice back in public fields (frmLookup's m_sName, m_sRecId): print them.
+                if (service is Form)
+                    foreach (var f in service.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+                        if (f.FieldType == typeof(string)) output.WriteLine("FIELD " + f.Name + " " + f.GetValue(service));
                 return 0;
             }
 
@@ -50,6 +54,8 @@ namespace Host
             if (form == null)
             {
                 output.WriteLine("CREATED " + component.GetType().FullName);
+                // A service joined to session events waits for them (driver "fire ..."; "quit" ends).
+                if (component is SELNONEX.ICSS_SessionEvents && RpcServer.Section("container") != null) Application.Run();
                 return 0;
             }
             Application.Run(form);

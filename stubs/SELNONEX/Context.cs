@@ -127,8 +127,10 @@ namespace CSS_Encounter
         bool Prepared { get; }
         bool Locked { get; }
         string VisitStr { get; }
+        string VisitID { get; }
         string VisitCategory { get; }
         int ProviderIEN { get; }
+        int Provider { get; }
         string ProviderName { get; }
         int Location { get; }
         string LocationName { get; }
@@ -148,8 +150,11 @@ namespace CSS_Encounter
         public bool Prepared { get { return GetBool("Prepared"); } }
         public bool Locked { get { return GetBool("Locked"); } }
         public string VisitStr { get { return Get("VisitStr"); } }
+        /// <summary>The visit IEN: [encounter] VisitID, else piece 4 of VisitStr.</summary>
+        public string VisitID { get { return Get("VisitID", VisitStr.Split(';').Length > 3 ? VisitStr.Split(';')[3] : ""); } }
         public string VisitCategory { get { return Get("VisitCategory"); } }
         public int ProviderIEN { get { return GetInt("ProviderIEN"); } }
+        public int Provider { get { return GetInt("ProviderIEN"); } }
         public string ProviderName { get { return Get("ProviderName"); } }
         public int Location { get { return GetInt("Location"); } }
         public string LocationName { get { return Get("LocationName"); } }
@@ -199,6 +204,7 @@ namespace CSS_Site
     {
         int Handle { get; }
         string LongName { get; }
+        string FacilityID { get; }
     }
 
     [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A41"), CoClass(typeof(SiteClass))]
@@ -210,6 +216,7 @@ namespace CSS_Site
         protected override string SectionName { get { return "site"; } }
         public int Handle { get { return GetInt("Handle"); } }
         public string LongName { get { return Get("LongName"); } }
+        public string FacilityID { get { return Get("FacilityID"); } }
     }
 }
 

@@ -61,6 +61,7 @@ namespace SELNONEX
     {
         int SessionID { get; }
         int HostPort { get; }
+        string SiteName { get; }
         DateTime HostDateTime { get; }
         string CallRPCStr(string RPCName, params object[] Params);
         string CallRPCList(string RPCName, params object[] Params);
@@ -76,6 +77,9 @@ namespace SELNONEX
         void TraceAdd(string Text);
         void TraceBegin(string Text);
         void TraceEnd(string Text);
+        int TraceBegin(string Category, string Text);
+        void TraceAdd(int Handle, string Text, bool Emphasis);
+        void TraceEnd(int Handle);
         bool TraceMode { get; set; }
     }
 
@@ -113,6 +117,9 @@ namespace SELNONEX
             }
         }
 
+        /// <summary>The site's name: [site] LongName.</summary>
+        public string SiteName { get { return new CSS_Site.SiteClass().LongName; } }
+
         public DateTime HostDateTime
         {
             get
@@ -138,14 +145,19 @@ namespace SELNONEX
             return string.Join("\r\n", RpcServer.Call(RPCName, Params));
         }
 
-        /// <summary>Answers at once through the callback's RPCCallback; returns the call's handle.</summary>
+        /// <summary>
+        /// Answers through the callback's RPCCallback and returns the call's handle. On a WinForms UI
+        /// thread the answer comes after the call has returned, as the host's does; elsewhere at once.
+        /// </summary>
         public int CallRPCAsync(string RPCName, object Params, object Callback, bool Abort)
         {
             int handle = ++lastHandle;
             object[] args = Params as object[] ?? (Params == null ? new object[0] : new[] { Params });
             string data = RpcServer.CommaText(RpcServer.Call(RPCName, args));
             var sink = Callback as ICSS_SessionEvents;
-            if (sink != null) sink.RPCCallback(handle, data);
+            var ui = System.Threading.SynchronizationContext.Current as System.Windows.Forms.WindowsFormsSynchronizationContext;
+            if (sink != null && ui != null) ui.Post(delegate { sink.RPCCallback(handle, data); }, null);
+            else if (sink != null) sink.RPCCallback(handle, data);
             return handle;
         }
 
@@ -207,6 +219,17 @@ namespace SELNONEX
         public void TraceAdd(string Text) { Trace.Add(Text); }
         public void TraceBegin(string Text) { Trace.Add(Text); }
         public void TraceEnd(string Text) { Trace.Add(Text); }
+
+        /// <summary>Opens a trace entry (category, title) whose lines TraceAdd adds; returns its handle.</summary>
+        public int TraceBegin(string Category, string Text) { Trace.Add(Category + " " + Text); return Trace.Count; }
+
+        public void TraceAdd(int Handle, string Text, bool Emphasis)
+        {
+            Trace.Add(Text);
+            if (RpcServer.Log != null) RpcServer.Log.WriteLine("TRACE " + Text);
+        }
+
+        public void TraceEnd(int Handle) { }
         public bool TraceMode { get; set; }
 
         /// <summary>Starts a new session on a loaded data file.</summary>

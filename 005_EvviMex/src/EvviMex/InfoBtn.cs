@@ -26,6 +26,23 @@ namespace EvviMex
         public ICSS_Session m_gSession = null;
         public Patient m_gPatient = null;
 
+        /// <summary>
+        /// Readies the service as the host creates it: the account numbers the links are built with
+        /// and the user (CSS_User) they are built for. The host sets m_gSession and m_gSiteId.
+        /// </summary>
+        public InfoBtnSvc()
+        {
+            ButtonAccountNumbers = new Dictionary<string, string>();
+            try
+            {
+                m_gUserId = VCInit.VCUser().Handle.ToString();
+            }
+            catch (Exception)
+            {
+                Utility.ShowError(Keys.ErrorMessages.SiteUserError, Keys.DialogCaptions.ErrorBoxCaption);
+            }
+        }
+
         #region ICSS_SessionEvents Members
         public void Dispose()
         {

@@ -20,6 +20,7 @@ namespace PagedDataHandler
             /// </summary>
             Up = -1,
             Unknown = 0,
+            Same = 0,
             Down = 1
         }
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using NORVOTRO.Model;
 using NORVOTRO.Util;
 using FENLEVEL.VC.Common;
+using FENLEVEL.VC.Controls;
 
 namespace NORVOTRO.Templates
 {

@@ -73,6 +73,46 @@ namespace NORVOTRO.Util
 			return (int.TryParse(data, out result)) ? result : defaultValue;
 		}
 
+		public static int ToIntDef(this string data)
+		{
+			return data.ToIntDef(0);
+		}
+
+		public static bool IsEmpty(this string s)
+		{
+			return string.IsNullOrEmpty(s);
+		}
+
+		public static string Xlate(this string s, string from, string to)
+		{
+			return FENLEVEL.VC.Common.MFunctions.Xlate(s, from, to);
+		}
+
+		public static string DateToFMDateStr(this DateTime date)
+		{
+			return FENLEVEL.VC.Common.DateFunctions.DateToFMDateStr(date);
+		}
+
+		public static string DateToFMDateStr(this string date)
+		{
+			return FENLEVEL.VC.Common.DateFunctions.DateToFMDateStr(date, false);
+		}
+
+		public static double DateToFMDate(this DateTime date)
+		{
+			return FENLEVEL.VC.Common.DateFunctions.DateToFMDate(date);
+		}
+
+		public static double FMDateStrToFMDate(this string fmDate)
+		{
+			return FENLEVEL.VC.Common.DateFunctions.FMDateStrToFMDate(fmDate);
+		}
+
+		public static int EnforceRange(this int value, int lowVal, int hiVal)
+		{
+			return FENLEVEL.VC.Common.Utility.EnforceRange(value, lowVal, hiVal);
+		}
+
 		#region string extensions for better compatibility with Delphi
 
 		public static string Piece(this string data, string delim, int start)

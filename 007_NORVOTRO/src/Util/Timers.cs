@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Linq;
 using NORVOTRO.Interface.Util;
 
 namespace NORVOTRO.Util

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using SELNONEX;
 using CSS_Patient;
 using NORVOTRO.ViewModel;
@@ -15,9 +15,9 @@ using System.Reflection;
 using System.Linq;
 using NORVOTRO.Model;
 using NORVOTRO.Model.Repository;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridSortingEventArgs = Microsoft.Windows.Controls.DataGridSortingEventArgs;
+using DataGrid = System.Windows.Controls.DataGrid;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridSortingEventArgs = System.Windows.Controls.DataGridSortingEventArgs;
 #endregion
 
 namespace NORVOTRO.View

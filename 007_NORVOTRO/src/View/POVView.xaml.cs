@@ -14,7 +14,7 @@ namespace NORVOTRO.View
         /// The cell that received the last left click. Together with _count, it decides whether the
         /// next click on the same cell puts it into edit mode.
         /// </summary>
-        private Microsoft.Windows.Controls.DataGridCell _editingCell;
+        private System.Windows.Controls.DataGridCell _editingCell;
         /// <summary>
         /// Set to 1 when a cell is first clicked through a TextBlock. DockPanel clicks force it to
         /// 2, so a later click on the same cell does not start editing.
@@ -49,7 +49,7 @@ namespace NORVOTRO.View
             else
             {
                 //自分のtypeが伝わって来るためy多分ＤａｔａＧｒｉｄ自体なので、親がＤａｔａＧｒｉｄならば
-                if (sender is Microsoft.Windows.Controls.DataGrid)
+                if (sender is System.Windows.Controls.DataGrid)
                 {
                     while ((dep != null) && !(dep is System.Windows.Controls.TextBox))
                     {
@@ -84,7 +84,7 @@ namespace NORVOTRO.View
 
             // Walks up to the first cell or column header. Clicks outside both leave dep null and
             // stop here.
-            while ((dep != null) && !(dep is Microsoft.Windows.Controls.DataGridCell) && !(dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader))
+            while ((dep != null) && !(dep is System.Windows.Controls.DataGridCell) && !(dep is System.Windows.Controls.Primitives.DataGridColumnHeader))
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
@@ -93,25 +93,25 @@ namespace NORVOTRO.View
 
 
             //ヘッダーなら処理しない
-            if (dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader)
+            if (dep is System.Windows.Controls.Primitives.DataGridColumnHeader)
             {
                 return;
             }
 
             //セルなどなら、ｗｈｉｌｅでたどり、そのたどった親が、セルなら処理するよ。
-            if (dep is Microsoft.Windows.Controls.DataGridCell)
+            if (dep is System.Windows.Controls.DataGridCell)
             {
 
-                var cell = dep as Microsoft.Windows.Controls.DataGridCell;
+                var cell = dep as System.Windows.Controls.DataGridCell;
 
-                while ((dep != null) && !(dep is Microsoft.Windows.Controls.DataGridRow))
+                while ((dep != null) && !(dep is System.Windows.Controls.DataGridRow))
                 {
                     dep = VisualTreeHelper.GetParent(dep);
                 }
 
                 if (dep == null) return;
 
-                var row = dep as Microsoft.Windows.Controls.DataGridRow;
+                var row = dep as System.Windows.Controls.DataGridRow;
 
                 var headertextblock = cell.Column.Header as System.Windows.Controls.TextBlock;
                 // Only columns whose header is a tagged TextBlock get a menu. The tag names the
@@ -269,9 +269,9 @@ namespace NORVOTRO.View
             try
             {
 
-                if (e.OriginalSource.GetType() == typeof(Microsoft.Windows.Controls.DataGridCell))
+                if (e.OriginalSource.GetType() == typeof(System.Windows.Controls.DataGridCell))
                 {
-                    var dg = (Microsoft.Windows.Controls.DataGrid)sender;
+                    var dg = (System.Windows.Controls.DataGrid)sender;
                 }
 
                 var povviewmodel = (POVViewModel)DataContext;
@@ -421,7 +421,7 @@ namespace NORVOTRO.View
             var dep = (System.Windows.DependencyObject)e.OriginalSource;
             if (dep.GetType() == typeof(System.Windows.Documents.Run)) return;
 
-            while ((dep != null) && !(dep is Microsoft.Windows.Controls.DataGridCell) && !(dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader))
+            while ((dep != null) && !(dep is System.Windows.Controls.DataGridCell) && !(dep is System.Windows.Controls.Primitives.DataGridColumnHeader))
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
@@ -430,12 +430,12 @@ namespace NORVOTRO.View
 
 
             //ヘッダーなら処理しない
-            if (dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader)
+            if (dep is System.Windows.Controls.Primitives.DataGridColumnHeader)
             {
                 return;
             }
 
-            var cell = dep as Microsoft.Windows.Controls.DataGridCell;
+            var cell = dep as System.Windows.Controls.DataGridCell;
 
 
             // The first click on a cell, or a click on a different cell, just records that cell
@@ -473,7 +473,7 @@ namespace NORVOTRO.View
 
             var dep = (System.Windows.DependencyObject)e.OriginalSource;
             if (dep.GetType() == typeof(System.Windows.Documents.Run)) return;
-            while ((dep != null) && !(dep is Microsoft.Windows.Controls.DataGridCell) && !(dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader))
+            while ((dep != null) && !(dep is System.Windows.Controls.DataGridCell) && !(dep is System.Windows.Controls.Primitives.DataGridColumnHeader))
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
@@ -482,12 +482,12 @@ namespace NORVOTRO.View
 
 
             //ヘッダーなら処理しない
-            if (dep is Microsoft.Windows.Controls.Primitives.DataGridColumnHeader)
+            if (dep is System.Windows.Controls.Primitives.DataGridColumnHeader)
             {
                 return;
             }
 
-            var cell = dep as Microsoft.Windows.Controls.DataGridCell;
+            var cell = dep as System.Windows.Controls.DataGridCell;
 
             if (_editingCell == null)
             {
@@ -523,7 +523,7 @@ namespace NORVOTRO.View
 
         private void Row_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            var row = e.Source as Microsoft.Windows.Controls.DataGridRow;
+            var row = e.Source as System.Windows.Controls.DataGridRow;
             if (row != null)
             {
                 // Focuses the row under the mouse and saves its background so MouseLeave can
@@ -537,7 +537,7 @@ namespace NORVOTRO.View
 
         private void Row_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            var row = e.Source as Microsoft.Windows.Controls.DataGridRow;
+            var row = e.Source as System.Windows.Controls.DataGridRow;
             if (row != null) row.Background = _oldColor;
         }
 

@@ -271,7 +271,7 @@ namespace NORVOTRO.View
 			if ( template.FExpanded )
 				return;
 
-			if ( template.FChildren != Template.ExpandState.Never )
+			if ( template.FChildren != TemplateChildren.TcNone )
 			{
 				try
 				{

@@ -3,6 +3,7 @@ namespace NORVOTRO.ViewModel
     using NORVOTRO.Base;
     using NORVOTRO.Interface.ViewModel;
     using NORVOTRO.Model;
+    using Repository = NORVOTRO.Model.Repository;
     using NORVOTRO.Templates;
     using NORVOTRO.Util;
     using NORVOTRO.View;

@@ -1,5 +1,4 @@
 using NORVOTRO.Model;
-using NORVOTRO.Model.PickList;
 using NORVOTRO.Model.Repository;
 using NORVOTRO.Util;
 using NORVOTRO.View;
@@ -2181,7 +2180,7 @@ namespace NORVOTRO.ViewModel
                                Laterality = pl.Laterality,
                                Location = Site.Handle.ToString(),
                                ProblemID = ProblemRepos.GetProblemID(Patient.Handle),
-                               RequireAbNorm = ProblemRepos.GetShowAbNorm(pl.SNOMEDDescID),
+                               RequireAbNorm = ProblemRepos.GetShowAbNorm(pl.SNOMEDDescID, "N"),
                                RequireLaterality = pl.RequireLaterality,
                                SNOMEDConceptID = pl.SNOMEDConceptID,
                                SNOMEDDesc = pl.SNOMEDDesc,

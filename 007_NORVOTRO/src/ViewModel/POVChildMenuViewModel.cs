@@ -873,7 +873,7 @@ namespace NORVOTRO.ViewModel
 		private void InactivatePlanningInstruction(string comment, Action callback)
 		{
 			string briefDesc = CellName == "Goal" ? "Inactivated a goal note." : "Inactivated a care planning instruction.";
-			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlanningInstruction;
+			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlan;
 
 			// These fields are written onto the cached TargetPI itself, not a copy, so the
 			// selected item keeps the new provider, patient and event values.
@@ -929,7 +929,7 @@ namespace NORVOTRO.ViewModel
 			if (operationResult.StatusOk.HasValue && operationResult.StatusOk.Value)
 			{
 				string briefDesc = CellName == "Goal" ? "Deleted a goal note." : "Deleted a care planning instruction.";
-				InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlanningInstruction;
+				InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlan;
 
 				// The Clone becomes the snapshot's new-state item. OldPlanningInstruction, set
 				// just below, is TargetPI itself, so the assignments after it also change the
@@ -1391,7 +1391,7 @@ namespace NORVOTRO.ViewModel
 		private bool ReplacePlanningInstruction(string replacingText, PlanningInstruction oldPI, Action callback)
 		{
 			string briefDesc = CellName == "Goal" ? "Replaced a goal note." : "Replaced a care planning instruction.";
-			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlanningInstruction;
+			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlan;
 			string localText = replacingText;
 			PlanningInstruction pi = new PlanningInstruction
 			{
@@ -1500,7 +1500,7 @@ namespace NORVOTRO.ViewModel
 		private void AddPlanningInstruction(string enteredText, Action callback)
 		{
 			string briefDesc = CellName == "Goal" ? "Created a goal note." : "Created a care planning instruction.";
-			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlanningInstruction;
+			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlan;
 			string localText = enteredText;
 			PlanningInstruction pi = new PlanningInstruction
 			{
@@ -1652,7 +1652,7 @@ namespace NORVOTRO.ViewModel
 		private void DirectUnsignedDeletePlanningInstruction(Action callback)
 		{
 			string briefDesc = CellName == "Goal" ? "Deleted a goal note." : "Deleted a care planning instruction.";
-			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlanningInstruction;
+			InstructionType instructionType = CellName == "Goal" ? InstructionType.GoalNote : InstructionType.CarePlan;
 			long instructionIEN = CellName == "Goal" ? POVVM.SelectedProblemViewModel.SelectedGoalNote.IEN : POVVM.SelectedProblemViewModel.SelectedCarePlan.IEN;
 
 			var operationResult = Model.Repository.ProblemRepos.DeleteInstruction(instructionType, instructionIEN);

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using NORVOTRO.View;
 using NORVOTRO.Model.Repository;
 using System.Windows;
-using CdlToolkitControls.ViewModel.DynamicCdl;
 
 namespace NORVOTRO.ViewModel
 {    
@@ -147,7 +146,6 @@ namespace NORVOTRO.ViewModel
         /// <summary>
         /// Loaded once, but the selection marks below are reapplied on every read.
         /// </summary>
-        private ObservableCollection<EducationRecord> _edSubtopics;
 
         public ObservableCollection<EducationRecord> EdSubtopics
         {
@@ -185,7 +183,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private IEnumerable<string> _educationSummary;
 
         public IEnumerable<string> EducationSummary
         {
@@ -213,7 +210,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private NORVOTRO.Model.QualifierRecord _selectedEpisodicity;
 
         public NORVOTRO.Model.QualifierRecord SelectedEpisodicity
         {
@@ -245,7 +241,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private EpisodicityResolution _episodicityResolution;
 
         public EpisodicityResolution EpisodicityResolution
         {
@@ -253,7 +248,6 @@ namespace NORVOTRO.ViewModel
             set { _episodicityResolution = value; }
         }
 
-        private NORVOTRO.Model.QualifierRecord _episodicitySaved;
 
         public NORVOTRO.Model.QualifierRecord EpisodicitySaved
         {
@@ -286,7 +280,6 @@ namespace NORVOTRO.ViewModel
         }
 
 
-        private IList<POVRecord> _existingPOVs;
 
         public IList<POVRecord> ExistingPOVs
         {
@@ -347,7 +340,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private bool _findingAbnormal;
 
         public bool FindingAbnormal
         {
@@ -376,7 +368,6 @@ namespace NORVOTRO.ViewModel
             get { return MVM.FindingAbnormalHint; }
         }
 
-        private bool _findingNormal;
 
         public bool FindingNormal
         {
@@ -403,7 +394,6 @@ namespace NORVOTRO.ViewModel
             get { return MVM.FindingNormalHint; }
         }
 
-        private List<QualifierRecord> _findingSites = new List<QualifierRecord>();
 
         public List<QualifierRecord> FindingSites
         {
@@ -424,7 +414,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private bool _findingUnspecified;
 
         public bool FindingUnspecified
         {
@@ -520,7 +509,7 @@ namespace NORVOTRO.ViewModel
                                 CloseCallback(null);
                             }
                         }
-                        this.DoEvents();
+                        DoEvents();
 
                     }
                     catch (Exception ex)
@@ -571,7 +560,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private bool _hasClinicalCourses;
 
         public bool HasClinicalCourses
         {
@@ -594,7 +582,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private bool _hasFindingSites;
 
         public bool HasFindingSites
         {
@@ -823,7 +810,6 @@ namespace NORVOTRO.ViewModel
             get { return Problem.IsDBInpatientDx; }
         }
 
-        private bool _isExpanded;
 
         public bool IsExpanded
         {
@@ -961,7 +947,6 @@ namespace NORVOTRO.ViewModel
             }
         }
 
-        private bool _inEditMode;
 
         public bool InEditMode
         {

@@ -9,23 +9,13 @@ using System.Runtime.InteropServices;
 using System.Windows.Input;
 using System.Windows;
 
-using vc = vcCommon.vcCommon;
 
 using NORVOTRO.View.PickList;
 using NORVOTRO.ViewModel.PickList;
-using NORVOTRO.ViewModel.QualifierVM;
 using NORVOTRO.Model;
 using NORVOTRO.Base;
 using NORVOTRO.Model.Repository;
-using NORVOTRO.PL_Interface;
 using NORVOTRO.Interface.ViewModel;
-using NORVOTRO.PL_Interface.ViewModel;
-using NORVOTRO.Model.POCO;
-using NORVOTRO.View.Qualifier;
-using NORVOTRO.Model.ScreenSaver;
-using NORVOTRO.View.Info;
-using NORVOTRO.ViewModel.InstructionsVM;
-using NORVOTRO.ViewModel.InfoVM;
 
 namespace NORVOTRO.ViewModel
 {

@@ -12,8 +12,6 @@ using NORVOTRO.Base;
 using NORVOTRO.Interface.View;
 using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
-using NORVOTRO.Model.SELNONEX;
-using NORVOTRO.Model.CSS_Patient;
 using NORVOTRO.Model.Repository;
 using NORVOTRO.Util;
 using NORVOTRO.View;

@@ -10,11 +10,8 @@ using NORVOTRO.Base;
 using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
 using NORVOTRO.Model.Repository;
-using NORVOTRO.Properties;
-using NORVOTRO.Properties_Validation_and_Error_Handling;
 using NORVOTRO.Util;
 using NORVOTRO.View;
-using NORVOTRO.ViewModel.Helper;
 using FENLEVEL.VC.Common;
 
 #endregion

@@ -12,6 +12,7 @@ using NORVOTRO.Base;
 using NORVOTRO.View;
 using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
+using Repository = NORVOTRO.Model.Repository;
 using SELNONEX;
 using CSS_Encounter;
 using CSS_Patient;

@@ -86,8 +86,8 @@ namespace NORVOTRO.ViewModel
                         String str = (string)cp;
                         TemplateViewModel vm = new TemplateViewModel
                         {
-                            TemplateID = Piece(str, "^", 1),
-                            Title = Piece(str, "^", 2) + " Template"
+                            TemplateID = str.Piece("^", 1),
+                            Title = str.Piece("^", 2) + " Template"
                         };
                         // When no template text is available, the dialog is never shown and
                         // NewText stays as it was.
@@ -105,7 +105,7 @@ namespace NORVOTRO.ViewModel
                             vm.Template.FDialog = true;
                             vm.Template.FRealType = TemplateType.TtGroup;
                             // embed the Boilerplate in the Template
-                            String s = vm.Template.Text;
+                            var s = vm.Template.Text;
                         }
 
                         // The callback is set before ShowDialog because ShowDialog blocks until

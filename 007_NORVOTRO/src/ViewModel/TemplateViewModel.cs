@@ -7,7 +7,6 @@ using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
 using NORVOTRO.Model.Repository;
 using NORVOTRO.Util;
-using NORVOTRO.Util.Notes;
 using NORVOTRO.View;
 using System.Collections.Generic;
 using NORVOTRO.Templates;

@@ -64,7 +64,7 @@ namespace NORVOTRO.Model.Repository
             return string.Join("^", rowData);
         }
 
-        public static ObservableCollection<PickListRecord> LoadPickLists(int locIEN, int prvIEN, int mgrIEN, bool showAll, int prefFileNum, bool clearCache = false)
+        public static ObservableCollection<PickListRecord> LoadPickLists(int locIEN, int prvIEN, int mgrIEN, bool showAll, int prefFileNum = 0, bool clearCache = false)
         {
             try
             {

@@ -408,8 +408,8 @@ namespace NORVOTRO.Model.Repository
                             result.Contains("Undefined episodicity") ? "Undefined episodicity" : "",
                     ICD = result.Piece("^", 5),
                     FindingFlag = result.Piece("^", 28),
-                    AsthmaControl = result.Piece(result.Piece("^", 20), ";", 2),
-                    AsthmaIEN = result.Piece(result.Piece("^", 20), ";", 1).ToIntDef(0),
+                    AsthmaControl = result.Piece("^", 20).Piece(";", 2),
+                    AsthmaIEN = result.Piece("^", 20).Piece(";", 1).ToIntDef(0),
                     SelectedHealing = new HealingRecord(result.Piece("^", 30))
                 };
                 // A healing counts as selected only when it has a concept ID.

@@ -76,7 +76,7 @@ namespace NORVOTRO.ViewModel.PickList
                                          // msg output is not used.
                                          var proceedSave = BaseViewModel.ConfirmMessage((Group == "") ? "Clear Group" : "Set Group", (Group == "") ? "Clear Group" : "Group: " + Group,
                                              "Are you sure you want to " + ((Group == "") ? "clear" : "save") + " the Group?"
-                                                 , out msg);
+                                                 , out msg, false);
                                          // If the user declines, the callback is not run and the
                                          // dialog stays open.
                                          if (proceedSave)

@@ -7,7 +7,6 @@ using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
 using NORVOTRO.Model.Repository;
 using NORVOTRO.Util;
-using NORVOTRO.View.Login;
 using NORVOTRO.View.PickList;
 using FENLEVEL.VC.Common;
 

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using NORVOTRO.Attribute;
 using NORVOTRO.Base;
 using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Model;
-using NORVOTRO.Model.Constant;
 using NORVOTRO.Model.Repository;
-using NORVOTRO.Requirement;
 using NORVOTRO.Util;
-using CSS_SiteRepository.SiteRepository;
 
 namespace NORVOTRO.ViewModel.PickList
 {
@@ -32,7 +28,7 @@ namespace NORVOTRO.ViewModel.PickList
                        // The picker works on a copy through ref. The property is updated only when
                        // the picker returns true, so a cancelled picker leaves the current value
                        // unchanged.
-                       if (GetInputViewEventHandlers.ExecuteCommand(null, "Location", GetInputViewEventHandlers.HospitalLocationsDataHandler, (int)GetInputViewEventHandlers.InputViews.Select, ref stringId))
+                       if (GetInputViewEventHandlers.ExecuteCommand(null, "Location", GetInputViewEventHandlers.HospitalLocationsDataHandler, 44, ref stringId))
                            HospitalLocation = stringId;
                    },
                    param =>
@@ -49,7 +45,7 @@ namespace NORVOTRO.ViewModel.PickList
                 return GetCommand("GetClinicStopCommand", param =>
                 {
                     var stringId = ClinicStop;
-                    if (GetInputViewEventHandlers.ExecuteCommand(null, "Clinic", GetInputViewEventHandlers.ClinicalStopsDataHandler, (int)GetInputViewEventHandlers.InputViews.Select, ref stringId))
+                    if (GetInputViewEventHandlers.ExecuteCommand(null, "Clinic", GetInputViewEventHandlers.ClinicalStopsDataHandler, 44, ref stringId))
                         ClinicStop = stringId;
                 },
                 param =>
@@ -66,7 +62,7 @@ namespace NORVOTRO.ViewModel.PickList
                 return GetCommand("GetProviderCommand", param =>
                 {
                      var stringId = Provider;
-                     if (GetInputViewEventHandlers.ExecuteCommand(null, "Provider", GetInputViewEventHandlers.ProvidersDataHandler, (int)GetInputViewEventHandlers.InputViews.Select, ref stringId))
+                     if (GetInputViewEventHandlers.ExecuteCommand(null, "Provider", GetInputViewEventHandlers.ProvidersDataHandler, 44, ref stringId))
                          Provider = stringId;
                 },
                 param =>
@@ -83,7 +79,7 @@ namespace NORVOTRO.ViewModel.PickList
                 return GetCommand("GetProviderClassCommand", param =>
                 {
                     var stringId = ProviderClass;
-                    if (GetInputViewEventHandlers.ExecuteCommand(null, "Provider Class", GetInputViewEventHandlers.ProviderClassesDataHandler, (int)GetInputViewEventHandlers.InputViews.Select, ref stringId))
+                    if (GetInputViewEventHandlers.ExecuteCommand(null, "Provider Class", GetInputViewEventHandlers.ProviderClassesDataHandler, 44, ref stringId))
                         ProviderClass = stringId;
                 },
                 param =>

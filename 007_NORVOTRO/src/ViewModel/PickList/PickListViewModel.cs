@@ -230,7 +230,7 @@ namespace NORVOTRO.ViewModel.PickList
                     if (problem != null)
                     {
                         string whynot;
-                        if (ConfirmMessage("Concept ID match found in Problem List", problem.SNOMEDDesc + " - already exists in the Problem List with description - " + ((problem.ProviderText == "") ? problem.SNOMEDDesc : problem.ProviderText), "Do you want to change the problem description to - " + _selectedItem.SNOMEDDesc + " ?", out whynot))
+                        if (ConfirmMessage("Concept ID match found in Problem List", problem.SNOMEDDesc + " - already exists in the Problem List with description - " + ((problem.ProviderText == "") ? problem.SNOMEDDesc : problem.ProviderText), "Do you want to change the problem description to - " + _selectedItem.SNOMEDDesc + " ?", out whynot, false))
                         {
                             _selectedItem.InUse = true;
                         }

@@ -33,8 +33,7 @@ namespace FENLEVEL.VC.ActiveForms
                 FCaptured = false;
                 pnlButton.Capture = false;
                 Down = false;
-                if(pnlButton.ClientRectangle.Contains(new Point(e.X, e.Y)))
-                    OnClick(e);
+                // The release over the panel clicks it through pnlButton_Click.
                 // With FCaptured now false and FOverButton cleared, this re-detects hover and
                 // retakes capture if the pointer is still inside.
                 pnlButton_MouseMove(sender, e);

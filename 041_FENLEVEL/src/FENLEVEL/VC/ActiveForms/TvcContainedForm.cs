@@ -91,6 +91,8 @@ namespace FENLEVEL.VC.ActiveForms
 
       FContainedForm = containedFormClass;
 
+      // A form must stop being top-level before a control can hold it.
+      FContainedForm.TopLevel = false;
       FContainedForm.Dock = DockStyle.Fill;
       FContainedForm.Parent = this;
 
@@ -101,13 +103,17 @@ namespace FENLEVEL.VC.ActiveForms
       {
         ToolButtonEx tb;
 
-        // Buttons are added from the last menu item downward, each dropping down that item's menu.
-        for (int i = FContainedForm.Menu.MenuItems.Count - 1; i > 0; i--)
+        // Buttons are made from the last menu item downward, each put in front of the others so
+        // they keep the menu's order, and each drops down that item's menu.
+        for (int i = FContainedForm.Menu.MenuItems.Count - 1; i >= 0; i--)
         {
           tb = new ToolButtonEx();
-          tbMenuBar.Buttons.Add(tb);
-          tb.DropDownMenu = FContainedForm.Menu.MenuItems[i];
-          tb.Style = ToolBarButtonStyle.PushButton;
+          tbMenuBar.Buttons.Insert(0, tb);
+          tb.Text = FContainedForm.Menu.MenuItems[i].Text;
+          // A drop-down button takes a context menu: it gets a copy of the menu item's items.
+          tb.DropDownMenu = new ContextMenu();
+          tb.DropDownMenu.MergeMenu(FContainedForm.Menu.MenuItems[i]);
+          tb.Style = ToolBarButtonStyle.DropDownButton;
         }
 
         // The toolbar is shown only when the hosted form has a main menu.

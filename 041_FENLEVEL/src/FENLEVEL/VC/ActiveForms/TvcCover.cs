@@ -141,7 +141,7 @@ public class TvcCover : TvcListView, IvcCover, CSS_Patient.ICSS_PatientEvents, S
 	}
   //--------------------------------------
 
-  protected void UpdateDisplay()
+  protected override void UpdateDisplay()
 	{
 		DataNeedsUpdate = false;
 

@@ -48,6 +48,7 @@ namespace FENLEVEL.VC.ActiveForms
 			// The ListView was just created and is empty, so this starts ItemList with zero
 			// capacity.
 			ItemList = new ArrayList(lvItems.Items.Count);
+			lvItems.ListViewItemSorter = new ItemComparer(this);
 			pnlStatus.Height = this.pnlCaptionBar.Height;
 			pnlStatus.Left = 2;
 			// This uses the form's own Left value, not the label's, for both the offset and the
@@ -165,13 +166,13 @@ namespace FENLEVEL.VC.ActiveForms
             mnuRefresh.Name = "contextMenuStrip1";
             mnuRefresh.ShowImageMargin = false;
             mnuRefresh.Size = new System.Drawing.Size(99, 26);
-            mnuRefresh.Click += new System.EventHandler(mnuRefresh_Click);
             // 
             // refreshToolStripMenuItem
             // 
             refreshToolStripMenuItem.Name = "refreshToolStripMenuItem";
             refreshToolStripMenuItem.Size = new System.Drawing.Size(98, 22);
             refreshToolStripMenuItem.Text = "Refresh";
+            refreshToolStripMenuItem.Click += new System.EventHandler(mnuRefresh_Click);
             // 
             // panel3
             // 
@@ -500,9 +501,9 @@ namespace FENLEVEL.VC.ActiveForms
 			// An empty reply keeps the handle pending and leaves the list unchanged.
 			if(String.IsNullOrEmpty(Data)) return;
 			AsyncHandle = 0;
-			ItemList.Clear();
-			// The reply is comma-separated, with one record per element.
-			ItemList.AddRange(Data.Split(','));
+			// The reply is comma text, with one record per element (quoted where it holds a
+			// comma or space).
+			Utility.CommaTextToList(Data, ItemList);
 			RefreshList();
 		}
 
@@ -626,7 +627,39 @@ namespace FENLEVEL.VC.ActiveForms
 
 		private void lvItems_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
 		{
+			// Another column sorts ascending; a second click on the sorted column turns the order round.
+			if(HeaderSortColumn != e.Column)
+				lvItems.Sorting = SortOrder.Ascending;
+			else
+				lvItems.Sorting = lvItems.Sorting == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
 			HeaderSortColumn = e.Column;
+			lvItems.Sort();
+		}
+
+		/// <summary>
+		/// Orders rows by the text of the header sort column (the first column when none is
+		/// chosen), in the list's Sorting direction.
+		/// </summary>
+		private class ItemComparer : IComparer
+		{
+			private TvcListView FView;
+
+			public ItemComparer(TvcListView view)
+			{
+				FView = view;
+			}
+
+			public int Compare(object x, object y)
+			{
+				int col = Math.Max(FView.HeaderSortColumn, 0);
+				int result = String.Compare(Cell((ListViewItem)x, col), Cell((ListViewItem)y, col), StringComparison.CurrentCulture);
+				return FView.lvItems.Sorting == SortOrder.Descending ? -result : result;
+			}
+
+			private static string Cell(ListViewItem item, int col)
+			{
+				return col < item.SubItems.Count ? item.SubItems[col].Text : "";
+			}
 		}
 
         private void vcListView_Paint(object sender, PaintEventArgs e)
