@@ -80,10 +80,10 @@ namespace GalvoZa.CALRENOR.POCLab
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (gSession != null) { Marshal.ReleaseComObject(gSession); gSession = null; }
-            if (gUser != null) { Marshal.ReleaseComObject(gUser); gUser = null; }
-            if (gPatient != null) { Marshal.ReleaseComObject(gPatient); gPatient = null; }
-            if (gEncounter != null) { Marshal.ReleaseComObject(gEncounter); gEncounter = null; }
+            if (gSession != null) { if (Marshal.IsComObject(gSession)) Marshal.ReleaseComObject(gSession); gSession = null; }
+            if (gUser != null) { if (Marshal.IsComObject(gUser)) Marshal.ReleaseComObject(gUser); gUser = null; }
+            if (gPatient != null) { if (Marshal.IsComObject(gPatient)) Marshal.ReleaseComObject(gPatient); gPatient = null; }
+            if (gEncounter != null) { if (Marshal.IsComObject(gEncounter)) Marshal.ReleaseComObject(gEncounter); gEncounter = null; }
 
             if (disposing && (components != null)) components.Dispose();
             base.Dispose(disposing);

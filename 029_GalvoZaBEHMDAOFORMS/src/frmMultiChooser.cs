@@ -8,7 +8,7 @@ using System.ComponentModel;
 
 using GalvoZa.BEH.DATA;
 using GalvoZa.BEH.MDAO;
-using GalvoZa.BEH.MDAO.Functions;
+using GalvoZa.BEH;
 
 using FENLEVEL.VC.Common;
 

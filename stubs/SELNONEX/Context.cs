@@ -57,7 +57,7 @@ namespace CSS_Patient
         string HRN { get; }
         string Sex { get; }
         DateTime DOB { get; }
-        string Age { get; }
+        int Age { get; }
         string SSN { get; }
     }
 
@@ -73,7 +73,7 @@ namespace CSS_Patient
         public string HRN { get { return Get("HRN"); } }
         public string Sex { get { return Get("Sex"); } }
         public DateTime DOB { get { return GetDate("DOB"); } }
-        public string Age { get { return Get("Age"); } }
+        public int Age { get { return GetInt("Age"); } }
         public string SSN { get { return Get("SSN"); } }
     }
 }

@@ -2146,10 +2146,10 @@ namespace NORVOTRO.ViewModel
         {
             try
             {
-                Marshal.ReleaseComObject(Encounter.Enc);
+                if (Marshal.IsComObject(Encounter.Enc)) Marshal.ReleaseComObject(Encounter.Enc);
                 _visitContext?.Dispose();
                 _visitEventTracker?.Dispose();
-                Marshal.ReleaseComObject(Session);
+                if (Marshal.IsComObject(Session)) Marshal.ReleaseComObject(Session);
                 VCInit.ReleaseAll();
             }
             catch (Exception ex)

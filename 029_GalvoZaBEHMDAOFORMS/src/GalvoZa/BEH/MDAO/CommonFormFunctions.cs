@@ -2,10 +2,11 @@ using System;
 using System.Collections.Specialized;
 using System.Windows.Forms;
 using SELNONEX;
-using MDAOFunctions;
+using GalvoZa.BEH;
 using vcPrint;
 using FENLEVEL.VC.Common;
 using GalvoZa.BEH.DATA;
+using GalvoZa.BEH.MDAO.FORMS;
 
 namespace GalvoZa.BEH.MDAO
 	{
@@ -135,7 +136,7 @@ namespace GalvoZa.BEH.MDAO
 		/*******************************************************************************
 		* Function MultiChoose *
 		*******************************************************************************/
-		public HybridDictionary MultiChoose(ref ICSS_Session gSession, MDAOFunctions.MultiChooserType DataType, bool blGetNotes, IWin32Window Owner)
+		public HybridDictionary MultiChoose(ref ICSS_Session gSession, CommonFormFunctions.MultiChooserType DataType, bool blGetNotes, IWin32Window Owner)
 			{
 			// This overload reports cancel, an empty selection and an error the same way: every
 			// one returns null, and only a non-empty selection returns items.
@@ -186,7 +187,7 @@ namespace GalvoZa.BEH.MDAO
 		/*******************************************************************************
 		* Function MultiChoose *
 		*******************************************************************************/
-		public HybridDictionary MultiChoose(ref ICSS_Session gSession, MDAOFunctions.MultiChooserType DataType, bool blGetNotes, HybridDictionary ExistingData, IWin32Window Owner)
+		public HybridDictionary MultiChoose(ref ICSS_Session gSession, CommonFormFunctions.MultiChooserType DataType, bool blGetNotes, HybridDictionary ExistingData, IWin32Window Owner)
 			{
 			// Unlike the overload above, this one marks cancel and error with sentinel entries, so
 			// callers can tell them apart from an empty selection.
