@@ -117,12 +117,12 @@ namespace GalvoZa.BEH.MDAO.FORMS
 			// makes a second Dispose skip them.
 			if(xSession != null)
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(xSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
 				xSession = null;
 			}
 			if(xPatient != null)
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(xPatient);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(xPatient)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xPatient);
 				xPatient = null;
 			}
 			if( disposing )

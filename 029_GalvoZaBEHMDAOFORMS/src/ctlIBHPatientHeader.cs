@@ -47,14 +47,14 @@ namespace GalvoZa.BEH.MDAO.FORMS {
             {
                 // Both COM references are released explicitly because the garbage collector alone
                 // would hold them until finalization.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
                 xSession = null;
             }
 
 
             if (xPatient != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xPatient);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(xPatient)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xPatient);
                 xPatient = null;
             }
 

@@ -277,12 +277,12 @@ namespace GalvoZa.BEH.MDAO.FORMS
 			{
 				if((object)mFile != null)
 				{
-					Marshal.ReleaseComObject(mFile);
+					if (Marshal.IsComObject(mFile)) Marshal.ReleaseComObject(mFile);
 					mFile = null;
 				}
 				if((object)xServer != null)
 				{
-					Marshal.ReleaseComObject(xServer);
+					if (Marshal.IsComObject(xServer)) Marshal.ReleaseComObject(xServer);
 					xServer = null;
 				}
 			}

@@ -123,7 +123,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
                 // Decrements the runtime callable wrapper's count for the session passed in by
                 // reference, so a caller holding the same wrapper must not use it after this form
                 // is disposed.
-                Marshal.ReleaseComObject(xSession);
+                if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
                 xSession = null;
             }
 

@@ -66,7 +66,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 					// The session was passed in by the caller, yet it is released here, so the
 					// caller's reference to the same object must not be used after this form is
 					// disposed.
-					Marshal.ReleaseComObject(xSession);
+					if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
 					xSession = null;
 				}
 				if(components != null) components.Dispose();

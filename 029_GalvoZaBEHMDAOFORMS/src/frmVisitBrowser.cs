@@ -1011,7 +1011,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 			finally
 			{
 				// Release the print manager that we created:
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(VCPrintMNGR);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(VCPrintMNGR)) System.Runtime.InteropServices.Marshal.ReleaseComObject(VCPrintMNGR);
 				VCPrintMNGR = null;
 			}
 		}

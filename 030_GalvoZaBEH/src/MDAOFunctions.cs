@@ -248,12 +248,12 @@ namespace GalvoZa.BEH
             {
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
             }
@@ -334,12 +334,12 @@ namespace GalvoZa.BEH
             {
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
             }
@@ -472,12 +472,12 @@ namespace GalvoZa.BEH
             {
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
             }
@@ -658,12 +658,12 @@ namespace GalvoZa.BEH
             {
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
             }
@@ -753,7 +753,7 @@ namespace GalvoZa.BEH
             {
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
             }
@@ -876,12 +876,12 @@ namespace GalvoZa.BEH
             {
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
             }
@@ -975,12 +975,12 @@ namespace GalvoZa.BEH
             {
                 if(objMFile != null)
                 {
-					Marshal.ReleaseComObject(objMFile);
+					if (Marshal.IsComObject(objMFile)) Marshal.ReleaseComObject(objMFile);
                     objMFile = null;
                 }
                 if(objServer != null)
                 {
-					Marshal.ReleaseComObject(objServer);
+					if (Marshal.IsComObject(objServer)) Marshal.ReleaseComObject(objServer);
                     objServer = null;
                 }
             }

@@ -1021,7 +1021,7 @@ namespace GalvoZa.BEH
 		{
 			if (xSession != null)
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(xSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
 				xSession = null;
 			}
 

@@ -723,31 +723,31 @@ namespace GalvoZa.BEH
             SPTLib = null;
             if (xSession != null)
             {
-                Marshal.ReleaseComObject(xSession);
+                if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
                 xSession = null;
             }
 
             if (xUser != null)
             {
-                Marshal.ReleaseComObject(xUser);
+                if (Marshal.IsComObject(xUser)) Marshal.ReleaseComObject(xUser);
                 xUser = null;
             }
 
             if (xPatient != null)
             {
-                Marshal.ReleaseComObject(xPatient);
+                if (Marshal.IsComObject(xPatient)) Marshal.ReleaseComObject(xPatient);
                 xPatient = null;
             }
 
             if (MCServer != null)
             {
-                Marshal.ReleaseComObject(MCServer);
+                if (Marshal.IsComObject(MCServer)) Marshal.ReleaseComObject(MCServer);
                 MCServer = null;
             }
 
             if (MCFile != null)
             {
-                Marshal.ReleaseComObject(MCFile);
+                if (Marshal.IsComObject(MCFile)) Marshal.ReleaseComObject(MCFile);
                 MCFile = null;
             }
 
@@ -3429,7 +3429,7 @@ namespace GalvoZa.BEH
         {
             if (MCServer != null)
             {
-                Marshal.ReleaseComObject(MCServer);
+                if (Marshal.IsComObject(MCServer)) Marshal.ReleaseComObject(MCServer);
                 MCServer = null;
             }
 

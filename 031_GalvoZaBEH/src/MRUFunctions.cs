@@ -295,9 +295,9 @@ namespace GalvoZa.BEH
             {
                 // Each call creates its own server and file COM objects, and they are released
                 // here on every exit path.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(UserFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
                 UserFile = null;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(GLOBALObj)) System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
                 GLOBALObj = null;
             }
         }
@@ -482,9 +482,9 @@ namespace GalvoZa.BEH
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(GLOBALObj)) System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
                 GLOBALObj = null;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(UserFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
                 UserFile = null;
             }
         }
@@ -536,9 +536,9 @@ namespace GalvoZa.BEH
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(GLOBALObj)) System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
                 GLOBALObj = null;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(UserFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
                 UserFile = null;
             }
         }
@@ -599,12 +599,12 @@ namespace GalvoZa.BEH
             {
                 if (GLOBALObj != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(GLOBALObj)) System.Runtime.InteropServices.Marshal.ReleaseComObject(GLOBALObj);
                     GLOBALObj = null;
                 }
                 if (UserFile != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(UserFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(UserFile);
                     UserFile = null;
                 }
             }

@@ -110,7 +110,7 @@ namespace GalvoZa.BEH
 			}
 			finally
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(mFileDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
 				mFileDSL = null;
 			}
 		}
@@ -278,9 +278,9 @@ namespace GalvoZa.BEH
 			}
 			finally
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(mFileDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
 				mFileDSL = null;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(mServerDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
 				mServerDSL = null;
 			}
 			
@@ -356,7 +356,7 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((mServerDSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(mServerDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
 					mServerDSL = null;
 				}
 			}
@@ -454,10 +454,10 @@ namespace GalvoZa.BEH
 			}
 			finally
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(csserv_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
 				csserv_DSL = null;
 				if ((mServerDSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(mServerDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
 					mServerDSL = null;
 				}
 			}
@@ -534,9 +534,9 @@ namespace GalvoZa.BEH
 			}
 			finally
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(mFileDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
 				mFileDSL = null;
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(mServerDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
 				mServerDSL = null;
 			}
 			
@@ -566,11 +566,11 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((csserv_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(csserv_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
 					csserv_DSL = null;
 				}
 				if ((cssusr_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cssusr_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
 					cssusr_DSL = null;
 				}
 			}
@@ -626,12 +626,12 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((csserv_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(csserv_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
 
 					csserv_DSL = null;
 				}
 				if ((cssusr_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cssusr_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
 
 					cssusr_DSL = null;
 				}
@@ -662,11 +662,11 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((csserv_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(csserv_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
 					csserv_DSL = null;
 				}
 				if ((cssusr_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cssusr_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
 					cssusr_DSL = null;
 				}
 			}
@@ -705,11 +705,11 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((csserv_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(csserv_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(csserv_DSL);
 					csserv_DSL = null;
 				}
 				if ((cssusr_DSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(cssusr_DSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cssusr_DSL);
 					cssusr_DSL = null;
 				}
 			}
@@ -816,11 +816,11 @@ namespace GalvoZa.BEH
 			finally
 			{
 				if ((mFileDSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(mFileDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFileDSL);
 					mFileDSL = null;
 				}
 				if ((mServerDSL != null)) {
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(mServerDSL)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mServerDSL);
 					mServerDSL = null;
 				}
 			}

@@ -197,13 +197,13 @@ namespace GalvoZa.BEH
 				// is not used to build or send the message.
 				if (Session != null)
 				{
-					Marshal.ReleaseComObject(Session);
+					if (Marshal.IsComObject(Session)) Marshal.ReleaseComObject(Session);
 					Session = null;
 				}	// if (Session ...
 
 				if (VIMObj != null)
 				{
-					Marshal.ReleaseComObject(VIMObj);
+					if (Marshal.IsComObject(VIMObj)) Marshal.ReleaseComObject(VIMObj);
 					VIMObj = null;
 				}	// if (VIMObj ...
 			}	// try
@@ -387,13 +387,13 @@ namespace GalvoZa.BEH
 				// Server and MFile are released on every path, including the early false returns.
 				if (Server != null)
 				{
-					Marshal.ReleaseComObject(Server);
+					if (Marshal.IsComObject(Server)) Marshal.ReleaseComObject(Server);
 					Server = null;
 				}	// if (Server ...
 
 				if (MFile != null)
 				{
-					Marshal.ReleaseComObject(MFile);
+					if (Marshal.IsComObject(MFile)) Marshal.ReleaseComObject(MFile);
 					MFile = null;
 				}	// if (MFile ...
 			}	// try
@@ -509,7 +509,7 @@ namespace GalvoZa.BEH
 			{
 				if (Session != null)
 				{
-					Marshal.ReleaseComObject(Session);
+					if (Marshal.IsComObject(Session)) Marshal.ReleaseComObject(Session);
 					Session = null;
 				}
 			}
@@ -1146,12 +1146,12 @@ namespace GalvoZa.BEH
 			{
 				if (Server != null)
 				{
-					Marshal.ReleaseComObject(Server);
+					if (Marshal.IsComObject(Server)) Marshal.ReleaseComObject(Server);
 					Server = null;
 				}
 				if (MFile != null)
 				{
-					Marshal.ReleaseComObject(MFile);
+					if (Marshal.IsComObject(MFile)) Marshal.ReleaseComObject(MFile);
 					MFile = null;
 				}
 			}	// try

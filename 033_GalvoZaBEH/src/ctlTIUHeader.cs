@@ -171,7 +171,7 @@ namespace GalvoZa.BEH
 			// unmanaged and also holds this control's event subscriptions.
 			if (xSession != null)
 			{
-				Marshal.ReleaseComObject(xSession);
+				if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
 				xSession = null;
 			}
 
@@ -903,13 +903,13 @@ private void InitializeComponent()
 				// server connection is left open.
 				if (TIUServer != null)
 				{
-					Marshal.ReleaseComObject(TIUServer);
+					if (Marshal.IsComObject(TIUServer)) Marshal.ReleaseComObject(TIUServer);
 					TIUServer = null;
 				}
 
 				if (TIUDocumentFile != null)
 				{
-					Marshal.ReleaseComObject(TIUDocumentFile);
+					if (Marshal.IsComObject(TIUDocumentFile)) Marshal.ReleaseComObject(TIUDocumentFile);
 					TIUDocumentFile = null;
 
 				}
@@ -1092,12 +1092,12 @@ private void InitializeComponent()
 				// early return or exception.
 				if (MDAOServer != null)
 				{
-					Marshal.ReleaseComObject(MDAOServer);
+					if (Marshal.IsComObject(MDAOServer)) Marshal.ReleaseComObject(MDAOServer);
 					MDAOServer = null;
 				}
 				if (TIUDocumentFile != null)
 				{
-					Marshal.ReleaseComObject(TIUDocumentFile);
+					if (Marshal.IsComObject(TIUDocumentFile)) Marshal.ReleaseComObject(TIUDocumentFile);
 					TIUDocumentFile = null;
 				}
 			}
@@ -1342,7 +1342,7 @@ private void InitializeComponent()
 				if (CallingForm != null) CallingForm.Focus();
                 if (mySession != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mySession);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(mySession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mySession);
                     mySession = null;
                 }
 				frmTIUNote.Dispose();

@@ -1005,19 +1005,19 @@ namespace GalvoZa.BEH
                 // The session, user and patient are COM objects obtained in SetContext. Each
                 // reference is released once and then nulled, so a second Dispose call skips the
                 // release.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xSession);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(this.xSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xSession);
                 this.xSession = null;
             }
 
             if (xUser != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xUser);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(this.xUser)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xUser);
                 this.xUser = null;
             }
 
             if (xPatient != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xPatient);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(this.xPatient)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xPatient);
                 this.xPatient = null;
             }
 

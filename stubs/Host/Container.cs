@@ -71,14 +71,14 @@ namespace Host
         /// <summary>
         /// Creates the class as the container does. A control is docked in a window that is shown;
         /// a form is shown as it is (modal forms are left to the caller). Then the patient and encounter
-        /// Committed events are delivered.
+        /// Committed events are delivered. A class opened with arguments gets them in its constructor.
         /// </summary>
-        public static object Create(string progIdOrName)
+        public static object Create(string progIdOrName, params string[] ctorArgs)
         {
             Type type = ProgIds.Find(progIdOrName);
             if (type == null)
                 throw new ArgumentException("No class has the ProgId or name " + progIdOrName);
-            Component = Activator.CreateInstance(type);
+            Component = ctorArgs.Length == 0 ? Activator.CreateInstance(type) : Construct(type, ctorArgs);
             if (Component is ICSS_SessionEvents && !(Component is Control)) Serve((ICSS_SessionEvents)Component);
             var control = Component as Control;
             if (control != null && !(control is Form))
@@ -115,6 +115,27 @@ namespace Host
                 else
                     service.GetType().GetField(name).SetValue(service, Convert(value, service.GetType().GetField(name).FieldType));
             }
+        }
+
+        /// <summary>
+        /// Makes a class as its opener does: a constructor with as many parameters as arguments, the
+        /// text "session" standing for the session, "null" for nothing, other text converted.
+        /// </summary>
+        private static object Construct(Type type, string[] args)
+        {
+            Exception error = null;
+            foreach (ConstructorInfo c in type.GetConstructors().Where(x => x.GetParameters().Length == args.Length))
+            {
+                object[] values;
+                try
+                {
+                    values = c.GetParameters().Select((p, i) => args[i] == "session" ? CSS_SessionClass.Current
+                        : args[i] == "null" ? null : Convert(args[i], p.ParameterType)).ToArray();
+                }
+                catch (Exception e) { error = e; continue; }
+                return c.Invoke(values);
+            }
+            throw new ArgumentException(type.Name + " has no constructor for " + string.Join(" ", args), error);
         }
 
         private static IEnumerable<object> Sinks()
@@ -158,6 +179,7 @@ namespace Host
             if (type == typeof(string) || type == typeof(object)) return text;
             if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (type.IsEnum) return Enum.Parse(type, text, true);
+            if (type == typeof(string[])) return text.Split(',');
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
@@ -371,6 +393,11 @@ namespace Host
                         c.Text = value;
                         Raise(c, "OnValidating", new System.ComponentModel.CancelEventArgs());
                     }
+                    return true;
+                case "dblclick":
+                    c = Find(name);
+                    if (c == null) return false;
+                    Raise(c, "OnDoubleClick", EventArgs.Empty);
                     return true;
                 case "leave":
                     c = Find(name);

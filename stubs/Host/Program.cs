@@ -4,6 +4,7 @@
 // window is open; they reach modal dialogs too.
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using HostStandIn;
@@ -29,7 +30,7 @@ namespace Host
             Container.Start(args[1]);
             ReadCommands();
 
-            if (args.Length > 2)
+            if (args.Length > 2 && args[2] != "new")
             {
                 object service = HostStandIn.ProgIds.Create(args[0]);
                 if (service == null)
@@ -49,7 +50,9 @@ namespace Host
                 return 0;
             }
 
-            object component = Container.Create(args[0]);
+            // "new ARGS...": the class is made with those constructor arguments, as its opener makes it.
+            string[] ctorArgs = args.Skip(3).ToArray();
+            object component = Container.Create(args[0], ctorArgs);
             Form form = Container.Window ?? component as Form;
             if (form == null)
             {
@@ -59,6 +62,11 @@ namespace Host
                 return 0;
             }
             Application.Run(form);
+            // A dialog opened with arguments hands its choice back in public fields: print them.
+            if (ctorArgs.Length > 0)
+                foreach (var f in form.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (f.FieldType == typeof(string) || f.FieldType == typeof(bool) || typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType))
+                        output.WriteLine("FIELD " + f.Name + " " + RpcServer.ArgText(f.GetValue(form)));
             return 0;
         }
 

@@ -220,7 +220,8 @@ namespace IHSCMDAOLib
             var list = new List<KeyValuePair<string, FmEntry>>();
             leaf = path;
             if (top == null) return list;
-            if (path.StartsWith("F") && path.Contains(":")) return Walk(path, top, out leaf);
+            if (path.StartsWith("F") && path.Contains(":"))
+                return Walk(path, top, out leaf).Where(p => iens == null || p.Key == string.Join(",", iens)).ToList();
             string[] parts = path.Split('!');
             leaf = parts[parts.Length - 1];
             list.Add(new KeyValuePair<string, FmEntry>(top.Ien, top));

@@ -1,6 +1,7 @@
 // STAND-IN: Infragistics.Win.UltraWinToolbars (UltraToolbarsManager and its tools) on a MenuStrip and
 // ContextMenuStrips. A tool placed in a toolbar or popup menu shares the caption, Enabled and Visible of
-// the manager's tool of the same key; clicking it raises the manager's ToolClick with that tool.
+// the manager's tool of the same key; clicking it raises the manager's ToolClick with that tool. A menu
+// item is named by its tool's key without spaces ("Save Settings": SaveSettings).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -228,7 +229,7 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             ToolBase tool = Tools.Exists(placed.Key) ? Tools[placed.Key] : placed;
             if (placed.InstanceProps.IsFirstInGroup && items.Count > 0) items.Add(new ToolStripSeparator());
-            var item = new ToolStripMenuItem { Name = tool.Key, Text = tool.SharedProps.Caption, Enabled = tool.SharedProps.Enabled, Visible = tool.SharedProps.Visible };
+            var item = new ToolStripMenuItem { Name = tool.Key.Replace(" ", ""), Text = tool.SharedProps.Caption, Enabled = tool.SharedProps.Enabled, Visible = tool.SharedProps.Visible };
             tool.SharedProps.Items.Add(item);
             var popup = tool as PopupMenuTool;
             if (popup != null) AddItems(item.DropDownItems, popup);

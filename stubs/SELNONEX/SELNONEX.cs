@@ -171,9 +171,13 @@ namespace SELNONEX
             subscribers.RemoveAll(p => p.Key == EventType.ToUpperInvariant() && p.Value == Subscriber);
         }
 
+        /// <summary>Also true for the events that [session] Listeners=A,B names: other components of the container take them.</summary>
         public bool EventHasSubscribers(string EventType)
         {
-            return subscribers.Any(p => Matches(p.Key, EventType));
+            DataSection s = RpcServer.Section("session");
+            string listeners = s == null ? null : s.Value("Listeners");
+            return subscribers.Any(p => Matches(p.Key, EventType))
+                || (listeners ?? "").Split(',').Any(l => l.Trim().Length > 0 && Matches(l.Trim().ToUpperInvariant(), EventType));
         }
 
         /// <summary>A subscription to "A.B" receives "A.B" and "A.B.C".</summary>

@@ -122,6 +122,11 @@ namespace NORVOTRO.Model
     {
         private bool _isSelected;
 
+        public ItemRecord()
+        {
+            LateralityInfo = new LateralityRecord();
+        }
+
         public int IEN { get; set; }
         public string SNOMEDConceptID { get; set; }
         public string SNOMEDDescID { get; set; }

@@ -543,7 +543,7 @@ namespace GalvoZa.BEH.MDAO
 				{
 				// The COM reference is released explicitly so the print component is freed on the
 				// success path and the error path alike.
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(p);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(p)) System.Runtime.InteropServices.Marshal.ReleaseComObject(p);
 				p = null;
 				}
 			}
