@@ -411,16 +411,13 @@ namespace CALTANIX
                     GenerateTransitionOfCareForAllVisitsOnOneDate);
 
 
-                // Text = "Print" assigns the control's own Text property and passes that value to
-                // the constructor. The item still gets the right caption, but the control's Text
-                // changes as a side effect.
-                var ccdaOnePrint = new MenuItem(Text = "Print");
+                var ccdaOnePrint = new MenuItem("Print");
                 ccdaOnePrint.Click += SubmenuItem_Click;
-                var ccdaOneReview = new MenuItem(Text = "Review/Customize");
+                var ccdaOneReview = new MenuItem("Review/Customize");
                 ccdaOneReview.Click += SubmenuItem_Click;
                 // The Submit items are created and wired, but they are never added to a menu, so
                 // they are never shown.
-                var ccdaOneSubmit = new MenuItem(Text = "Submit");
+                var ccdaOneSubmit = new MenuItem("Submit");
                 ccdaOneSubmit.Click += SubmenuItem_Click;
 
                 ccdaOne.MenuItems.Add(ccdaOnePrint);
@@ -432,17 +429,17 @@ namespace CALTANIX
 
                 if (HasSaveLocation)
                 {
-                    var ccdaOneSave = new MenuItem(Text = "Save") { Visible = true };
+                    var ccdaOneSave = new MenuItem("Save") { Visible = true };
                     ccdaOneSave.Click += SubmenuItem_Click;
                     ccdaOne.MenuItems.Add(ccdaOneSave);
                     ccdaOneSave.Parent.Name = "GENERATE 'Clinical Summary'   for current selected visit";
                 }
 
-                var ccdaManyPrint = new MenuItem(Text = "Print");
+                var ccdaManyPrint = new MenuItem("Print");
                 ccdaManyPrint.Click += SubmenuItem_Click;
-                var ccdaManyReview = new MenuItem(Text = "Review/Customize");
+                var ccdaManyReview = new MenuItem("Review/Customize");
                 ccdaManyReview.Click += SubmenuItem_Click;
-                var ccdaManySubmit = new MenuItem(Text = "Submit");
+                var ccdaManySubmit = new MenuItem("Submit");
                 ccdaManySubmit.Click += SubmenuItem_Click;
 
                 ccdaMany.MenuItems.Add(ccdaManyPrint);
@@ -452,7 +449,7 @@ namespace CALTANIX
 
                 if (HasSaveLocation)
                 {
-                    var ccdaManySave = new MenuItem(Text = "Save") { Visible = true };
+                    var ccdaManySave = new MenuItem("Save") { Visible = true };
                     ccdaManySave.Click += SubmenuItem_Click;
                     ccdaMany.MenuItems.Add(ccdaManySave);
                     ccdaManySave.Parent.Name = "GENERATE 'Clinical Summary'   for current date of service visits";

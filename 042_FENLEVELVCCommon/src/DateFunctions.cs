@@ -39,10 +39,10 @@ namespace FENLEVEL.VC.Common {
 				DateTime dateTime;
 				dateTime = new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)),
 																Convert.ToInt32(s.Substring(5, 2)));
-				// Time digits come after the dot at index 7, so 9 or 11 characters means a
+				// Time digits come after the dot at index 7, so 9, 11 or 13 characters means a
 				// trailing zero was dropped; padding restores it, so ".1" reads as hour 10, not
 				// hour 1.
-				if(s.Length == 9 || s.Length == 11)
+				if(s.Length == 9 || s.Length == 11 || s.Length == 13)
 					s += 0;
 				if(s.Length >= 10)
 					dateTime = dateTime.AddHours(Convert.ToDouble(s.Substring(8, 2)));
@@ -177,7 +177,7 @@ namespace FENLEVEL.VC.Common {
 				string s = fmDate.ToString();
 				DateTime dateTime = new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)),
 					Convert.ToInt32(s.Substring(5, 2)));
-				if (s.Length == 9 || s.Length == 11)
+				if (s.Length == 9 || s.Length == 11 || s.Length == 13)
 					s += 0;
 				if (s.Length >= 10)
 					dateTime = dateTime.AddHours(Convert.ToDouble(s.Substring(8, 2)));
@@ -354,7 +354,7 @@ namespace FENLEVEL.VC.Common {
 				var monthNum = 0;
 				var monthStr = MFunctions.Piece(item, "-", 2);
 				System.Globalization.DateTimeFormatInfo dtInfo = new System.Globalization.DateTimeFormatInfo();
-				var j = 0;
+				var j = 1;
                 foreach (var month in dtInfo.AbbreviatedMonthNames) {
 					if (month == monthStr) {
 						monthNum = j;

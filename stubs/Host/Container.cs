@@ -399,10 +399,14 @@ namespace Host
                     if (c == null) return false;
                     Raise(c, "OnDoubleClick", EventArgs.Empty);
                     return true;
-                case "leave":
+                case "type":
+                    // as a user types into a box: the focus enters it, the text changes, the focus leaves
                     c = Find(name);
                     if (c == null) return false;
+                    Raise(c, "OnEnter", EventArgs.Empty);
+                    c.Text = value;
                     Raise(c, "OnLeave", EventArgs.Empty);
+                    Raise(c, "OnValidating", new System.ComponentModel.CancelEventArgs());
                     return true;
                 case "select":
                     c = Find(name);

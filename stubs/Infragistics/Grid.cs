@@ -564,7 +564,7 @@ namespace Infragistics.Win.UltraWinGrid
                         if (DisplayLayout.Override.CellMultiLine == DefaultableBoolean.True) col.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
                         base.Columns.Add(col);
                     }
-                    AddRows(Rows.Band.Sort(Rows.List), 0);
+                    if (count > 0) AddRows(Rows.Band.Sort(Rows.List), 0);
                 }
                 ClearSelection();
                 foreach (DataGridViewRow r in base.Rows)

@@ -19,7 +19,7 @@ namespace Infragistics.Win.Misc
     {
     }
 
-    /// <summary>A group box that collapses to its header when the header is clicked.</summary>
+    /// <summary>A group box that collapses to its header when it is clicked.</summary>
     public class UltraExpandableGroupBox : GroupBox, ISupportInitialize
     {
         private const int HeaderSize = 21;
@@ -49,10 +49,11 @@ namespace Infragistics.Win.Misc
             }
         }
 
-        protected override void OnMouseClick(MouseEventArgs e)
+        /// <summary>The panel fills the box, so a click on the box itself is on its header or border.</summary>
+        protected override void OnClick(EventArgs e)
         {
-            base.OnMouseClick(e);
-            if (e.Y < HeaderSize || !expanded) Expanded = !expanded;
+            base.OnClick(e);
+            Expanded = !expanded;
         }
 
         public void BeginInit() { }

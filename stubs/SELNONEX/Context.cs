@@ -137,6 +137,7 @@ namespace CSS_Encounter
         DateTime DateTime { get; }
         bool IsInpatient { get; }
         bool Prepare(TxOptionFlags Flags);
+        int EnsureHandle();
     }
 
     [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A21"), CoClass(typeof(EncounterClass))]
@@ -165,6 +166,12 @@ namespace CSS_Encounter
         public bool Prepare(TxOptionFlags Flags)
         {
             return Prepared;
+        }
+
+        /// <summary>The visit's handle, once the container has the visit: Handle when Prepared, else 0.</summary>
+        public int EnsureHandle()
+        {
+            return Prepared ? Handle : 0;
         }
     }
 }

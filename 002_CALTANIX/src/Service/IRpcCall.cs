@@ -61,7 +61,7 @@ namespace CALTANIX.Service
         string GetSummaryForOneVisit (string docType, string visitId, CSS_Session session, ICSS_Patient patient);
 
 
-        string GetGDITWebServiceEndPoint(CSS_Session session);
+        string GetVELRATOWebServiceEndPoint(CSS_Session session);
 
         List<ReferralTabViewModel> GetAllReferrals(CSS_Session session, ICSS_Patient patient, ICSS_Encounter encounter);
     }

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Collections;
 using System.Text;
 using System.Text.RegularExpressions;
-using CALTANIX.Keys;
+using static CALTANIX.Keys;
 
 using System.Globalization;
 

@@ -3,7 +3,7 @@ using FENLEVEL.VC.Common;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CALTANIX.Keys;
+using static CALTANIX.Keys;
 
 namespace CALTANIX.Service
 {

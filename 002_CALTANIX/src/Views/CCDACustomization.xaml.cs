@@ -17,7 +17,7 @@ using SELNONEX;
 using CSS_Encounter;
 using CSS_Patient;
 using FENLEVEL.VC.Common;
-using ActiveForms;
+using FENLEVEL.VC.ActiveForms;
 
 namespace CALTANIX.Views
 {

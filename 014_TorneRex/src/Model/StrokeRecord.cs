@@ -4,6 +4,7 @@ using System.Linq;
 using TorneRex.Interface.Util;
 using System.Collections.ObjectModel;
 using FENLEVEL.VC.Common;
+using NORVOTRO.Base;
 using TorneRex.Model.Repository;
 
 namespace TorneRex.Model {

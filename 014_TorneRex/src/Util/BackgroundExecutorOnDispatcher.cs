@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Linq;
 using TorneRex.Interface.Util;
 
 namespace TorneRex.Util

@@ -1,3 +1,5 @@
+using NORVOTRO.Base;
+
 namespace TorneRex.View
 {
   /// <summary>

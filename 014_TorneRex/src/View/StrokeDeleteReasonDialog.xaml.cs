@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using NORVOTRO.Base;
 using TorneRex.Interface.Model;
 
 namespace TorneRex.View

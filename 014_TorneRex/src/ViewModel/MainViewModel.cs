@@ -19,6 +19,7 @@ using TorneRex.View;
 using SELNONEX;
 
 using FENLEVEL.VC.Common;
+using NORVOTRO.Base;
 
 namespace TorneRex.ViewModel
 {

@@ -1,3 +1,4 @@
+using NORVOTRO.Base;
 using TorneRex.Interface.ViewModel;
 using TorneRex.Model;
 using System;
@@ -12,6 +13,7 @@ namespace TorneRex.ViewModel
         public Action<StrokeScaleRecord> CloseCallback { get; set; }
         public StrokeScaleRecord StrokeScaleRecord { get; set; }
         public bool good;
+        public bool IsClosing { get; private set; }
 
         public StrokeScoreViewModel()
         {

@@ -24,7 +24,7 @@ namespace TorneRex.Interface.ViewModel
         void NotifyPropertyChanged(string property_name);
     }
 
-    public interface ICloseCommandProvider
+    public interface ICloseCommandProvider : NORVOTRO.Interface.ViewModel.ICloseCommandProvider
     {
         ICommand CloseCommand { get; }
     }
@@ -73,7 +73,7 @@ namespace TorneRex.Interface.ViewModel
         void ClearSelection();
     }
 
-    public interface ISaveCommandProvider
+    public interface ISaveCommandProvider : NORVOTRO.Interface.ViewModel.ISaveCommandProvider
     {
         ICommand SaveCommand { get; }
     }

@@ -42,7 +42,8 @@ namespace FENLEVEL.VC.ActiveForms
 
         private void pnlButton_Paint(object sender, PaintEventArgs e)
         {
-
+            // The caption is drawn in the middle of the panel.
+            TextRenderer.DrawText(e.Graphics, Caption, Font, pnlButton.ClientRectangle, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
 
         private void pnlButton_MouseMove(object sender, MouseEventArgs e)

@@ -95,6 +95,8 @@ namespace FENLEVEL.VC.ActiveForms
       FContainedForm.TopLevel = false;
       FContainedForm.Dock = DockStyle.Fill;
       FContainedForm.Parent = this;
+      // In front of the caption frame, so it is laid out below the caption and toolbar.
+      FContainedForm.BringToFront();
 
       FContainedForm.Text = this.Caption;
       this.HelpFile = HelpFile;

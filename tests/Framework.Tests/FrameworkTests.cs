@@ -1,0 +1,224 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FrameworkExample;
+using Host;
+using HostStandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The framework's jobs, through its example component as the container creates it.</summary>
+    public class FrameworkTests
+    {
+        private static Example Open()
+        {
+            Container.Start(Path.Combine(Path.GetDirectoryName(typeof(FrameworkTests).Assembly.Location), "..", "samples", "framework.txt"));
+            var example = (Example)Container.Create("FrameworkExample.Example");
+            Container.Run("wait 300", "wait 0");
+            return example;
+        }
+
+        private static string Text(string name)
+        {
+            return Container.Find(name).Text;
+        }
+
+        private static string[] Rows(string name)
+        {
+            Control c = Container.Find(name);
+            if (c is ListView)
+                return ((ListView)c).Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[1].Text).ToArray();
+            return ((DataGridView)c).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "|" + r.Cells[1].Value).ToArray();
+        }
+
+        private static void Send(Control c, int message)
+        {
+            object[] args = { Message.Create(c.Handle, message, message == 0x201 ? (IntPtr)1 : IntPtr.Zero, (IntPtr)((10 << 16) | 10)) };
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, args);
+        }
+
+        [Fact]
+        public void Buttons_show_caption_and_image_and_a_press_clicks_once()
+        {
+            Ui.Do(() =>
+            {
+                Example example = Open();
+                Assert.Equal("Notes", example.btnNotes.Button.Text);
+                Assert.NotNull(example.btnNotes.Button.Image);
+                Send(example.btnControls.pnlButton, 0x201);
+                Send(example.btnControls.pnlButton, 0x202);
+                Application.DoEvents();
+                Assert.Single(Application.OpenForms.Cast<Form>(), f => f.Name == "frmControls");
+                Container.Run("click Notes");
+                Assert.NotNull(Container.Find("frmNote"));
+            });
+        }
+
+        [Fact]
+        public void Contained_form_shows_below_its_menu_made_toolbar()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click Notes", "click Site", "click Print", "dump", "click Close");
+                Assert.Equal("File | Insert", string.Join(" | ", ((ToolBar)Container.Find("tbMenuBar")).Buttons.Cast<ToolBarButton>().Select(b => b.Text)));
+                Assert.Equal(Container.Find("tbMenuBar").Bottom, Container.Find("txtNote").Parent.Top);
+                Assert.Contains("txtReport: DEMO HOSPITAL", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
+        public void Cover_lists_the_visits_and_shows_a_row_in_the_report_box()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Assert.Equal("8", RpcServer.Calls.Last(c => c.Name == "EXAMPLE VISITS").Args[0]);
+                Assert.Equal(new[] { "2026-12-10 10:15|GENERAL CLINIC", "2026-12-01 08:30|EYE CLINIC", "2026-11-20 14:00|WARD 3, NORTH" }, Rows("lvItems"));
+                Assert.Equal("Visits of DEMO,PATIENT (46 years) at DEMO HOSPITAL", Text("pnlCaptionBar"));
+                Container.Run("select lvItems 0", "dump", "click Close");
+                Assert.Equal("12", RpcServer.Calls.Last(c => c.Name == "EXAMPLE DETAIL").Args[0]);
+                Assert.Contains("txtReport: 2026-12-10 10:15  GENERAL CLINIC  AMBULATORY  (3 entries) | Provider:   PROVIDER,ONE"
+                    + " | Entered:    10-Dec-2026 10:15 | Updated:    10-Dec-2026 10:30", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
+        public void Cover_reloads_on_the_refresh_event_F5_and_its_menu()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Func<int> loads = () => RpcServer.Calls.Count(c => c.Name == "EXAMPLE VISITS");
+                int first = loads();
+                Container.Run("fire REFRESH", "wait 300", "wait 0");
+                Assert.Equal(first + 1, loads());
+                Assert.Equal(4, Rows("lvItems").Length);
+                Container.Run("key lvItems F5", "wait 300", "click Refresh", "wait 300", "wait 0");
+                Assert.Equal(first + 3, loads());
+            });
+        }
+
+        [Fact]
+        public void Cover_sorts_by_the_clicked_header_and_turns_round_on_a_second_click()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click Location");
+                Assert.Equal(new[] { "EYE CLINIC", "GENERAL CLINIC", "WARD 3, NORTH" }, Rows("lvItems").Select(r => r.Split('|')[1]));
+                Container.Run("click Location");
+                Assert.Equal(new[] { "WARD 3, NORTH", "GENERAL CLINIC", "EYE CLINIC" }, Rows("lvItems").Select(r => r.Split('|')[1]));
+            });
+        }
+
+        [Fact]
+        public void Date_box_is_checked_by_the_server_and_keeps_a_24_hour_time()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "set dtbVisit T+3@14:30", "click btnCheck");
+                Assert.Equal("Visit 3261217.143 T+" + (new DateTime(2026, 12, 17) - FENLEVEL.VC.Controls.ControlCom.ServerToday()).Days + "@14:30", Text("lblResult"));
+                Assert.Equal("PTSX", RpcServer.Calls.Last(c => c.Name == "CIAVMRPC STRTODAT").Args[1]);
+                var box = (FENLEVEL.VC.Controls.TvcDateBox)Container.Find("dtbVisit");
+                box.FMDateTime = 3261217.143;
+                Assert.Equal("17-Dec-2026 14:30", box.Text);
+                Assert.Equal(3261217.143, box.FMDateTime);
+                Container.Run("set dtbVisit XYZ", "click btnCheck");
+                Assert.Equal("Invalid Date/Time", Text("lblResult"));
+            });
+        }
+
+        [Fact]
+        public void Date_time_dialog_gives_the_picked_time_relative_to_the_server_day_or_NOW()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "click btnDateTime", "set calSelect 2026-12-17", "select lstHour 14", "select lstMinute 6", "click OK");
+                Assert.Equal("Picked 3261217.143 T+" + (new DateTime(2026, 12, 17) - FENLEVEL.VC.Controls.ControlCom.ServerToday()).Days + "@14:30", Text("lblResult"));
+                Container.Run("click btnDateTime", "click Now", "click OK");
+                Assert.Equal("Picked 3261214.103 NOW", Text("lblResult"));
+                // the date box's button opens the dialog on the box's date
+                Container.Run("set dtbVisit T+3@14:30", "click btnVisitDate", "click OK");
+                Assert.Equal("17-Dec-2026 14:30", Text("dtbVisit"));
+            });
+        }
+
+        [Fact]
+        public void Date_combo_gives_the_chosen_date_and_its_calendar_starts_on_it()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "set udYear 2025", "select cboMonth 3", "select cboDay 15");
+                Assert.Equal("Onset Mar 15, 2025 3250315", Text("lblResult"));
+                Container.Run("click btnOnset", "click OK");
+                Assert.Equal("Onset Mar 15, 2025 3250315", Text("lblResult"));
+            });
+        }
+
+        [Fact]
+        public void Masked_date_picker_takes_a_typed_date_up_to_the_host_date()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "type txtDate 12/20/2026", "dump", "click OK", "type txtDate 12/10/2026");
+                Assert.Contains("message: The date entered cannot be after 12/14/2026", Ui.Output.ToString());
+                Assert.Equal("Review 12/10/2026", Text("lblResult"));
+            });
+        }
+
+        [Fact]
+        public void Check_boxes_stand_alone_and_a_radio_group_keeps_one_checked()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "set chkSmoker 1", "set rdoHigh 1");
+                var form = (frmControls)Container.Find("frmControls");
+                Assert.True(form.chkSmoker.Checked && !form.chkDiabetic.Checked);
+                Assert.Equal(new[] { false, false, true }, new[] { form.rdoLow.Checked, form.rdoMedium.Checked, form.rdoHigh.Checked });
+                Container.Run("set rdoHigh 0");
+                Assert.True(form.rdoHigh.Checked);
+            });
+        }
+
+        [Fact]
+        public void Grids_sort_by_header_and_select_rows_and_hide_columns()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "click Problem", "click Problem");
+                Assert.Equal(new[] { "I10|Essential hypertension", "E11.9|Diabetes mellitus type 2", "J45.909|Asthma" }, Rows("grdProblems"));
+                var problems = (FENLEVEL.VC.Controls.TvcListGrid)Container.Find("grdProblems");
+                problems.SortDescending = false;
+                Assert.Equal("J45.909|Asthma", Rows("grdProblems")[0]);
+                Container.Run("select grdProblems 1");
+                Assert.Equal("grdProblems E11.9 Diabetes mellitus type 2", Text("lblResult"));
+                Container.Run("click Drug", "select grdMeds 0");
+                Assert.Equal("grdMeds ALBUTEROL INHALER 2 PUFFS AS NEEDED", Text("lblResult"));
+                Assert.False(((DataGridView)Container.Find("grdMeds")).Columns[2].Visible);
+            });
+        }
+
+        [Fact]
+        public void Tree_keeps_its_expanded_nodes_over_a_reload()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "select tvOrders Laboratory", "key tvOrders Right", "select tvOrders Radiology", "key tvOrders Right",
+                    "click btnReload");
+                Assert.Equal("Expanded 1^2", Text("lblResult"));
+                Assert.Equal(2, RpcServer.Calls.Count(c => c.Name == "EXAMPLE ORDERS"));
+            });
+        }
+    }
+}
