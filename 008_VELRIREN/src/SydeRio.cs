@@ -24,7 +24,7 @@ namespace VELRIREN
             // session and releases it on dispose; the constructor throws if the session is null.
             ICSS_Server gServer = new CSS_ServerClass();
             gSession = gServer.Session;
-            Marshal.ReleaseComObject(gServer);
+            if (Marshal.IsComObject(gServer)) Marshal.ReleaseComObject(gServer);
             if (gSession == null)
                 throw new ApplicationException("Unable to access Session object.");
 
@@ -149,7 +149,7 @@ namespace VELRIREN
                     {
                         try
                         {
-                            Marshal.ReleaseComObject(gSession);
+                            if (Marshal.IsComObject(gSession)) Marshal.ReleaseComObject(gSession);
                         }
                         catch (System.Exception ex)
                         {

@@ -30,6 +30,7 @@ using BEHRxGenerator.Messages.Swf;
 using BEHRxGenerator.Parameters;
 using BEHRxGenerator.Parameters.VC;
 using BEHRxGenerator.Serialization;
+using EnumerableFixer;
 
 namespace BEHRxGenerator
 {
@@ -219,7 +220,7 @@ namespace BEHRxGenerator
             // user are released in Dispose.
             var cssServer = new CSS_ServerClass();
             _session = cssServer.Session;
-            Marshal.ReleaseComObject(cssServer);
+            if (Marshal.IsComObject(cssServer)) Marshal.ReleaseComObject(cssServer);
             _user = _session.FindServiceByCLSID(typeof(UserClass).GUID) as ICSS_User;
             _authSvc = new AuthorizationService(_user);
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BEHRxGenerator.Templates;
 using EnumerableFixer;
-using FMDateTime;
 using Medsphere.Widgets;
 
 namespace BEHRxGenerator

@@ -4,10 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using FENLEVEL.VC.Common;
-using FENLEVEL.VC.Common.Dialog;
-using FENLEVEL.VC.Common.Globals;
 using System.Runtime.InteropServices.ComTypes;
-using FENLEVEL.VC.Common.Interface;
 using System.Reflection.Emit;
 using System.Resources;
 

@@ -27,7 +27,7 @@ namespace FENLEVEL.VC.Common {
 		/// day, then after a dot optional HHMMSS. Example: "3240115.1430" is 2024-01-15 14:30. Any
 		/// parse failure returns NullDateTime.
 		/// </summary>
-		public static DateTime FMStringToDate(string s) {
+		public static DateTime FMStringToDate(this string s) {
 			try {
 				// A ".24" time is rewritten by adding .76, so 3240115.24 becomes 3240116, midnight
 				// at the start of the next day.

@@ -24,6 +24,7 @@ namespace HostStandIn
         private readonly string patientId = "";
         private readonly string patientName = "";
         private readonly List<KeyValuePair<string, string>> sections = new List<KeyValuePair<string, string>>();
+        private readonly List<string> visits = new List<string>();
 
         /// <summary>Every request received (the SOAP text), in order.</summary>
         public readonly List<string> Requests = new List<string>();
@@ -64,6 +65,7 @@ namespace HostStandIn
                 }
                 if (kind == "patient" && line.StartsWith("Handle=")) patientId = line.Substring(7);
                 if (kind == "patient" && line.StartsWith("Name=")) patientName = line.Substring(5);
+                if (kind == "rpc" && key.StartsWith("BEHOENCX VISITLST")) visits.Add(line);
                 if (kind == "ccda") sections[sections.Count - 1] = new KeyValuePair<string, string>(key, sections.Last().Value + line);
             }
             if (port == 0)
@@ -133,12 +135,29 @@ namespace HostStandIn
             doc.Append("<recordTarget><patientRole><id extension=\"" + patient + "\"/><patient><name><given>" + SecurityElement.Escape(name.Length > 1 ? name[1] : "") +
                        "</given><family>" + SecurityElement.Escape(name[0]) + "</family></name></patient></patientRole></recordTarget>");
             doc.Append("<author><assignedAuthor><id extension=\"" + duz + "\"/></assignedAuthor></author>");
-            doc.Append("<componentOf><encompassingEncounter><id extension=\"" + visit + "\"/></encompassingEncounter></componentOf>");
+            doc.Append("<componentOf><encompassingEncounter><id extension=\"" + visit + "\"/>" + VisitTime(visit.Split(',')[0]) + "</encompassingEncounter></componentOf>");
             doc.Append("<component><structuredBody>");
             foreach (var section in sections)
                 doc.Append("<component><section><title>" + SecurityElement.Escape(section.Key) + "</title><text>" + section.Value + "</text></section></component>");
             doc.Append("</structuredBody></component></ClinicalDocument>");
             return doc.ToString();
+        }
+
+        /// <summary>
+        /// The visit's time from the data file's visit list (BEHOENCX VISITLST lines
+        /// "category;FileMan date;location;IEN^..."), as an effectiveTime; "" for an unknown visit.
+        /// </summary>
+        private string VisitTime(string visit)
+        {
+            foreach (string line in visits)
+            {
+                string[] descriptor = line.Split('^')[0].Split(';');
+                if (descriptor.Length < 4 || descriptor[3] != visit || descriptor[1].Length < 7) continue;
+                string fm = descriptor[1];
+                string time = fm.Length > 8 ? (fm.Substring(8) + "0000").Substring(0, 4) : "";
+                return "<effectiveTime value=\"" + (1700 + int.Parse(fm.Substring(0, 3))) + fm.Substring(3, 4) + time + "\"/>";
+            }
+            return "";
         }
 
         public void Dispose()

@@ -378,9 +378,15 @@ namespace Host
                         return true;
                     }
                     ToolStripItem item = FindItem(name);
-                    if (item == null) return ClickHeaderOrMenu(name);
+                    if (item == null) return ClickHeaderOrMenu(value.Length > 0 ? name + " " + value : name);
                     if (!item.Enabled) { Out.WriteLine("DISABLED " + name); return true; }
                     item.PerformClick();
+                    return true;
+                case "hover":
+                    // the mouse rests on a control
+                    c = Find(name);
+                    if (c == null) return false;
+                    Raise(c, "OnMouseHover", EventArgs.Empty);
                     return true;
                 case "set":
                     c = Find(name);
@@ -388,6 +394,8 @@ namespace Host
                     if (c is CheckBox) ((CheckBox)c).Checked = value == "1";
                     else if (c is RadioButton) ((RadioButton)c).Checked = value == "1";
                     else if (c is MonthCalendar) ((MonthCalendar)c).SetDate(DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
+                    // a grid: "COLUMN=TEXT" types TEXT into that column of the current row
+                    else if (c is DataGridView) ((DataGridView)c).CurrentRow.Cells[value.Substring(0, value.IndexOf('='))].Value = value.Substring(value.IndexOf('=') + 1);
                     else
                     {
                         c.Text = value;
@@ -445,11 +453,25 @@ namespace Host
                                 Raise(c, "OnMouseUp", e);
                                 return true;
                             }
+                    if (c.ContextMenu != null && ClickMenuItem(c.ContextMenu.MenuItems, name)) return true;
                     if (c is ToolBar)
                         foreach (ToolBarButton b in ((ToolBar)c).Buttons)
                             foreach (MenuItem m in b.DropDownMenu == null ? new MenuItem[0] : b.DropDownMenu.MenuItems.Cast<MenuItem>())
                                 if (Plain(m.Text) == name) { m.PerformClick(); return true; }
                 }
+            return false;
+        }
+
+        /// <summary>Clicks the item of a context menu showing that text ("PARENT>ITEM": the item of that submenu).</summary>
+        private static bool ClickMenuItem(Menu.MenuItemCollection items, string name)
+        {
+            string parent = name.Contains(">") ? name.Substring(0, name.IndexOf('>')) : null;
+            foreach (MenuItem m in items)
+            {
+                if (parent != null && Plain(m.Text) == parent) return ClickMenuItem(m.MenuItems, name.Substring(parent.Length + 1));
+                if (parent == null && Plain(m.Text) == name && m.MenuItems.Count == 0) { m.PerformClick(); return true; }
+                if (parent == null && ClickMenuItem(m.MenuItems, name)) return true;
+            }
             return false;
         }
 

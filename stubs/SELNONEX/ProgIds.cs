@@ -47,6 +47,13 @@ namespace HostStandIn
             return null;
         }
 
+        /// <summary>A new instance of the class whose GUID is clsid, or null.</summary>
+        public static object Create(Guid clsid)
+        {
+            Type t = Assemblies().SelectMany(TypesOf).FirstOrDefault(x => x.IsClass && !x.IsAbstract && x.GUID == clsid);
+            return t == null ? null : Activator.CreateInstance(t);
+        }
+
         /// <summary>A new instance of the class, or null when no class has that ProgId or name.</summary>
         public static object Create(string progIdOrName)
         {

@@ -74,6 +74,7 @@ namespace SELNONEX
         void RegisterObject(object Obj);
         void UnregisterObject(object Obj);
         object FindServiceByProgID(string ProgID);
+        object FindServiceByCLSID(Guid CLSID);
         void TraceAdd(string Text);
         void TraceBegin(string Text);
         void TraceEnd(string Text);
@@ -220,6 +221,18 @@ namespace SELNONEX
             return service;
         }
 
+        /// <summary>A service by its class's GUID (e.g. typeof(UserClass).GUID), created once.</summary>
+        public object FindServiceByCLSID(Guid CLSID)
+        {
+            object service;
+            if (!services.TryGetValue(CLSID.ToString("B"), out service))
+            {
+                service = ProgIds.Create(CLSID);
+                if (service != null) services[CLSID.ToString("B")] = service;
+            }
+            return service;
+        }
+
         public void TraceAdd(string Text) { Trace.Add(Text); }
         public void TraceBegin(string Text) { Trace.Add(Text); }
         public void TraceEnd(string Text) { Trace.Add(Text); }
@@ -243,11 +256,13 @@ namespace SELNONEX
         }
     }
 
-    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A02"), CoClass(typeof(CSS_ServerClass))]
-    public interface CSS_Server
+    public interface ICSS_Server
     {
         CSS_Session Session { get; }
     }
+
+    [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A02"), CoClass(typeof(CSS_ServerClass))]
+    public interface CSS_Server : ICSS_Server { }
 
     [ProgId("SELNONEX.CSS_Server")]
     public class CSS_ServerClass : CSS_Server

@@ -87,6 +87,18 @@ namespace Tests
         }
 
         [Fact]
+        public void Cover_lists_nothing_without_a_patient()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith("[rpc EXAMPLE VISITS]", "12^3261210.1015^GENERAL CLINIC^A");
+                Container.Create("FrameworkExample.Example");
+                Container.Run("wait 300", "wait 0");
+                Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "EXAMPLE VISITS");
+            });
+        }
+
+        [Fact]
         public void Cover_reloads_on_the_refresh_event_F5_and_its_menu()
         {
             Ui.Do(() =>

@@ -122,6 +122,8 @@ namespace NORVOTRO.Model
     {
         private bool _isSelected;
 
+        private string _laterality = "";
+
         public ItemRecord()
         {
             LateralityInfo = new LateralityRecord();
@@ -140,7 +142,18 @@ namespace NORVOTRO.Model
         public string Group { get; set; }
         public string PreferredTerm { get; set; }
         public bool RequireLaterality { get; set; }
-        public string Laterality { get; set; }
+
+        /// <summary>The laterality's concept id chosen in the pick list; LateralityInfo follows it.</summary>
+        public string Laterality
+        {
+            get { return _laterality; }
+            set
+            {
+                _laterality = value ?? "";
+                LateralityInfo = new LateralityRecord(_laterality);
+            }
+        }
+
         public LateralityRecord LateralityInfo { get; set; }
         public bool SetToPOV { get; set; }
         public bool InUse { get; set; }
@@ -465,7 +478,8 @@ namespace NORVOTRO.Model
     {
         public PickListRecord()
         {
-            Record = new StringId();
+            // "0": a list not stored yet (its managers are not read, SETCAT adds it).
+            Record = new StringId("", "0");
             Owner = new StringId();
             HospitalLocation = new StringId();
             ClinicStop = new StringId();

@@ -75,7 +75,7 @@ namespace TorneRex.Model
             if (_cssPatient != null)
             {
                 // Releases the COM reference now instead of waiting for finalization.
-                Marshal.ReleaseComObject(_cssPatient);
+                if (Marshal.IsComObject(_cssPatient)) Marshal.ReleaseComObject(_cssPatient);
                 _cssPatient = null;
             }
         }

@@ -979,7 +979,7 @@ namespace TorneRex.ViewModel
          {
             // The session is a COM object, and its reference is released explicitly instead of
             // waiting for finalization.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(_session);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(_session)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_session);
             _session = null;
          }
       }

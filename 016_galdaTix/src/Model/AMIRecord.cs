@@ -8,7 +8,9 @@ namespace galdaTix.Model
     using Util;
     using VueCentric.Logging;
 
-    using Interface.Util;
+    using TorneRex.Interface.Util;
+    using Symptom = TorneRex.Model.Symptom;
+    using WordProcessingField = TorneRex.Model.WordProcessingField;
 
     ///<summary>
     /// Model class for AMI Records.
@@ -536,7 +538,7 @@ namespace galdaTix.Model
                         break;
                     case "S":
                         // Patient Symptoms
-                        Symptom s = PLRepo.GetSymptom(data[2]) ?? new galdaTix.Model.Symptom(data[2],data[3]);
+                        Symptom s = PLRepo.GetSymptom(data[2]) ?? new Symptom(data[2],data[3]);
                         var amiSymptom = new AMISymptom { Symptom = s, IEN = data[1] };
                         model.Symptoms.Add(amiSymptom);
                         break;

@@ -1,4 +1,5 @@
 using System;
+using Symptom = TorneRex.Model.Symptom;
 
 namespace galdaTix.Model
 {

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using WordProcessingField = TorneRex.Model.WordProcessingField;
 
 namespace galdaTix.Model
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using galdaTix.Interface.Events;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.Util;
 using SELNONEX;
 using CSS_Patient;
 using PagedDataHandler;
@@ -62,7 +62,7 @@ namespace galdaTix.Model
             }
             if (_cssPatient != null)
             {
-                Marshal.ReleaseComObject(_cssPatient);
+                if (Marshal.IsComObject(_cssPatient)) Marshal.ReleaseComObject(_cssPatient);
                 _cssPatient = null;
             }
         }

@@ -1,5 +1,6 @@
 namespace galdaTix.Model {
     using System;
+    using WordProcessingField = TorneRex.Model.WordProcessingField;
     
     
     public class ProtocolRecord

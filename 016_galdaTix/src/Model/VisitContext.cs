@@ -56,7 +56,7 @@ namespace galdaTix.Model
             }
             if (_encounter != null)
             {
-                Marshal.ReleaseComObject(_encounter);
+                if (Marshal.IsComObject(_encounter)) Marshal.ReleaseComObject(_encounter);
                 _encounter = null;
             }
         }

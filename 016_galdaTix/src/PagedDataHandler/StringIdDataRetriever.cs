@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using galdaTix.Model;
 using FENLEVEL.VC.Common;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.Util;
 
 namespace PagedDataHandler
 {

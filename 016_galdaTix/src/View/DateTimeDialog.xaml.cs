@@ -2,8 +2,8 @@ using System;
 using System.Windows;
 using System.ComponentModel;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using FENLEVEL.VC.Common;
 
 namespace galdaTix.View

@@ -2,6 +2,7 @@ namespace galdaTix.View {
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using NORVOTRO.Base;
     
     
     public partial class GetInputView : BaseDialogView

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using galdaTix.ViewModel;
+using NORVOTRO.Base;
 
 namespace galdaTix.View
 {

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Markup;
+using NORVOTRO.Base;
 
 namespace galdaTix.View
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using galdaTix.Interface.Model;
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 using galdaTix.Model;
 using galdaTix.Util;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 using System.Collections.Specialized;
 
 

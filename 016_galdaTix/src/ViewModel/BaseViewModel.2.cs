@@ -2,7 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using galdaTix.Interface.ViewModel;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.ViewModel;
+using CommandRelay = galdaTix.Interface.ViewModel.CommandRelay;
+using TorneRex.Interface.Util;
 using System.Windows.Input;
 using System.Windows;
 
@@ -17,6 +19,7 @@ namespace galdaTix.ViewModel
         private readonly System.Collections.Generic.Dictionary<string, ICommand> _commands = new System.Collections.Generic.Dictionary<string, ICommand>();
 
         private string _title;
+        public bool IsClosing { get; protected set; }
         private bool _showProgressAnimation;
         public bool ShowProgressAnimation
         {

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Diagnostics;
-using galdaTix.Interface.ViewModel;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.ViewModel;
+using TorneRex.Interface.Util;
 using System.Windows;
 namespace galdaTix.ViewModel
 {

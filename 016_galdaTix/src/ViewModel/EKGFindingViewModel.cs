@@ -1,5 +1,5 @@
 using System;
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 using galdaTix.Model;
 using System.Collections.ObjectModel;
 using System.Windows.Input;

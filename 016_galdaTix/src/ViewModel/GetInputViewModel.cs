@@ -2,7 +2,7 @@ using System;
 using galdaTix.Model;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 using System.Linq;
 using galdaTix.Util;
 using PagedDataHandler;

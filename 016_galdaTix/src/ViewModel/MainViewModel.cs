@@ -10,6 +10,7 @@ using galdaTix.VueCentric.Logging;
 using galdaTix.VueCentric.Rpc;
 using SELNONEX;
 using FENLEVEL.VC.Common;
+using Symptom = TorneRex.Model.Symptom;
 
 namespace galdaTix.ViewModel
 {
@@ -20,8 +21,8 @@ namespace galdaTix.ViewModel
 
     public ObservableCollection<AMIRecord> AMIRecords { get; private set; }
 
-    private Interface.Rpc.IRpcClient _rpcClient;
-    private Interface.Util.ILogger _logger;
+    private TorneRex.Interface.Rpc.IRpcClient _rpcClient;
+    private TorneRex.Interface.Util.ILogger _logger;
     private PatientContext _ptContext;
     private ICSS_Session _session;
     private AMIRecord _selectedRecord;
@@ -334,7 +335,7 @@ namespace galdaTix.ViewModel
       get
       {
         return GetCommand(
-          "AddSymptomCommand",
+          "EditSymptomsCommand",
           _ =>
             {
               var vm = new PickListViewModel<Symptom> {Title = "Select Symptoms"};
@@ -351,12 +352,12 @@ namespace galdaTix.ViewModel
                             Model = s,
                             IsSelected = DisplayedRecord.Symptoms.Any(amiS => amiS.Symptom.Equals(s))
                           };
-                vm.Add(x, checkSelection: false);
+                vm.Add(x, false);
               }
 
               var dlg = new PickListView();
 
-              ((Interface.View.IView)dlg).Context = vm;
+              ((NORVOTRO.Interface.View.IView)dlg).Context = vm;
 
               vm.CloseCallback = () =>
                 {
@@ -671,7 +672,7 @@ namespace galdaTix.ViewModel
       // each field makes a repeated Dispose do nothing.
       if (_session != null)
       {
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(_session);
+        if (System.Runtime.InteropServices.Marshal.IsComObject(_session)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_session);
         _session = null;
       }
     }

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 
 namespace galdaTix.ViewModel
 {

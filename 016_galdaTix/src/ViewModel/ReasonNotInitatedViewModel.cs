@@ -1,4 +1,4 @@
-using galdaTix.Interface.ViewModel;
+using TorneRex.Interface.ViewModel;
 using galdaTix.Model;
 using System.Collections.ObjectModel;
 

@@ -31,6 +31,8 @@ namespace NORVOTRO.Model.Repository
             PickLists = new Cache<int, IList<string>>(20);
             PickListItems = new Cache<string, IList<string>>(50);
             RPCClient = new NORVOTRO.VueCentric.Rpc.RpcClient();
+            // The one instance: the session holds it and hands it REFRESH.
+            new PickListRepos();
         }
 
         private PickListRepos()

@@ -4,6 +4,7 @@ using System.Linq;
 using BEHRxGenerator.VC;
 using SELNONEX;
 using Medsphere.LongList;
+using EnumerableFixer;
 
 namespace BEHRxGenerator.Parameters.VC
 {

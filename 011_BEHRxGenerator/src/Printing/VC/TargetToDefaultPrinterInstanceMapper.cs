@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BEHRxGenerator.Mapping;
 using BEHRxGenerator.Templates;
+using EnumerableFixer;
 
 namespace BEHRxGenerator.Printing.VC
 {

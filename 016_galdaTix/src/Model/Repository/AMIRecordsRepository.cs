@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using galdaTix.Interface.Model;
-using galdaTix.Interface.Rpc;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.Rpc;
+using TorneRex.Interface.Util;
 
 namespace galdaTix.Model.Repository
 {

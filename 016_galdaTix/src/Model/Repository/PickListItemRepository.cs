@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using galdaTix.Interface.Rpc;
-using galdaTix.VueCentric.Rpc;
+using TorneRex.Interface.Rpc;
+using TorneRex.VueCentric.Rpc;
+using Symptom = TorneRex.Model.Symptom;
 
 namespace galdaTix.Model.Repository
 {
@@ -151,7 +152,7 @@ namespace galdaTix.Model.Repository
 				// Each row is term^description id^SNOMED^ICD. A row with fewer than four fields
 				// throws, and so does a repeated SNOMED code from Dictionary.Add.
 				string[] s = chest.Split('^');
-				var tempSymptom = new Symptom {PreferredTerm = s[0], DescriptionId = s[1], SNOMEDCode = s[2], ICDCode = s[3]};
+				var tempSymptom = new Symptom {PreferredTerm = s[0], DescriptionID = s[1], SNOMEDCode = s[2], ICDCode = s[3]};
 				symptoms.Add(tempSymptom.SNOMEDCode, tempSymptom);
 			}
 			_symptoms = symptoms;

@@ -1,5 +1,5 @@
 using System;
-using galdaTix.Interface.Util;
+using TorneRex.Interface.Util;
 using SELNONEX;
 
 namespace galdaTix.VueCentric.Logging

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using galdaTix.Interface.Rpc;
+using TorneRex.Interface.Rpc;
 using SELNONEX;
 using FENLEVEL.VC.Common;
 

@@ -1,0 +1,7 @@
+namespace BEHRxGenerator.Authorization
+{
+    public interface IAuthorizationService
+    {
+        bool IsAdministrator();
+    }
+}

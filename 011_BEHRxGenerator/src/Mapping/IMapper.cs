@@ -1,0 +1,7 @@
+namespace BEHRxGenerator.Mapping
+{
+    public interface IMapper<TInput, TOutput>
+    {
+        TOutput Map(TInput input);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BEHRxGenerator.Messages
+{
+    public interface IMessageService
+    {
+        void ShowError(string message);
+    }
+}

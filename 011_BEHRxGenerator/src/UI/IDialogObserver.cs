@@ -1,0 +1,8 @@
+namespace BEHRxGenerator.UI
+{
+    public interface IDialogObserver
+    {
+        void OkActivated();
+        void CancelActivated();
+    }
+}
