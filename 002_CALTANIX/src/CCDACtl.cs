@@ -855,19 +855,19 @@ namespace CALTANIX
             // unmanaged. _patient is readonly, so it cannot be set to null afterwards.
             if (_session != null)
             {
-                Marshal.ReleaseComObject(_session);
+                if (Marshal.IsComObject(_session)) Marshal.ReleaseComObject(_session);
                 _session = null;
             }
 
             if (_encounter != null)
             {
-                Marshal.ReleaseComObject(_encounter);
+                if (Marshal.IsComObject(_encounter)) Marshal.ReleaseComObject(_encounter);
                 _encounter = null;
             }
 
             if (_patient != null)
             {
-                Marshal.ReleaseComObject(_patient);
+                if (Marshal.IsComObject(_patient)) Marshal.ReleaseComObject(_patient);
             }
 
             if (disposing)

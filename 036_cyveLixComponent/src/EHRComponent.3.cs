@@ -55,6 +55,8 @@ namespace cyveLix.Component
       {
         InitializeComponent();
         CreateMainView();
+        // NOTIFY.VPOV reaches EventCallback through this subscription.
+        Session.EventSubscribe("NOTIFY.VPOV", this);
       }
       catch (System.ArgumentNullException argnullExcept)
       {
@@ -106,8 +108,8 @@ namespace cyveLix.Component
     /// </summary>
     protected override void Dispose(Boolean disposing)
     {
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(this.Session);
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(this.Encounter);
+      if (System.Runtime.InteropServices.Marshal.IsComObject(this.Session)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.Session);
+      if (System.Runtime.InteropServices.Marshal.IsComObject(this.Encounter)) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.Encounter);
 
       // The view model is created through reflection and held as object, so it is disposed through
       // an IDisposable cast; a view model that does not implement it throws here.

@@ -57,7 +57,7 @@ namespace cyveLix.Component
         ivpov.BringToFront(this);
         // Only the RCW from FindObjectByProgID is released; ivpov is a cast of the same object, so
         // releasing vpov covers both.
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(vpov);
+        if (System.Runtime.InteropServices.Marshal.IsComObject(vpov)) System.Runtime.InteropServices.Marshal.ReleaseComObject(vpov);
       }
     }//end EventCallback
   }

@@ -5,6 +5,8 @@ using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.View;
 using cyveLix.ViewModel;
+using GetInputViewModel = NORVOTRO.ViewModel.PickList.GetInputViewModel;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix
 {
@@ -21,14 +23,14 @@ namespace cyveLix
                                         NeedDataHandler needDataHandler,
                                         int itemsPerPage,
                                         string searchValue,
-                                        out cyveLix.Model.StringId selectedItem)
+                                        out StringId selectedItem)
       {
          bool results = false;
          selectedItem = null;
-         cyveLix.Model.StringId returnedItem = null;
+         StringId returnedItem = null;
          // The cache fetches pages of itemsPerPage rows through needDataHandler, and the list view
          // pages over the same size.
-         IDataPageRetriever dataRetriever = new StringIdDataRetriever(needDataHandler, IsASearch: false);
+         IDataPageRetriever dataRetriever = new StringIdDataRetriever(needDataHandler, false);
          var cache       = new Cache(dataRetriever, itemsPerPage);
          var pagedCache  = new PagedDataHandlerListView(cache, itemsPerPage);
          var dlg         = new GetInputView(owner, pagedCache);

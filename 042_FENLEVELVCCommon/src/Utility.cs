@@ -1550,7 +1550,7 @@ namespace FENLEVEL.VC.Common
 
                 if (site != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(site);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(site)) System.Runtime.InteropServices.Marshal.ReleaseComObject(site);
                 }
             }
         }

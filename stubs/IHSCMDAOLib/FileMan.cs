@@ -111,7 +111,8 @@ namespace IHSCMDAOLib
             foreach (DataSection s in loadedFrom.Where(x => x.Kind == "file"))
             {
                 string[] key = s.Key.Split('|');
-                var file = new FmFile { Name = key[0].Trim(), Number = key.Length > 1 ? key[1].Trim() : "" };
+                // A file given again in a later section gets the lines of that section too.
+                var file = files.FirstOrDefault(f => f.Name == key[0].Trim()) ?? new FmFile { Name = key[0].Trim(), Number = key.Length > 1 ? key[1].Trim() : "" };
                 foreach (string line in s.Lines)
                 {
                     if (line.StartsWith("xref "))
@@ -143,7 +144,7 @@ namespace IHSCMDAOLib
                         }
                     }
                 }
-                files.Add(file);
+                if (!files.Contains(file)) files.Add(file);
             }
         }
 

@@ -189,7 +189,7 @@ namespace CSS_User
     [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A31"), CoClass(typeof(UserClass))]
     public interface User : ICSS_User { }
 
-    [ProgId("CSS_User.User")]
+    [ProgId("CSS_User.User"), Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A32")]
     public class UserClass : ContextValues, User
     {
         protected override string SectionName { get { return "user"; } }

@@ -50,7 +50,7 @@ namespace HostStandIn
         /// <summary>A new instance of the class whose GUID is clsid, or null.</summary>
         public static object Create(Guid clsid)
         {
-            Type t = Assemblies().SelectMany(TypesOf).FirstOrDefault(x => x.IsClass && !x.IsAbstract && x.GUID == clsid);
+            Type t = Assemblies().SelectMany(TypesOf).FirstOrDefault(x => clsid != Guid.Empty && x.IsClass && !x.IsAbstract && x.GUID == clsid);
             return t == null ? null : Activator.CreateInstance(t);
         }
 

@@ -74,6 +74,9 @@ namespace SELNONEX
         void RegisterObject(object Obj);
         void UnregisterObject(object Obj);
         object FindServiceByProgID(string ProgID);
+        object FindObjectByProgID(string ProgID);
+        object get_Param(string Name);
+        void set_Param(string Name, object Value);
         object FindServiceByCLSID(Guid CLSID);
         void TraceAdd(string Text);
         void TraceBegin(string Text);
@@ -92,6 +95,7 @@ namespace SELNONEX
     {
         private readonly List<KeyValuePair<string, object>> subscribers = new List<KeyValuePair<string, object>>();
         private readonly Dictionary<string, object> services = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, object> sessionParams = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private int lastHandle;
 
         /// <summary>The session of this process: what new CSS_ServerClass().Session returns.</summary>
@@ -219,6 +223,24 @@ namespace SELNONEX
                 if (service != null) services[ProgID] = service;
             }
             return service;
+        }
+
+        /// <summary>An object of the container by its ProgId (e.g. the VIM window, CIA_VIM.VIM), created once.</summary>
+        public object FindObjectByProgID(string ProgID)
+        {
+            return FindServiceByProgID(ProgID);
+        }
+
+        /// <summary>The session's named values (Param[name]); null for a name never set.</summary>
+        public object get_Param(string Name)
+        {
+            object value;
+            return sessionParams.TryGetValue(Name, out value) ? value : null;
+        }
+
+        public void set_Param(string Name, object Value)
+        {
+            sessionParams[Name] = Value;
         }
 
         /// <summary>A service by its class's GUID (e.g. typeof(UserClass).GUID), created once.</summary>

@@ -19,6 +19,21 @@ namespace Tests
             public static void ForgetToday() { UServerToday = new DateTime(); }
         }
 
+        /// <summary>
+        /// Runs the checks on the UI thread; a message box that a broken rule shows (HandleError)
+        /// is printed and closed by the driver, so the test fails instead of waiting.
+        /// </summary>
+        private static void Guarded(Action checks)
+        {
+            Ui.Do(() =>
+            {
+                Host.Container.StartWith();
+                Host.Container.Queue("dump", "click OK", "dump", "click OK");
+                checks();
+            });
+            Assert.DoesNotContain("message:", Ui.Output.ToString());
+        }
+
         private static string[] Fields(System.Collections.Specialized.StringCollection c)
         {
             return c.Cast<string>().ToArray();
@@ -27,15 +42,18 @@ namespace Tests
         [Fact]
         public void FileMan_dates_convert_both_ways_and_show_a_24_hour_time()
         {
-            Assert.Equal(3261210.1015, DateFunctions.DateToFMDate(new DateTime(2026, 12, 10, 10, 15, 0)), 6);
-            Assert.Equal(3261210, DateFunctions.DateToFMDate(new DateTime(2026, 12, 10)));
-            Assert.Equal(new DateTime(2026, 12, 10, 10, 0, 0), DateFunctions.FMDateToDate(3261210.1));
-            Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMDateToDate(3261210.101530));
-            Assert.Equal(new DateTime(2026, 12, 11), DateFunctions.FMStringToDate("3261210.24"));
-            Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMStringToDate("3261210.10153"));
-            Assert.Equal("10-Dec-2026 14:30", DateFunctions.DefaultDateFormat(3261210.143));
-            Assert.Equal("10-Dec-2026", DateFunctions.DefaultFMDateFormat("3261210"));
-            Assert.Equal("3261210.143000", DateFunctions.DateToFMDateStr("12/10/2026 14:30", true));
+            Guarded(() =>
+            {
+                Assert.Equal(3261210.1015, DateFunctions.DateToFMDate(new DateTime(2026, 12, 10, 10, 15, 0)), 6);
+                Assert.Equal(3261210, DateFunctions.DateToFMDate(new DateTime(2026, 12, 10)));
+                Assert.Equal(new DateTime(2026, 12, 10, 10, 0, 0), DateFunctions.FMDateToDate(3261210.1));
+                Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMDateToDate(3261210.101530));
+                Assert.Equal(new DateTime(2026, 12, 11), DateFunctions.FMStringToDate("3261210.24"));
+                Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMStringToDate("3261210.10153"));
+                Assert.Equal("10-Dec-2026 14:30", DateFunctions.DefaultDateFormat(3261210.143));
+                Assert.Equal("10-Dec-2026", DateFunctions.DefaultFMDateFormat("3261210"));
+                Assert.Equal("3261210.143000", DateFunctions.DateToFMDateStr("12/10/2026 14:30", true));
+            });
         }
 
         [Fact]
@@ -73,31 +91,40 @@ namespace Tests
         [Fact]
         public void Records_split_into_fields_keeping_empty_ones_and_a_blank_last_one_when_asked()
         {
-            Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.ParseData("a^^b", "^", CRLF, false)));
-            Assert.Equal(new[] { "a", "b", "" }, Fields(Utility.ParseData("a^b^", "^", CRLF, true)));
-            Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b^", "^", CRLF, false)));
-            Assert.Equal(new[] { "a", "b" }, Fields(Utility.SplitRecords("a;b;", ";")));
-            Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.SplitRecords("a;;b", ";")));
-            Assert.Equal(new[] { "a" }, Fields(Utility.SplitRecords("a", ";")));
+            Guarded(() =>
+            {
+                Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.ParseData("a^^b", "^", CRLF, false)));
+                Assert.Equal(new[] { "a", "b", "" }, Fields(Utility.ParseData("a^b^", "^", CRLF, true)));
+                Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b^", "^", CRLF, false)));
+                Assert.Equal(new[] { "a", "b" }, Fields(Utility.SplitRecords("a;b;", ";")));
+                Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.SplitRecords("a;;b", ";")));
+                Assert.Equal(new[] { "a" }, Fields(Utility.SplitRecords("a", ";")));
+            });
         }
 
         [Fact]
         public void A_reply_starts_with_its_record_count()
         {
-            Assert.Equal(3, Utility.GetRecordCount("3" + CRLF + "a" + CRLF + "b" + CRLF + "c", CRLF));
-            Assert.Equal(5, Utility.GetRecordCount("5|", "|"));
-            Assert.Equal(0, Utility.GetRecordCount("", "|"));
-            Assert.Equal("a|b", Utility.StripRecordCount("3|a|b", "|"));
+            Guarded(() =>
+            {
+                Assert.Equal(3, Utility.GetRecordCount("3" + CRLF + "a" + CRLF + "b" + CRLF + "c", CRLF));
+                Assert.Equal(5, Utility.GetRecordCount("5|", "|"));
+                Assert.Equal(0, Utility.GetRecordCount("", "|"));
+                Assert.Equal("a|b", Utility.StripRecordCount("3|a|b", "|"));
+            });
         }
 
         [Fact]
         public void Code_lists_give_a_code_its_name_and_back()
         {
-            string field = "CATEGORY^.07^S^^^^^A:AMBULATORY;H:HOSPITALIZATION";
-            Assert.Equal("AMBULATORY", Utility.GetCodeValue(field, "A"));
-            Assert.Equal("H", Utility.GetCode(field, "HOSPITALIZATION"));
-            Assert.Null(Utility.GetCodeValue(field, "Z"));
-            Assert.Equal(new[] { "AMBULATORY", "HOSPITALIZATION" }, Fields(Utility.GetCodeValueList(field)));
+            Guarded(() =>
+            {
+                string field = "CATEGORY^.07^S^^^^^A:AMBULATORY;H:HOSPITALIZATION";
+                Assert.Equal("AMBULATORY", Utility.GetCodeValue(field, "A"));
+                Assert.Equal("H", Utility.GetCode(field, "HOSPITALIZATION"));
+                Assert.Null(Utility.GetCodeValue(field, "Z"));
+                Assert.Equal(new[] { "AMBULATORY", "HOSPITALIZATION" }, Fields(Utility.GetCodeValueList(field)));
+            });
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace Tests
             {
                 BehData.Start(new[] { "[file CPT|81]" }.Concat(Enumerable.Range(10, 60).Select(i => i + "|.01=A00" + i + "|2=SUPPLY " + i)).ToArray());
                 var f = BehData.Dialog<frmMChooser>("GalvoZa.BEH.frmMChooser", new[] { "CPTProcedureCodes", "0" },
-                    "dump", "set txtFilter 9921", "click btnApply", "select lvChooser 99213", "click btnOK");
+                    "dump", "set txtFilter 9921", "click btnApply", "select lvChooser 0", "click btnOK");
                 Assert.Contains("lblMRU: Most Recently Used", Ui.Output.ToString());
                 Assert.Contains("| 2 | 99214 | OFFICE VISIT EST MOD", Ui.Output.ToString());
                 Assert.Equal(new[] { "99213" }, f.SelectedCodes);

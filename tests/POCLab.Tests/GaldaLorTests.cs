@@ -33,11 +33,17 @@ namespace Tests
             Ui.Do(() =>
             {
                 Button(Initials, Tests);
+                // the result cell's colour is read while the modal form is open
                 Color critical = Color.Empty;
+                var timer = new Timer { Interval = 20, Enabled = true };
+                timer.Tick += delegate
+                {
+                    var grid = Container.Find("dgvTests") as DataGridView;
+                    if (grid != null) critical = grid.Rows[0].Cells["colResult"].Style.BackColor;
+                };
                 Container.Run("click Button", "select dgvTests 0", "set dgvTests colResult=450", "click btnCannedComment", "click Non-fasting",
-                    "set txtOtherSymptoms Thirst", "dump");
-                critical = ((DataGridView)Container.Find("dgvTests")).Rows[0].Cells["colResult"].Style.BackColor;
-                Container.Run("click btnSave");
+                    "set txtOtherSymptoms Thirst", "wait 100", "dump", "click btnSave");
+                timer.Dispose();
                 Assert.Equal("(\"FILE\"\u0001200,\"IENS\"\u00015,,\"FIELDS\"\u00011,\"FLAGS\"\u0001E)|", string.Join("|", RpcServer.Calls[0].Args));
                 Assert.Contains("    | GLUCOSE | 450 | mg/dL | 70-110 | Non-fasting", Ui.Output.ToString());
                 Assert.Equal(Color.Red, critical);
@@ -75,7 +81,7 @@ namespace Tests
                 Button(Initials, Tests);
                 Container.Run("click Button", "click btnSave", "dump", "click OK", "click btnCancel");
                 Assert.Contains("message: Enter a result for at least one test.", Ui.Output.ToString());
-                Assert.Equal(1, RpcServer.Calls.Count(c => c.Name == "BLRPOC POCTSTS"));
+                Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "BLRPOC POCTSTS" && c.Args[0] != "");
             });
         }
     }

@@ -7,7 +7,7 @@ using System.Net;
 using System.ServiceModel;
 using System.Text;
 using System.Web;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Xml;
 using System.Xml.Serialization;
 using CALTANIX.ClinicalDocumentService;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Xsl;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using CALTANIX.Service;
 
 namespace CALTANIX.Service

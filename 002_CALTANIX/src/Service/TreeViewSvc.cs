@@ -5,7 +5,7 @@ namespace CALTANIX.Service
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Xml;
-    using System.Windows;
+    using MessageBox = System.Windows.Forms.MessageBox;
     using CCDAObjects;
     using ViewModel;
 
@@ -505,8 +505,17 @@ namespace CALTANIX.Service
             // "&amp;". Only the HTML passed to the browser below gets the ampersands back.
             CALTANIX.Keys.XmlDocumentManagement.CustomizedXmlFileContents = ccService.RemoveMscidAttributes(text);
             txt = txt.Replace("&amp;", "&");
-            Views.CCDACustomization.RefreshBrowser(txt, ccdaDocument.CurrentSection);
+            RefreshBrowser(txt, ccdaDocument.CurrentSection);
             return true;
+        }
+
+        /// <summary>
+        /// Shows the rebuilt page in the review window (WPF; apart, so the rebuild itself also loads
+        /// where WPF is not).
+        /// </summary>
+        private static void RefreshBrowser(string html, string selectedSection)
+        {
+            Views.CCDACustomization.RefreshBrowser(html, selectedSection);
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace NORVOTRO.View
                     item.Header = template.Piece("^", 2);
                     item.Icon = new Image
                     {
-                        Source = new BitmapImage(new Uri("../Images/List.ico", UriKind.Relative)),
+                        Source = new BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/List.ico")),
                         Width = 15,
                         Height = 25,
                     };

@@ -63,7 +63,7 @@ namespace NORVOTRO.View
 					// that fails to build shows a message and is skipped, and the rest of the menu
 					// still loads.
 					var myMenuItem = new MenuItem { DataContext = _vm, CommandParameter = template + "^" + contextMenu.Name.Substring(0, 2), Header = template.Piece("^", 2) };
-					myMenuItem.Icon = new Image { Source = new BitmapImage(new Uri(@"../Images/List.ico", UriKind.Relative)), Width = 15, Height = 25 };
+					myMenuItem.Icon = new Image { Source = new BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/List.ico")), Width = 15, Height = 25 };
 					myMenuItem.SetBinding(MenuItem.CommandProperty, new System.Windows.Data.Binding("TemplateSelectionCommand")); 
 					contextMenu.Items.Add(myMenuItem);
 				}

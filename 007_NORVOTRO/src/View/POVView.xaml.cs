@@ -164,7 +164,7 @@ namespace NORVOTRO.View
                     add.Header = "Add...";
                     add.Icon = new System.Windows.Controls.Image()
                     {
-                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/BEHIPLWPF;component/Images/add.png")),
+                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/add.png")),
                         Width = 16,
                         Height = 16
                     };
@@ -175,7 +175,7 @@ namespace NORVOTRO.View
                     replace.Header = "Replace...";
                     replace.Icon = new System.Windows.Controls.Image
                     {
-                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/BEHIPLWPF;component/Images/accept.png")),
+                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/accept.png")),
                         Width = 16,
                         Height = 16
                     };
@@ -186,7 +186,7 @@ namespace NORVOTRO.View
                     inactivate.Header = "Inactivate...";
                     inactivate.Icon = new System.Windows.Controls.Image
                     {
-                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/BEHIPLWPF;component/Images/minus.png")),
+                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/minus.png")),
                         Width = 16,
                         Height = 16
                     };
@@ -197,7 +197,7 @@ namespace NORVOTRO.View
                     delete.Header = "Delete...";
                     delete.Icon = new System.Windows.Controls.Image()
                     {
-                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/BEHIPLWPF;component/Images/delete.png")),
+                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/delete.png")),
                         Width = 16,
                         Height = 16
                     };
@@ -210,7 +210,7 @@ namespace NORVOTRO.View
                     sign.Header = "Sign...";
                     sign.Icon = new System.Windows.Controls.Image()
                     {
-                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/BEHIPLWPF;component/Images/check.png")),
+                        Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/NORVOTRO;component/Images/check.png")),
                         Width = 16,
                         Height = 16
                     };

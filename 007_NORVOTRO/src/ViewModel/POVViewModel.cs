@@ -1418,7 +1418,7 @@ namespace NORVOTRO.ViewModel
 
          foreach (EducationRecordDTO erD in ChangeManager.GetChangedEducations(ProblemViewModels))
          {
-            MainViewModel.AppendToUpdateDictionary(erD.EducationRecord.IEN);
+            MainViewModel.AppendToUpdateDictionary(erD.EducationRecord.ProblemIEN);
             UpdateOrAddEducationRecord(erD, callback);
          }
       }

@@ -9,6 +9,8 @@ using cyveLix.Interface.Rpc;
 using cyveLix.VueCentric.Rpc;
 using cyveLix.Model;
 using cyveLix.Util;
+using NORVOTRO.Util;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.Repository
 {
@@ -898,9 +900,9 @@ namespace cyveLix.Repository
                     }
                 }
                 {
-                    var filitems = from item in items
-                                   orderby item.DisplayValue
-                                   select item;
+                    var filitems = from it in items
+                                   orderby it.DisplayValue
+                                   select it;
 
                     foreach (var it in filitems)
                     {
@@ -946,9 +948,9 @@ namespace cyveLix.Repository
                     }
                 }
                 {
-                    var filitems = from item in items
-                                   orderby item.DisplayValue
-                                   select item;
+                    var filitems = from it in items
+                                   orderby it.DisplayValue
+                                   select it;
 
                     foreach (var it in filitems)
                     {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using FENLEVEL.VC.Common;
+using NORVOTRO.Util;
 
 namespace cyveLix.Util
 {

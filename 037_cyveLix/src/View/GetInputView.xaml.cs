@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using cyveLix.Base;
+using NORVOTRO.Base;
 using PagedDataHandler;
 
 namespace cyveLix.View

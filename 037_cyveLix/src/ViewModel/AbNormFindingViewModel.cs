@@ -1,5 +1,6 @@
 using System;
 using cyveLix.Model;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.ViewModel
 {
@@ -7,7 +8,7 @@ namespace cyveLix.ViewModel
    /// Chooses normal, abnormal or unknown for a finding and returns the matching concept id, or
    /// null on cancel.
    /// </summary>
-   public class AbNormFindingViewModel : Base.BaseViewModel
+   public class AbNormFindingViewModel : NORVOTRO.Base.BaseViewModel
    {
       #region Properties
       

@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 

@@ -2,11 +2,12 @@ using System;
 using System.Collections.ObjectModel;
 using FENLEVEL.VC.Common;
 using PagedDataHandler;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Util;
 using cyveLix.View;
-using STRING_ID = cyveLix.Model.StringId;
+using STRING_ID = NORVOTRO.Model.StringId;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {
@@ -14,7 +15,7 @@ namespace cyveLix.ViewModel
    /// Collects one patient education topic; Save hands the filled TopicRecord to CloseCallback and
    /// Close hands it null, so the caller tells cancel from save by null.
    /// </summary>
-   internal class AddPatientEdViewModel : Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+   internal class AddPatientEdViewModel : NORVOTRO.Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
    {
       #region Properties
       

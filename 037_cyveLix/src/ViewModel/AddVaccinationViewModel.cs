@@ -1,5 +1,5 @@
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using FENLEVEL.VC.Common;
@@ -7,6 +7,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.ViewModel
 {
@@ -722,7 +723,7 @@ namespace cyveLix.ViewModel
                 // New Immunization for Patient
                 if (pImm.Contraindications != "" && ConfirmMessage("ALERT: Contraindications Exist",
                         "The patient has the following contraindications for " + Vaccine.Name + " of: " + "\r\n\r\n" + pImm.Contraindications,
-                        "Do you wish to continue?", out msg))
+                        "Do you wish to continue?", out msg, false))
                     return false;  // Prompt user if contraindications are present on this new vaccination for the patient
             }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 
 namespace cyveLix.ViewModel
@@ -9,7 +9,7 @@ namespace cyveLix.ViewModel
    /// Confirms deletion of an item together with its linked visit items; Save reports true and
    /// Close false.
    /// </summary>
-   internal class DeleteAssocViewModel : Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+   internal class DeleteAssocViewModel : NORVOTRO.Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
    {
       #region Fields
 

@@ -2,18 +2,18 @@ using System;
 using System.Collections.ObjectModel;
 using FENLEVEL.VC.Common;
 using PagedDataHandler;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.View;
-using STRING_ID = cyveLix.Model.StringId;
+using STRING_ID = NORVOTRO.Model.StringId;
 
 namespace cyveLix.ViewModel
 {
    /// <summary>
    /// Records one documented exam; Save passes the exam to CloseCallback and Close passes null.
    /// </summary>
-   internal class DocExamViewModel : Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+   internal class DocExamViewModel : NORVOTRO.Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
    {
       #region Fields
 

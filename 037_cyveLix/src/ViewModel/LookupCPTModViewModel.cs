@@ -1,10 +1,11 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
 using cyveLix.ViewModel;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {
@@ -12,7 +13,7 @@ namespace cyveLix.ViewModel
    /// Lists CPT modifiers for one CPT item; Save returns the selected modifier and Close returns
    /// null.
    /// </summary>
-   internal class LookupCPTModViewModel : Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+   internal class LookupCPTModViewModel : NORVOTRO.Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
    {
       #region Fields
 

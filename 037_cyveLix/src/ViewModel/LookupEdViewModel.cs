@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Data;
 using System.Windows.Input;
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using System.Linq;
@@ -13,6 +13,7 @@ using cyveLix.Util;
 using BEHSNMDSvc;
 using FENLEVEL.VC.Common;
 using cyveLix.View;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {
@@ -330,7 +331,7 @@ namespace cyveLix.ViewModel
                 {
                     using (new BusyCursor(Cursors.Wait))
                     {
-                        _edTopics = SuperBillRepository.GetEducationTypes();
+                        _edTopics = SuperBillRepository.GetEducationTypes(true);
                         // Loops over the property, not the field. It neither reloads nor recurses,
                         // because the field was assigned on the line above.
                         foreach (EducationTypeRecord rec in EdTopics)

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
 using FENLEVEL.VC.Common;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {

@@ -1,10 +1,11 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {

@@ -1,17 +1,18 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
 using cyveLix.ViewModel;
+using NORVOTRO.Util;
 
 namespace cyveLix.ViewModel
 {
    /// <summary>
    /// Lists skin tests matching SearchValue; Save returns the selected test and Close returns null.
    /// </summary>
-   internal class LookupSkinTestViewModel : Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+   internal class LookupSkinTestViewModel : NORVOTRO.Base.BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
    {
       #region Fields
       

@@ -3,23 +3,23 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Input;
-using cyveLix.Base;
+using NORVOTRO.Base;
 using cyveLix.Interface.Util;
-using cyveLix.Logging;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
-using cyveLix.VueCentric.Logging;
+using TorneRex.VueCentric.Logging;
 using cyveLix.View;
 using SELNONEX;
 using CSS_Encounter;
 using CSS_Patient;
 using CSS_User;
 using FENLEVEL.VC.Common;
-using cyveLix.Interface.Logging;
 using System.ComponentModel;
 using System.Windows.Data;
 using ModelConst = cyveLix.Model.Const;
+using NORVOTRO.Util;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.ViewModel {
 	/// <summary>
@@ -836,7 +836,7 @@ namespace cyveLix.ViewModel {
 				Session.UnregisterObject(this);
 				// The session COM object is released here, so no host property may be used after
 				// Dispose.
-				Marshal.ReleaseComObject(Session);
+				if (Marshal.IsComObject(Session)) Marshal.ReleaseComObject(Session);
 			}
 			VCInit.ReleaseAll();
 		}

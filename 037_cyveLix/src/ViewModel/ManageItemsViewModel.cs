@@ -1,8 +1,8 @@
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using Microsoft.Win32;
 using FENLEVEL.VC.Common;
-using cyveLix.Base;
-using cyveLix.Interface.ViewModel;
+using NORVOTRO.Base;
+using NORVOTRO.Interface.ViewModel;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.Util;
@@ -13,6 +13,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using NORVOTRO.Util;
+using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.ViewModel
 {
@@ -58,7 +60,7 @@ namespace cyveLix.ViewModel
                 if (!ConfirmMessage("Add Category?",
                     "You do not have edit access to any categories.",
                     "Do you wish to add a new category?",
-                    out cmtReason))
+                    out cmtReason, false))
                 {
                     return;
                 }
@@ -174,7 +176,7 @@ namespace cyveLix.ViewModel
                                 && !ConfirmMessage("Add Duplicate CPT Entry",
                                     $"CPT code {selectedItem.CPTCode} already exists in the Category.",
                                     "Do you wish to add it again?",
-                                    out string cmtReason))
+                                    out string cmtReason, false))
                             {
                                 return;
                             }
@@ -240,7 +242,7 @@ namespace cyveLix.ViewModel
                 string cmtReason;
                 if (ConfirmMessage($"Delete {SelectedItems.Count} Items", "",
                     $"Are you sure that you want to delete the {SelectedItems.Count} selected Item(s)?",
-                    out cmtReason))
+                    out cmtReason, false))
                 {
                     using (new BusyCursor(Cursors.Wait))
                     {
@@ -427,7 +429,7 @@ namespace cyveLix.ViewModel
                         // Items is swapped to the export set so that View.ExportGrid, which is
                         // bound to it, holds the export columns. It is restored right after the
                         // file is written.
-                        Items = SuperBillRepository.GetItemsForExport(SelectedSuperBill);
+                        Items = SuperBillRepository.GetItemsForExport(SelectedSuperBill, false, true, false);
                     }
 
                     ExportToTabbedFile(View.ExportGrid, dlg.FileName);
@@ -445,7 +447,7 @@ namespace cyveLix.ViewModel
                 if (ConfirmMessage("Reset Frequency Values",
                     "NOTE: The frequency values are either populated by a query or incremented when an item is added to a visit.",
                     $"Do you want to reset the frequency values to zero for all selected ({SelectedItems.Count})  item(s) in this pick list?",
-                    out string _))
+                    out string _, false))
                 {
                     foreach (ItemRecord itm in SelectedItems)
                     {
@@ -656,7 +658,7 @@ namespace cyveLix.ViewModel
                 // Associations are cleared before the load. If the reload selects an item, they
                 // are filled again through the SelectedItem setter.
                 Associations.Clear();
-                si = SuperBillRepository.GetItems(sb);
+                si = SuperBillRepository.GetItems(sb, false, true, false);
                 if (SelectedItem != null)
                 {
                     // The previous selection is carried over by ItemIEN. If it has gone, the old
@@ -709,6 +711,113 @@ namespace cyveLix.ViewModel
 
         private ObservableCollection<AssociationRecord> _associations =
             new ObservableCollection<AssociationRecord>();
+
+        /// <summary>The kinds of association the Add button looks up.</summary>
+        public ObservableCollection<string> AssocTypes { get; } = new ObservableCollection<string>
+        {
+            "CPT", "CPT MODIFIER", "EDUCATION TOPIC", "EXAM", "HEALTH FACTOR", "ICD PROCEDURE", "IMMUNIZATION", "SKIN TEST"
+        };
+
+        public string AssocType
+        {
+            get => _assocType;
+            set
+            {
+                _assocType = value;
+                NotifyPropertyChanged("AssocType");
+            }
+        }
+
+        public AssociationRecord SelectedAssociation { get; set; }
+
+        /// <summary>Looks up an entry of the chosen kind and adds it to the item (BGOCPTPR SETASSOC).</summary>
+        public ICommand AddAssocCommand => GetCommand(
+            "AddAssocCommand",
+            _ =>
+            {
+                AssociationRecord assoc = LookupAssoc(AssocType);
+                if (assoc == null) return;
+                OperationResult results = SuperBillRepository.SaveAssociation(SelectedSuperBill, SelectedItem, assoc);
+                if (results.StatusOk == false)
+                {
+                    ShowMessage(results.Message, "Add Association Error");
+                }
+                Associations = SuperBillRepository.GetAssociations(SelectedSuperBill, SelectedItem);
+            }, _ => SelectedItem != null && AssocType != null && (SecurityRecord.HasCAC || Provider.Handle == SelectedSuperBill.Owner.IEN
+                                                                  || IsManager(SelectedSuperBill)));
+
+        /// <summary>Removes an association (BGOCPTPR DELASSOC); the item's own CPT, listed first, stays.</summary>
+        public ICommand DeleteAssocCommand => GetCommand(
+            "DeleteAssocCommand",
+            _ =>
+            {
+                OperationResult results = SuperBillRepository.DeleteAssociation(SelectedSuperBill, SelectedItem, SelectedAssociation);
+                if (results.StatusOk == false)
+                {
+                    ShowMessage(results.Message, "Remove Association Error");
+                }
+                Associations = SuperBillRepository.GetAssociations(SelectedSuperBill, SelectedItem);
+            }, _ => SelectedItem != null && SelectedAssociation != null && !SelectedAssociation.IsReadOnly
+                    && (SecurityRecord.HasCAC || Provider.Handle == SelectedSuperBill.Owner.IEN || IsManager(SelectedSuperBill)));
+
+        /// <summary>Opens the lookup of the kind; null when the user cancels.</summary>
+        private AssociationRecord LookupAssoc(string assocType)
+        {
+            AssociationRecord assoc = null;
+            switch (assocType)
+            {
+                case "CPT":
+                    var cptVm = new LookupProcedureViewModel("");
+                    var cptDlg = new LookupProcedureView { Context = cptVm };
+                    cptVm.CloseCallback = r => { cptDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Narrative }; };
+                    cptDlg.ShowDialog();
+                    break;
+                case "CPT MODIFIER":
+                    var modVm = new LookupCPTModViewModel(SelectedItem, "") { Title = "Lookup CPT Modifier", AssocType = assocType };
+                    var modDlg = new LookupCPTModView { Context = modVm };
+                    modVm.CloseCallback = r => { modDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Code + " " + r.Item }; };
+                    modDlg.ShowDialog();
+                    break;
+                case "ICD PROCEDURE":
+                    var icdVm = new LookupICDProcViewModel("") { Title = "Lookup ICD Procedure" };
+                    var icdDlg = new LookupICDProcView { Context = icdVm };
+                    icdVm.CloseCallback = r => { icdDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Item }; };
+                    icdDlg.ShowDialog();
+                    break;
+                case "SKIN TEST":
+                    var skVm = new LookupSkinTestViewModel("") { Title = "Lookup Skin Test" };
+                    var skDlg = new LookupSkinTestView { Context = skVm };
+                    skVm.CloseCallback = r => { skDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Item }; };
+                    skDlg.ShowDialog();
+                    break;
+                case "IMMUNIZATION":
+                    var immVm = new LookupImmViewModel("") { Title = "Lookup Vaccine" };
+                    var immDlg = new LookupImmView { Context = immVm };
+                    immVm.CloseCallback = r => { immDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Name }; };
+                    immDlg.ShowDialog();
+                    break;
+                case "HEALTH FACTOR":
+                    var hfVm = new LookupHfViewModel();
+                    var hfDlg = new LookupHfView { Context = hfVm };
+                    hfVm.CloseCallback = r => { hfDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Topic }; };
+                    hfDlg.ShowDialog();
+                    break;
+                case "EDUCATION TOPIC":
+                    var edVm = new LookupEdViewModel("") { SuperBill = SelectedSuperBill, Item = SelectedItem };
+                    var edDlg = new LookupEdView { Context = edVm };
+                    edVm.CloseCallback = r => { edDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.TopicName }; };
+                    edDlg.ShowDialog();
+                    break;
+                case "EXAM":
+                    var exVm = new LookupExamViewModel("") { Title = "Lookup Exam" };
+                    var exDlg = new LookupExamView { Context = exVm };
+                    exVm.CloseCallback = r => { exDlg.Close(); if (r != null) assoc = new AssociationRecord { ValueID = r.IEN, Description = r.Item }; };
+                    exDlg.ShowDialog();
+                    break;
+            }
+            if (assoc != null) assoc.Type = assocType;
+            return assoc;
+        }
 
         public bool IsClosing { get; private set; }
 

@@ -101,7 +101,7 @@ namespace NORVOTRO.ViewModel.PickList
     }
 
     // view model for pick list
-    internal class GetInputViewModel : BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
+    public class GetInputViewModel : BaseViewModel, ICloseCommandProvider, ISaveCommandProvider
     {
         #region Fields
 

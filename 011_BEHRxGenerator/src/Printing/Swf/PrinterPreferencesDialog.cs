@@ -72,10 +72,13 @@ namespace BEHRxGenerator.Printing.Swf
                 else _observer.PrintPromptLevelUnselected();
             };
             chkPrompt = DialogLayout.Row(tblPrinter, null, new CheckBox { Name = "chkPrompt", Text = "Show the print dialog when defaults are set", ThreeState = true, AutoSize = true });
-            chkPrompt.CheckStateChanged += (s, e) =>
+            // Mono raises only CheckedChanged when Checked is set, only CheckStateChanged for indeterminate.
+            System.EventHandler promptChanged = (s, e) =>
             {
                 if (!_loading) _observer.PrintPromptChanged(chkPrompt.CheckState == CheckState.Indeterminate ? (bool?)null : chkPrompt.Checked);
             };
+            chkPrompt.CheckStateChanged += promptChanged;
+            chkPrompt.CheckedChanged += promptChanged;
             DialogLayout.Buttons(this,
                 DialogLayout.Button("btnCancel", "Cancel", (s, e) => _observer.CancelActivated()),
                 DialogLayout.Button("btnApply", "Apply", (s, e) => _observer.ApplyActivated()),

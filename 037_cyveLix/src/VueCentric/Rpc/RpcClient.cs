@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using cyveLix.Interface.Rpc;
 using SELNONEX;
+using NORVOTRO.VueCentric.Rpc;
 using FENLEVEL.VC.Common;
 
 namespace cyveLix.VueCentric.Rpc

@@ -1,0 +1,11 @@
+namespace cyveLix.View
+{
+    /// <summary>Records a patient education topic (AddPatientEdViewModel).</summary>
+    public partial class AddPatientEdView
+    {
+        public AddPatientEdView()
+        {
+            InitializeComponent();
+        }
+    }
+}
