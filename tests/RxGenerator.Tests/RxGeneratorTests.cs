@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -24,6 +25,7 @@ namespace Tests
         /// <summary>The service on the sample data; lines given first answer before the sample's.</summary>
         private BEHRxGeneratorService Service(params string[] firstLines)
         {
+            Assert.True(PrinterSettings.InstalledPrinters.Cast<string>().Contains("PDF"), "The CUPS PDF printer \"PDF\" is not installed (see README).");
             Container.StartWith(firstLines.Concat(File.ReadAllLines(Path.Combine(Samples, "rxgenerator.txt"))).ToArray());
             _printedBefore = Directory.Exists(PdfFolder) ? Directory.GetFiles(PdfFolder) : new string[0];
             return (BEHRxGeneratorService)Container.Create("BEHRxGeneratorSERVICE.RXGENERATOR");

@@ -86,6 +86,14 @@ namespace NORVOTRO.Base
                 this.PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
+
+        /// <summary>
+        /// The same for a property named by a lambda, e.g. NotifyPropertyChanged(() => Status).
+        /// </summary>
+        protected void NotifyPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+        {
+            NotifyPropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+        }
         #endregion
 
         /// <summary>

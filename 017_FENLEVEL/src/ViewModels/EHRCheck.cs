@@ -15,7 +15,8 @@ using System.Windows.Threading;
 using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
-using FENLEVEL.Base;
+using NORVOTRO.Base;
+using NORVOTRO.Util;
 using FENLEVEL.Dialog;
 using FENLEVEL.Helpers;
 using FENLEVEL.Models;
@@ -178,8 +179,6 @@ namespace FENLEVEL.ViewModels
                                   _ =>
                                       {
                                           Status = "Selecting Environment Check File...";
-                                          // Only the file name is stored, so reading resolves it
-                                          // against the current directory.
                                           var fd = new OpenFileDialog
                                                    {
                                                        Title =
@@ -194,7 +193,7 @@ namespace FENLEVEL.ViewModels
 
                                           if (result == DialogResult.OK)
                                           {
-                                              EnvCheckFile = fd.SafeFileName;
+                                              EnvCheckFile = fd.FileName;
                                           }
                                           Status = "";
                                       }, _ => true);

@@ -1,5 +1,5 @@
 using System.Windows;
-using FENLEVEL.Base;
+using NORVOTRO.Base;
 
 namespace FENLEVEL.Views {
 	public partial class AboutView : BaseDialogView {
