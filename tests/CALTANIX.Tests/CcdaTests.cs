@@ -24,7 +24,7 @@ namespace Tests
     /// </summary>
     public class CcdaTests : IDisposable
     {
-        private static readonly string[] Sample = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "samples", "ccda.txt"));
+        private static readonly string[] Sample = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(typeof(CcdaTests).Assembly.Location), "..", "samples", "ccda.txt"));
         private readonly CcdaService service = new CcdaService(Sample);
         private readonly MailSink mail = new MailSink();
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;

@@ -1,0 +1,8 @@
+using Xunit;
+namespace Tests {
+public class Probe {
+  [Fact] public void Load() {
+    var vm = new FENLEVEL.ViewModels.MainViewModel();
+    Assert.NotNull(vm);
+  }
+}}
