@@ -175,6 +175,7 @@ namespace GalvoZa.BEH.MDAO.FORMS {
                 ph = new ctlIBHPatientHeader(this);
                 ph.Top = lblSPW.Bottom + 5;
                 ph.Left = lblSPW.Left;
+                this.Controls.Add(ph);
                 ph.Show();
                 // AccessDenied and Short offer only OK, centred at 336 so the single button sits
                 // roughly mid-dialog; Long offers OK at 280 and Cancel at 392, side by side.

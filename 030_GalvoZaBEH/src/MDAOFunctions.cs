@@ -65,7 +65,11 @@ namespace GalvoZa.BEH
             Generic = 36,
             DataList = 37,
             // Names other callers use for the same lists.
-            User_File_200 = Users
+            User_File_200 = Users,
+            Provider = Providers,
+            Community_File = Communities,
+            MHOverdosedOnDrugs = SuicideMethodDrugs,
+            MHSubstances = SuicideSubstancesUsed
         }
         /// <summary>
         /// The numbers are explicit so each member keeps its value even if the list is reordered.

@@ -67,19 +67,19 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 
                 if (gSession != null)
                 {
-                    Marshal.ReleaseComObject(gSession);
+                    if (Marshal.IsComObject(gSession)) Marshal.ReleaseComObject(gSession);
                     gSession = null;
                 }
 
                 if (gPatient != null)
                 {
-                    Marshal.ReleaseComObject(gPatient);
+                    if (Marshal.IsComObject(gPatient)) Marshal.ReleaseComObject(gPatient);
                     gPatient = null;
                 }
 
                 if (gUser != null)
                 {
-                    Marshal.ReleaseComObject(gUser);
+                    if (Marshal.IsComObject(gUser)) Marshal.ReleaseComObject(gUser);
                     gUser = null;
                 }
 
@@ -730,9 +730,9 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             finally
             {
                 if (mf != null)
-                    Marshal.ReleaseComObject(mf);
+                    if (Marshal.IsComObject(mf)) Marshal.ReleaseComObject(mf);
                 if (S != null)
-                    Marshal.ReleaseComObject(S);
+                    if (Marshal.IsComObject(S)) Marshal.ReleaseComObject(S);
             }
         }
         #endregion
@@ -821,8 +821,8 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             finally
             {
                 if (mf != null)
-                    Marshal.ReleaseComObject(mf);
-                Marshal.ReleaseComObject(S);
+                    if (Marshal.IsComObject(mf)) Marshal.ReleaseComObject(mf);
+                if (Marshal.IsComObject(S)) Marshal.ReleaseComObject(S);
             }
         }
         #endregion

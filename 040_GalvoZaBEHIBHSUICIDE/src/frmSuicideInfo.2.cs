@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using GalvoZa.BEH.MDAO;
 using GalvoZa.BEH.MDAO.FORMS;
-using GalvoZa.BEH.SPT;
+using GalvoZa.BEH;
 using FENLEVEL.VC.Common;
 using BEHSpellCheck;
 

@@ -298,10 +298,10 @@ namespace GalvoZa.BEH.IBH.SUICIDE {
 				// Both COM objects are released on every path. This stops the server connection
 				// from outliving the call.
 				if(oFile != null)
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(oFile);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(oFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oFile);
 
 				if(oServer != null)
-					System.Runtime.InteropServices.Marshal.ReleaseComObject(oServer);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(oServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oServer);
 				} //finally
 			} //GetExistingRecord()
 		private bool LoadOutputRecord() {

@@ -8,7 +8,7 @@ using FENLEVEL.VC.Common;
 
 using CSS_Patient;
 
-using IHS_BEH_MRU_FUNCTIONS;
+using GalvoZa.BEH;
 
 namespace GalvoZa.BEH.IBH.SUICIDE
 {
@@ -443,12 +443,12 @@ namespace GalvoZa.BEH.IBH.SUICIDE
                 // leave the server connection open.
                 if (mFile != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(mFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
                 }
 
                 if (objServer != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
                 }
             }
         }
@@ -527,11 +527,11 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
 
                 if (mFile != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(mFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
                 }
             }
         }
@@ -608,11 +608,11 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
 
                 if (mFile != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(mFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
                 }
             }
         }
@@ -694,10 +694,10 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objServer)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objServer);
                 if (mFile != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(mFile)) System.Runtime.InteropServices.Marshal.ReleaseComObject(mFile);
                 }
             }
         }

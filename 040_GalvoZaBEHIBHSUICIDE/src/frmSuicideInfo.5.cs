@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Reflection;
 using System.Linq;
-using GalvoZa.BEH.IBH.VISTADATA;
+using GalvoZa.BEH;
 using System.Runtime.InteropServices;
 using FENLEVEL.VC.Common;
 
@@ -13,8 +13,8 @@ namespace GalvoZa.BEH.IBH.SUICIDE
     public partial class frmSuicideInfo : System.Windows.Forms.Form
 	{
         /// <summary>
-        /// Groups three IEN strings that belong to one form. Nothing in the code shown reads or
-        /// writes this struct.
+        /// Groups three IEN strings that belong to one form: the provider, community and
+        /// disposition chosen, written to the record on save.
         /// </summary>
         private struct FormIENsDefinition
         {
@@ -685,8 +685,8 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             {
                 // Both COM objects are released on every path. oCMFile is null if the code failed
                 // before CreateFileObject.
-                if (oCMFile != null) Marshal.ReleaseComObject(oCMFile);
-                Marshal.ReleaseComObject(oCMServer);
+                if (oCMFile != null) if (Marshal.IsComObject(oCMFile)) Marshal.ReleaseComObject(oCMFile);
+                if (Marshal.IsComObject(oCMServer)) Marshal.ReleaseComObject(oCMServer);
             }
         }
 
@@ -734,7 +734,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             }
             finally
             {
-                Marshal.ReleaseComObject(oPrint);
+                if (Marshal.IsComObject(oPrint)) Marshal.ReleaseComObject(oPrint);
             }
         }
         #region " chkCFUnknown_CheckedChanged() "

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using GalvoZa.BEH;
-using GalvoZa.BEH.COMMON;
+using GalvoZa.BEH.MDAO.FORMS;
 
 using SELNONEX;
 using CSS_Site;
@@ -18,11 +18,13 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 		
 		// --- Data Structure --- //
 
+#if OTHER_VERSION // another FormIENsDefinition: the one in frmSuicideInfo.5.cs is the one the code reads
 		public struct FormIENsDefinition
 		{
 			public string IEN;      // Suicide form's IEN
 			public string DFN;      // Client's IEN
 		}
+#endif
 
 		// --- Generic Globals ---
 
@@ -184,7 +186,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 				// when Dispose is called with disposing false. Setting the field to null
 				// afterwards makes a second Dispose call skip the release, because the null check
 				// guards it.
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (SpellChecker);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(SpellChecker)) System.Runtime.InteropServices.Marshal.ReleaseComObject(SpellChecker);
 				SpellChecker = null;
 			}
 			// The session, user, patient and site objects are released one at a time, each behind
@@ -192,22 +194,22 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 			// stop the others from being released.
 			if (eSession !=null) 
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (eSession);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(eSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(eSession);
 				eSession = null;
 			}
 			if (eUser !=null) 
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (eUser);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(eUser)) System.Runtime.InteropServices.Marshal.ReleaseComObject(eUser);
 				eUser = null;
 			}
 			if (ePatient !=null) 
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (ePatient);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(ePatient)) System.Runtime.InteropServices.Marshal.ReleaseComObject(ePatient);
 				ePatient = null;
 			}
 			if (eSite !=null) 
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject (eSite);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(eSite)) System.Runtime.InteropServices.Marshal.ReleaseComObject(eSite);
 				eSite = null;
 			}
 

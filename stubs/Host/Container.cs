@@ -118,8 +118,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Makes a class as its opener does: a constructor with as many parameters as arguments, the
-        /// text "session" standing for the session, "null" for nothing, other text converted.
+        /// Makes a class as its opener does: a constructor with as many parameters as arguments,
+        /// each converted to its parameter's type.
         /// </summary>
         private static object Construct(Type type, string[] args)
         {
@@ -129,8 +129,7 @@ namespace Host
                 object[] values;
                 try
                 {
-                    values = c.GetParameters().Select((p, i) => args[i] == "session" ? CSS_SessionClass.Current
-                        : args[i] == "null" ? null : Convert(args[i], p.ParameterType)).ToArray();
+                    values = c.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
                 }
                 catch (Exception e) { error = e; continue; }
                 return c.Invoke(values);
@@ -176,6 +175,9 @@ namespace Host
         private static object Convert(string text, Type type)
         {
             if (type.IsByRef) type = type.GetElementType();
+            // "session" stands for the session, "null" for nothing (an owner window, ...).
+            if (text == "session" && type.IsInstanceOfType(CSS_SessionClass.Current)) return CSS_SessionClass.Current;
+            if (text == "null" && !type.IsValueType) return null;
             if (type == typeof(string) || type == typeof(object)) return text;
             if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (type.IsEnum) return Enum.Parse(type, text, true);
@@ -274,9 +276,16 @@ namespace Host
             return (text ?? "").Replace("&", "");
         }
 
-        /// <summary>The control named name (or showing that text) on the top-most window that has one.</summary>
+        /// <summary>The control named name (or showing that text, or "parent.child") on the top-most window that has one.</summary>
         public static Control Find(string name)
         {
+            // "parent.child": the control named child inside the control named parent.
+            int dot = name.IndexOf('.');
+            if (dot > 0)
+            {
+                Control parent = Find(name.Substring(0, dot));
+                return parent == null ? null : All(parent).FirstOrDefault(x => x.Name == name.Substring(dot + 1) && x.Visible);
+            }
             foreach (Form f in Forms())
             {
                 if (f.Name == name) return f;
@@ -497,6 +506,18 @@ namespace Host
                 g.CurrentCell = r.Cells.Cast<DataGridViewCell>().First(x => x.Visible);
                 r.Selected = true;
             }
+            else if (c is TabControl)
+            {
+                var tc = (TabControl)c;
+                tc.SelectedIndex = byIndex ? index : tc.TabPages.Cast<TabPage>().ToList().FindIndex(p => Plain(p.Text) == row);
+            }
+            else if (c is DataGrid)
+            {
+                var dg = (DataGrid)c;
+                dg.CurrentCell = new DataGridCell(index, 0);
+                dg.Select(index);
+                Raise(dg, "OnClick", EventArgs.Empty);
+            }
             else if (c is ListBox)
             {
                 var lb = (ListBox)c;
@@ -532,11 +553,11 @@ namespace Host
             if (message != null) Out.WriteLine("  message: " + message.GetValue(root));
             foreach (Control c in All(root).Where(x => x.Visible))
             {
-                string text = c is ListView || c is DataGridView || c is TreeView ? "" : c.Text;
+                string text = c is ListView || c is DataGridView || c is DataGrid || c is TreeView ? "" : c.Text;
                 if (c is CheckBox) text = (((CheckBox)c).Checked ? "[x] " : "[ ] ") + text;
                 if (c is RadioButton) text = (((RadioButton)c).Checked ? "(o) " : "( ) ") + text;
                 if (c is ToolBar) text = string.Join(" | ", ((ToolBar)c).Buttons.Cast<ToolBarButton>().Select(b => b.Text));
-                if (text.Length > 0 || c is TextBoxBase || c is ListView || c is DataGridView || c is TreeView || c is ListBox)
+                if (text.Length > 0 || c is TextBoxBase || c is ListView || c is DataGridView || c is DataGrid || c is TreeView || c is ListBox)
                     Out.WriteLine("  " + c.Name + (c.Enabled ? "" : " (disabled)") + ": " + text.Replace("\r\n", " | "));
                 if (c is ListView)
                     foreach (ListViewItem i in ((ListView)c).Items)
@@ -544,6 +565,13 @@ namespace Host
                 if (c is DataGridView)
                     foreach (DataGridViewRow r in ((DataGridView)c).Rows)
                         Out.WriteLine("    | " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Where(x => x.Visible).Select(x => Convert(x.Value))));
+                if (c is DataGrid && ((DataGrid)c).DataSource != null)
+                {
+                    var dg = (DataGrid)c;
+                    var styles = dg.TableStyles.Count > 0 ? dg.TableStyles[0].GridColumnStyles.Cast<DataGridColumnStyle>().ToList() : new List<DataGridColumnStyle>();
+                    for (int i = 0; i < ((CurrencyManager)dg.BindingContext[dg.DataSource, dg.DataMember]).Count; i++)
+                        Out.WriteLine("    | " + string.Join(" | ", styles.Select((s, j) => new { s, j }).Where(x => x.s.Width > 0).Select(x => Convert(dg[i, x.j]))));
+                }
                 if (c is ListBox)
                     foreach (object i in ((ListBox)c).Items)
                         Out.WriteLine("    | " + ((ListBox)c).GetItemText(i));

@@ -355,7 +355,7 @@ namespace IHSCMDAOLib
 
         public void set_Value(string Field, object Value) { set_Value(Field, null, Value); }
 
-        /// <summary>Kept until Update. IENS "top,sub,...": "+n" adds (":ien" gives its IEN), "?+n" finds or adds.</summary>
+        /// <summary>Kept until Update. IENS "top,sub,...": "+n" adds (":ien" gives its IEN), "?+n" finds or adds; "@" deletes the value.</summary>
         public void set_Value(string Field, object IENS, object Value)
         {
             pending.Add(new[] { "SET", Field, IENS == null ? null : IENS.ToString(), Value == null ? "" : Value.ToString() });
@@ -436,6 +436,11 @@ namespace IHSCMDAOLib
                     level[ien].Fields[parts[levels]] = line;
                 }
                 FileMan.Log("SET " + where + "=" + value.Replace(WPLineBreak, '|'));
+            }
+            else if (value == "@")
+            {
+                entry.Fields.Remove(parts[levels]);
+                FileMan.Log("SET " + where + "=@");
             }
             else
             {

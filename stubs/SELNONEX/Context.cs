@@ -52,13 +52,14 @@ namespace CSS_Patient
 
     public interface ICSS_Patient
     {
-        int Handle { get; }
+        int Handle { get; set; }
         string Name { get; }
         string HRN { get; }
         string Sex { get; }
         DateTime DOB { get; }
         int Age { get; }
         string SSN { get; }
+        void Select();
     }
 
     [ComImport, Guid("2F1A9C64-3B7E-4E0B-9C55-0D6A1E7F3A11"), CoClass(typeof(PatientClass))]
@@ -68,13 +69,18 @@ namespace CSS_Patient
     public class PatientClass : ContextValues, Patient
     {
         protected override string SectionName { get { return "patient"; } }
-        public int Handle { get { return GetInt("Handle"); } }
+        private int? handle;
+        /// <summary>[patient] Handle, or the patient the program set (0: none).</summary>
+        public int Handle { get { return handle ?? GetInt("Handle"); } set { handle = value; } }
         public string Name { get { return Get("Name"); } }
         public string HRN { get { return Get("HRN"); } }
         public string Sex { get { return Get("Sex"); } }
         public DateTime DOB { get { return GetDate("DOB"); } }
         public int Age { get { return GetInt("Age"); } }
         public string SSN { get { return Get("SSN"); } }
+
+        /// <summary>The container's patient selection: the stand-in selects the data file's [patient].</summary>
+        public void Select() { handle = null; }
     }
 }
 

@@ -155,11 +155,12 @@ namespace Tests
         [Fact]
         public void Relative_dates_count_from_the_servers_day()
         {
-            RpcServer.Parse(new[] { "[rpc CIAVMRPC STRTODAT|NOW|PTSX]", "3261214.103" });
+            RpcServer.Parse(new[] { "[rpc CIAVMRPC STRTODAT|NOW|PTSX]", "3310303.09" });
             Com.ForgetToday();
-            Assert.Equal(new DateTime(2026, 12, 14), ControlCom.ServerToday());
-            Assert.Equal("T+3@14:30", ControlCom.RelativeDateTime(new DateTime(2026, 12, 17, 14, 30, 0)));
-            Assert.Equal("T-1", ControlCom.RelativeDateTime(new DateTime(2026, 12, 13)));
+            Assert.Equal(new DateTime(2031, 3, 3), ControlCom.ServerToday());
+            Assert.Equal("T+3@14:30", ControlCom.RelativeDateTime(new DateTime(2031, 3, 6, 14, 30, 0)));
+            Assert.Equal("T-1", ControlCom.RelativeDateTime(new DateTime(2031, 3, 2)));
+            Com.ForgetToday();
         }
     }
 }

@@ -14,7 +14,6 @@ namespace Tests
             "[session]", "HostDateTime=2026-12-14 10:30", "Listeners=EXTNOTE",
             "[patient]", "Handle=8", "Name=DEMO,PATIENT", "Sex=F", "Age=46", "HRN=12345",
             "[encounter]", "Handle=77", "Prepared=1",
-            "[user]", "Handle=5", "Name=PROVIDER,ONE",
             "[site]", "Handle=1", "LongName=DEMO HOSPITAL",
             "[file VA PATIENT|2]",
             "8|.01=DEMO,PATIENT|.02=F|.03=2800101|.09=123456789",
@@ -38,10 +37,12 @@ namespace Tests
             "[rpc TIU CREATE RECORD]", "5001",
         };
 
-        /// <summary>Starts a session on the base data and the lines given.</summary>
+        public static readonly string[] User = { "[user]", "Handle=5", "Name=PROVIDER,ONE" };
+
+        /// <summary>Starts a session on the base data and the lines given (with User unless they give a user).</summary>
         public static void Start(params string[] more)
         {
-            Container.StartWith(Base.Concat(more).ToArray());
+            Container.StartWith(Base.Concat(more.Contains("[user]") ? new string[0] : User).Concat(more).ToArray());
         }
 
         /// <summary>Runs a call that opens modal windows, with the driver commands that answer them.</summary>

@@ -32,7 +32,8 @@ namespace Tests
             Ui.Do(() =>
             {
                 BehData.Start();
-                Assert.True(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "SUICIDE FORM"), "dump", "click OK"));
+                // (the bulletin's text also asks for character 175, which the framework refuses with a message)
+                Assert.True(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "SUICIDE FORM"), "dump", "click OK", "click OK"));
                 Assert.Contains("Access to this patient is tracked", Ui.Output.ToString());
                 FmEntry access = FileMan.Find("DG SECURITY LOG").Record("9").Multiple("50").Values.Single();
                 Assert.Equal(new[] { "5", "SUICIDE FORM", "y" }, new[] { access.Get("2"), access.Get("3"), access.Get("4") });
@@ -45,14 +46,14 @@ namespace Tests
         {
             Ui.Do(() =>
             {
-                BehData.Start("[user]", "Handle=6");
+                BehData.Start("[user]", "Handle=6", "Name=PROVIDER,TWO");
                 Assert.False(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "X"), "dump", "click OK"));
                 Assert.Contains("prohibit computer access to your own medical record", Ui.Output.ToString());
                 BehData.Start();
                 Assert.False(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "X"), "click Cancel"));
                 Assert.True(new SPTFunctions().SensitivePatientTrack("8", "X"));
                 Assert.Empty(FileMan.Find("DG SECURITY LOG").Record("9").Multiple("50"));
-                BehData.Start("[user]", "Keys=DG SENSITIVITY");
+                BehData.Start("[user]", "Handle=5", "Name=PROVIDER,ONE", "Keys=DG SENSITIVITY");
                 Assert.True(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "X"), "click OK"));
                 Assert.Single(FileMan.Find("DG SECURITY LOG").Record("9").Multiple("50"));
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "DG SENSITIVE RECORD BULLETIN");

@@ -9,11 +9,18 @@ namespace Tests
     /// <summary>Runs each test's window work on one thread, as the container's UI thread does.</summary>
     public static class Ui
     {
-        private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        private static BlockingCollection<Action> work;
 
         static Ui()
         {
-            var thread = new Thread(() => { foreach (var a in work.GetConsumingEnumerable()) a(); });
+            StartThread();
+        }
+
+        /// <summary>A new UI thread; one that hangs in a dialog is left behind, so the next test can run.</summary>
+        private static void StartThread()
+        {
+            var queue = work = new BlockingCollection<Action>();
+            var thread = new Thread(() => { foreach (var a in queue.GetConsumingEnumerable()) a(); });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -27,20 +34,22 @@ namespace Tests
             Output = new System.IO.StringWriter();
             Host.Container.Out = Output;
             Exception error = null;
-            using (var done = new ManualResetEventSlim())
+            var done = new ManualResetEventSlim();
+            work.Add(() =>
             {
-                work.Add(() =>
+                try { action(); }
+                catch (Exception e) { error = e; }
+                finally
                 {
-                    try { action(); }
-                    catch (Exception e) { error = e; }
-                    finally
-                    {
-                        foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
-                            f.Dispose();
-                        done.Set();
-                    }
-                });
-                done.Wait();
+                    foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                        f.Dispose();
+                    done.Set();
+                }
+            });
+            if (!done.Wait(TimeSpan.FromSeconds(120)))
+            {
+                StartThread();
+                throw new TimeoutException("The test's window work did not end within 2 minutes (a dialog left open?)\n" + Output);
             }
             if (error != null) throw new Exception(error.Message, error);
         }

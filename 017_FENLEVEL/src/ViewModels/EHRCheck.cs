@@ -330,7 +330,7 @@ namespace FENLEVEL.ViewModels
                                                            ObjectRepositoryDirectory,
                                                            OBJECT_REPOSITORY);
 
-                                              Status = "Total number of files: " + ++_fileCount;
+                                              Status = "Total number of files: " + _fileCount;
                                               ProgressBarValue = 100;
                                               // The view is rebuilt and grouped by Repository on
                                               // each scan. Collection's setter raises no change
