@@ -462,7 +462,13 @@ namespace Host
                                 Raise(c, "OnMouseUp", e);
                                 return true;
                             }
-                    if (c.ContextMenu != null && ClickMenuItem(c.ContextMenu.MenuItems, name)) return true;
+                    MenuItem menuItem = c.ContextMenu == null ? null : FindMenuItem(c.ContextMenu.MenuItems, name);
+                    if (menuItem != null)
+                    {
+                        CloseMenu(c.ContextMenu);
+                        menuItem.PerformClick();
+                        return true;
+                    }
                     if (c is ToolBar)
                         foreach (ToolBarButton b in ((ToolBar)c).Buttons)
                             foreach (MenuItem m in b.DropDownMenu == null ? new MenuItem[0] : b.DropDownMenu.MenuItems.Cast<MenuItem>())
@@ -471,17 +477,27 @@ namespace Host
             return false;
         }
 
-        /// <summary>Clicks the item of a context menu showing that text ("PARENT>ITEM": the item of that submenu).</summary>
-        private static bool ClickMenuItem(Menu.MenuItemCollection items, string name)
+        /// <summary>The item of a context menu showing that text ("PARENT>ITEM": the item of that submenu).</summary>
+        private static MenuItem FindMenuItem(Menu.MenuItemCollection items, string name)
         {
             string parent = name.Contains(">") ? name.Substring(0, name.IndexOf('>')) : null;
             foreach (MenuItem m in items)
             {
-                if (parent != null && Plain(m.Text) == parent) return ClickMenuItem(m.MenuItems, name.Substring(parent.Length + 1));
-                if (parent == null && Plain(m.Text) == name && m.MenuItems.Count == 0) { m.PerformClick(); return true; }
-                if (parent == null && ClickMenuItem(m.MenuItems, name)) return true;
+                if (parent != null && Plain(m.Text) == parent) return FindMenuItem(m.MenuItems, name.Substring(parent.Length + 1));
+                if (parent == null && Plain(m.Text) == name && m.MenuItems.Count == 0) return m;
+                MenuItem sub = parent == null ? FindMenuItem(m.MenuItems, name) : null;
+                if (sub != null) return sub;
             }
-            return false;
+            return null;
+        }
+
+        /// <summary>Closes a shown context menu (Mono's menu tracker), as the user's click on an item does.</summary>
+        private static void CloseMenu(Menu menu)
+        {
+            FieldInfo field = typeof(Menu).GetField("tracker", BindingFlags.Instance | BindingFlags.NonPublic);
+            object tracker = field == null ? null : field.GetValue(menu);
+            MethodInfo deactivate = tracker == null ? null : tracker.GetType().GetMethod("Deactivate", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (deactivate != null) deactivate.Invoke(tracker, null);
         }
 
         /// <summary>Selects a row (by number from 0, or by the text of its first cell) and clicks it.</summary>

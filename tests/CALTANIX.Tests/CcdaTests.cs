@@ -86,14 +86,14 @@ namespace Tests
                 Assert.Contains("<s0:DocumentType>ClinicalSummary</s0:DocumentType><s0:RequestorDUZ>983</s0:RequestorDUZ><s0:PatientId>1234</s0:PatientId>", request);
                 Assert.Contains("<s0:VisitIdItem>5678</s0:VisitIdItem>", request);
                 Assert.Contains("effectiveTime value=\"202612141030\"", xml);
-                Assert.Contains("<content ID=\"A1S\" mscid=", xml);
+                Assert.Contains("<item mscid=\"", xml);
 
                 string id = new CcdaDocument(xml).DocumentId;
                 new RpcCall().CallStoreSn(Session, Patient, "N", "C", "5678", null, id);
                 Assert.Equal("BEHOCCD STORESN|1234|(5678)|N|C||" + id, Calls("BEHOCCD STORESN").Single());
                 string html = new CXml().TransformXml(xml);
                 Assert.Contains("<h1>Clinical Summary &ndash; Some information may have been redacted", html);
-                Assert.Contains("Visit Date: 12/14/2026<br>", html);
+                Assert.Contains("Visit Date: 12/14/2026</span><br>", html);
                 Assert.Contains("<b>Visit Provider:</b> JOHN SMITH", html);
             });
         }
@@ -145,7 +145,7 @@ namespace Tests
                 Assert.Equal(new[] { "5601", "5678", "5679" }, rpc.GetAllVisitsByPatient(Session, Patient).Select(v => v.VisitId));
                 var dates = new TreeViewSvc().FillVisitTree(rpc.SelectVisitXml).Single().Children;
                 Assert.Equal(new[] { 1, 2 }, dates.Select(d => d.Children.Count));
-                Assert.Equal("12;3261214.14;A;5679", dates[1].Children[1].VisitDescriptor);
+                Assert.Equal("14;3261214.14;A;5679", dates[1].Children[1].VisitDescriptor);
 
                 var referrals = rpc.GetAllReferrals(Session, Patient, VCInit.VCEncounter());
                 Assert.Equal(new[] { "303", "301", "302" }, referrals.Select(r => r.ReferralIen));

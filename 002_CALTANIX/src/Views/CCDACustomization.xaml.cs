@@ -565,7 +565,7 @@ namespace CALTANIX.Views
                 ReferralTabViewModel refferal = SelectedReferrals[_currentDocumentIndex];
 
                 var test = new Direct();
-                if(!test.InternetAvailable("http://www.google.com"))
+                if(!test.InternetAvailable(BEHDirectService.MailService.InternetCheckUrl))
                 {
                     MessageBox.Show("Unable to Connect to the Direct Email Service", "CCDA");
                     return;
@@ -593,7 +593,7 @@ namespace CALTANIX.Views
             ReferralTabViewModel refferal = SelectedReferrals[_currentDocumentIndex];
 
             var test = new Direct();
-            if (!test.InternetAvailable("http://www.google.com"))
+            if (!test.InternetAvailable(BEHDirectService.MailService.InternetCheckUrl))
             {
                 MessageBox.Show("Unable to Connect to the Direct Email Service", "CCDA");
                 return;
