@@ -232,6 +232,10 @@ namespace Host
                 line = commands.Dequeue();
             }
             bool done;
+            // An action may open or close a window: the next command waits until that has settled.
+            string verb = line.Split(' ')[0].ToLowerInvariant();
+            if (verb == "click" || verb == "dblclick" || verb == "set" || verb == "type" || verb == "select" || verb == "key")
+                waitUntil = DateTime.Now.AddMilliseconds(100);
             try
             {
                 done = Execute(line);
