@@ -58,7 +58,8 @@ namespace Host
             lock (commands) commands.Clear();
             if (timer != null) timer.Dispose();
             inFlight = false;
-            if (poster == null)
+            // The poster belongs to the thread that starts the session (a test may start one off the UI thread).
+            if (poster == null || poster.InvokeRequired)
             {
                 poster = new Control();
                 poster.CreateControl();
