@@ -4,15 +4,8 @@ using System.Collections.Specialized;
 using FENLEVEL.VC.Common;
 using System.Runtime.InteropServices;
 using GalvoZa.BEH.DATA;
-using GalvoZa.BEH.DATA;
-using GalvoZa.BEH.DATA;
-using GalvoZa.BEH.DATA;
-using GalvoZa.BEH.DATA;
-using GalvoZa.BEH.DATA;
 using GalvoZa.BEH.RCIS.DATA;
-using GalvoZa.BEH.DATA;
 using IHSCMDAOLib;
-using GalvoZa.BEH;
 using GalvoZa.BEH;
 using CSS_Patient;
 

@@ -6,8 +6,6 @@ using SELNONEX;
 using GalvoZa.BEH;
 using GalvoZa.BEH.DATA;
 using GalvoZa.BEH.RCIS.DATA;
-using GalvoZa.BEH.DATA;
-using GalvoZa.BEH;
 using IHSCMDAOLib;
 using System.Collections.Specialized;
 using Common = FENLEVEL.VC.Common;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Controls;
 using SELNONEX;
 using CSS_Patient;
 using NORVOTRO.ViewModel;
