@@ -75,6 +75,14 @@ namespace Tests
         }
 
         [Fact]
+        public void An_unset_parameter_gives_its_default()
+        {
+            Container.StartWith(Data);
+            Assert.Equal("0", SuperBillRepository.GetParam("CptPL-DispOpt", "0"));
+            Assert.Equal(new[] { "CptPL-DispOpt" }, Last("BGOUTL GETPARM").Args);
+        }
+
+        [Fact]
         public void A_view_only_user_is_told_why_and_may_not_change_the_visit()
         {
             Ui.Do(() =>

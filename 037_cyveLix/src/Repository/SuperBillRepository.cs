@@ -423,7 +423,7 @@ namespace cyveLix.Repository
                     Session.set_Param(paramname, response);
                 }
             }
-            return response ?? deflt;
+            return string.IsNullOrEmpty(response) ? deflt : response;
         }
 
         /// <summary>
@@ -715,7 +715,7 @@ namespace cyveLix.Repository
                         }
                         else
                         {
-                            immunizations[immunizations.Count - 1] = nitem;
+                            immunizations[immunizations.IndexOf(item)] = nitem;
                         }
                     }
                 }

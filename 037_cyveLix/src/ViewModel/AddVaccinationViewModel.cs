@@ -626,14 +626,13 @@ namespace cyveLix.ViewModel
                 SelectedLot = null;
                 SelectedInjectionSite = "";
                 Counselled = false;
-                // LoadVaccination's result is not checked on this path, so the encounter setup
-                // below still runs after contraindications are declined.
                 if (Imm.IEN != 0)
                 {
                     // IEN has a value - a set of vaccinations was passed in
                     Vaccine.Name = Imm.Name;
                     Vaccine.IEN = Imm.IEN;
-                    LoadVaccination(VCInit.VCPatient().Handle, Imm.IEN);
+                    if (!LoadVaccination(VCInit.VCPatient().Handle, Imm.IEN))
+                        return;
                 }
                 else
                 {
@@ -721,7 +720,7 @@ namespace cyveLix.ViewModel
             if (Imm.VImmIEN == 0)
             {
                 // New Immunization for Patient
-                if (pImm.Contraindications != "" && ConfirmMessage("ALERT: Contraindications Exist",
+                if (pImm.Contraindications != "" && !ConfirmMessage("ALERT: Contraindications Exist",
                         "The patient has the following contraindications for " + Vaccine.Name + " of: " + "\r\n\r\n" + pImm.Contraindications,
                         "Do you wish to continue?", out msg, false))
                     return false;  // Prompt user if contraindications are present on this new vaccination for the patient

@@ -312,11 +312,11 @@ namespace cyveLix.ViewModel {
 		public bool ShowDesc {
 			get { return _showDesc; }
 			set {
-				// Showing descriptions forces a single column. The NumColumns setter skips saving
-				// the parameter while ShowDesc is still the old value, so turning descriptions on
-				// saves 1 as the column count.
-				NumColumns = 1;
+				// Showing descriptions shows a single column (the NumColumns getter); the saved
+				// column count is left as it is.
 				_showDesc = value;
+				NotifyPropertyChanged("ItemWidth");
+				NotifyPropertyChanged("NumColumns");
 				GetDressedSuperBills(ShowAll);
 				NotifyPropertyChanged("ShowDesc");
 			}
@@ -476,7 +476,8 @@ namespace cyveLix.ViewModel {
 
 		/// <summary>
 		/// Returns the result of deleting the single association only. When there are several,
-		/// failures are not reflected in the return value. An empty list returns true.
+		/// failures are not reflected in the return value. A declined delete returns false, and an
+		/// empty list returns true.
 		/// </summary>
 		public bool DeleteAssoc(bool showDeleteWarning) {
 			bool deleted = true;
@@ -494,6 +495,11 @@ namespace cyveLix.ViewModel {
 					// IsSelected is forced true because ProcessDeleteAssoc skips unselected
 					// records.
 					deleted = ProcessDeleteAssoc(assocs[0]);
+				}
+				else {
+					// As with several, a declined delete re-checks the item in the list.
+					SelectedItem.IsSelected = true;
+					deleted = false;
 				}
 			}
 			else if (assocs.Count > 1) {
@@ -531,6 +537,7 @@ namespace cyveLix.ViewModel {
 				else {
 					// When deletion is declined, the item is re-checked in the list.
 					SelectedItem.IsSelected = true;
+					deleted = false;
 				}
 			}
 
@@ -856,7 +863,7 @@ namespace cyveLix.ViewModel {
 				if (topic != null) {
 					var param = SuperBillRepository.Params("", topic.IEN.ToString(),
 						Patient.Handle.ToString(), Encounter.Handle.ToString(),
-						Provider.Handle.ToString(),
+						topic.Provider.SIEN,
 						topic.CompLevel.SIEN, topic.Type, topic.Length.ToString(), topic.CPT, topic.Comment,
 						vm.GoalSet ? "GS" : vm.GoalMet ? "GM" : vm.GoalNotMet ? "GNM" : "", topic.Goal);
 					var res = SuperBillRepository.SaveTopic(param);

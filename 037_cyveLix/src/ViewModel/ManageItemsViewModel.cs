@@ -301,8 +301,6 @@ namespace cyveLix.ViewModel
                                 }
                             }
 
-                            // LoadAllSuperBills always passes Provider.Handle. Unlike the
-                            // constructor, it does not switch to 0 for administrators.
                             LoadAllSuperBills();
                             SelectedSuperBill = SuperBills.FirstOrDefault(sb => sb.Record.SIEN == selectedIEN);
                                 // This message is shown even when the merge reported a failure
@@ -370,7 +368,7 @@ namespace cyveLix.ViewModel
                 {
                     SuperBillRecord newSuperBill = new SuperBillRecord
                     {
-                        Record = { Str = dlg.SafeFileName.TrimEnd(new[] { '.', 'z', 'g', 's' }) },
+                        Record = { Str = Path.GetFileNameWithoutExtension(dlg.SafeFileName) },
                         Owner = new StringId(Provider.Name, Provider.Handle)
                     };
 
@@ -395,8 +393,7 @@ namespace cyveLix.ViewModel
                                 {
                                     LoadAllSuperBills();
                                     // First throws if the new category is missing from the
-                                    // reloaded list, for example because of the owner filter used
-                                    // by LoadAllSuperBills.
+                                    // reloaded list.
                                     SelectedSuperBill = SuperBills.First(sb => sb.Record.SIEN == nsb.Record.SIEN);
                                 }
                             };
@@ -474,7 +471,7 @@ namespace cyveLix.ViewModel
         {
             using (new BusyCursor(Cursors.Wait))
             {
-                SuperBills = SuperBillRepository.GetSuperBills(0, 0, Provider.Handle,
+                SuperBills = SuperBillRepository.GetSuperBills(0, 0, SecurityRecord.Keys.CAC ? 0 : Provider.Handle,
                     SecurityRecord.Keys.CAC, 2);
             }
         }
