@@ -62,6 +62,13 @@ namespace Tests
         }
 
         [Fact]
+        public void A_default_status_the_SNOMED_lookup_names_in_capitals_is_that_status()
+        {
+            // Piece 7 of the lookup's answer, as ProblemViewModel.ExecuteLaterality reads it.
+            Assert.Same(ProblemStatus.Chronic, ProblemStatus.FromCode("CHRONIC"));
+        }
+
+        [Fact]
         public void Saving_a_new_problem_sends_its_BGOPROB_SET_rows()
         {
             Start();

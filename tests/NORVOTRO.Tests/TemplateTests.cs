@@ -24,7 +24,7 @@ namespace Tests
             "[user]", "Handle=5", "[site]", "Handle=1",
             "[rpc CIAVMRPC GETPARLI]", "1234^Asthma visit",
             "[rpc TIU TEMPLATE GETROOTS]", "1^R^A^Shared Templates",
-            "[rpc TIU TEMPLATE GETITEMS|1]", "1233^T^A^Diet", "1234^G^A^Asthma visit^0^0^^1^1",
+            "[rpc TIU TEMPLATE GETITEMS|1]", "1234^G^A^Asthma visit^0^0^^1^1", "123^T^A^Diet",
             "[rpc TIU TEMPLATE GETBOIL|1234]", "Peak flow: {FLD:PEAK FLOW} L/min",
             "[rpc TIU TEMPLATE GETTEXT]", "1", "Peak flow: {FLD:PEAK FLOW} L/min",
             "[rpc TIU FIELD LOAD|PEAK FLOW]", "12", "PEAK FLOW^E^0^5^300",
@@ -63,6 +63,14 @@ namespace Tests
                 answer.Text = "420";
                 Assert.Equal("Peak flow: 420 L/min", TemplateField.ResolveTemplateFields(line, false));
             });
+        }
+
+        [Fact]
+        public void A_template_is_found_by_its_exact_id()
+        {
+            Container.StartWith(Data);
+            FENLEVEL.VC.Common.VCInit.ReleaseAll();
+            Assert.Equal("123^T^A^Diet", TemplateRepo.TemplateIDInfo("123"));
         }
     }
 }

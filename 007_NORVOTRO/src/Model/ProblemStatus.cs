@@ -37,10 +37,10 @@ namespace NORVOTRO.Model
             return new List<ProblemStatus> { Chronic, Subacute, Episodic, Social, Inactive, PersonalHx, RoutineAdmin };
         }
 
-        /// <summary>By code or name; anything else is Episodic, the status a new problem gets.</summary>
+        /// <summary>By code or name (the name in any case); anything else is Episodic, the status a new problem gets.</summary>
         public static ProblemStatus FromCode(string code)
         {
-            return ToList().FirstOrDefault(s => s.Code == code || s.Name == code) ?? Episodic;
+            return ToList().FirstOrDefault(s => s.Code == code || string.Equals(s.Name, code, System.StringComparison.OrdinalIgnoreCase)) ?? Episodic;
         }
     }
 

@@ -369,12 +369,11 @@ namespace NORVOTRO.View
         }
 
         /// <summary>
-        /// conteextmenu click event : toggle comments visibility
+        /// conteextmenu click event : toggle freq visibility
         /// </summary>
         private void FreqVisible_Click(object sender, RoutedEventArgs e)
         {
-            // This toggles the Comments column, not a Freq-specific flag.
-            _mvm.IsCommentsVisible = !(_mvm.IsCommentsVisible);
+            _mvm.IsFreqVisible = !(_mvm.IsFreqVisible);
         }
 
         /// <summary>

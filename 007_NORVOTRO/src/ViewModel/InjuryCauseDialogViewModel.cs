@@ -112,8 +112,8 @@ namespace NORVOTRO.ViewModel
 
         public void RetrieveInjuryCauses()
         {
-            // The lookup's numeric arguments (hint, 2, 0) are passed exactly as they stand.
-            var hint = 1;
+            // hint is 1 for a Lexicon search and 0 for an ICD search; 2 and 0 are passed as they stand.
+            var hint = IsLexicon ? 1 : 0;
             // Any patient not marked female is sent as "M".
             var gender = _pvm.IsFemale ? "F" : "M";
 

@@ -855,10 +855,10 @@ namespace NORVOTRO.ViewModel
 							DeleteCarePlan(viewModel.LogicalDelete, viewModel.DeleteType, viewModel.OtherReason, callback);
 							break;
 						case "Visit":
-							DeleteVisitInstruction(viewModel.LogicalDelete, viewModel.OtherReason, callback);
+							DeleteVisitInstruction(viewModel.LogicalDelete, viewModel.DeleteType, viewModel.OtherReason, callback);
 							break;
 						case "OBNote":
-							DeleteOBNote(viewModel.LogicalDelete, viewModel.OtherReason, callback);
+							DeleteOBNote(viewModel.LogicalDelete, viewModel.DeleteType, viewModel.OtherReason, callback);
 							break;
 					}
 				}
@@ -1730,21 +1730,21 @@ namespace NORVOTRO.ViewModel
 			}
 		}
 
-		private void DeleteVisitInstruction(bool logicalDelete, string otherReason, Action callback)
+		private void DeleteVisitInstruction(bool logicalDelete, string deleteType, string otherReason, Action callback)
 		{
 			if (logicalDelete)
 			{
-				LogicalDeleteVisitInstruction(otherReason, callback);
+				LogicalDeleteVisitInstruction(deleteType, otherReason, callback);
 				return;
 			}
 			DirectDeleteVisitInstruction(callback);
 		}
 
-		private void DeleteOBNote(bool logicalDelete, string otherReason, Action callback)
+		private void DeleteOBNote(bool logicalDelete, string deleteType, string otherReason, Action callback)
 		{
 			if (logicalDelete)
 			{
-				LogicalDeleteOBNote(otherReason, callback);
+				LogicalDeleteOBNote(deleteType, otherReason, callback);
 				return;
 			}
 			DirectDeleteOBNote(callback);
@@ -1816,11 +1816,11 @@ namespace NORVOTRO.ViewModel
 		}
 
 		/// <summary>
-		/// Logical delete passes an empty delete type and only the free-text reason.
+		/// Logical delete passes the chosen delete type and the free-text reason.
 		/// </summary>
-		private void LogicalDeleteVisitInstruction(string otherReason, Action callback)
+		private void LogicalDeleteVisitInstruction(string deleteType, string otherReason, Action callback)
 		{
-			var operationResult = NORVOTRO.Model.Repository.ProblemRepos.SetVisitInstructionEnteredInError(TargetVI, "", otherReason);
+			var operationResult = NORVOTRO.Model.Repository.ProblemRepos.SetVisitInstructionEnteredInError(TargetVI, deleteType, otherReason);
 			if (operationResult.StatusOk.HasValue && operationResult.StatusOk.Value)
 			{
 				// The Clone keeps the original VisitIEN, so the refill below matches the deleted
@@ -1882,9 +1882,9 @@ namespace NORVOTRO.ViewModel
 		/// Same flow as LogicalDeleteVisitInstruction, using the OB lists and
 		/// SetOBNoteEnteredInError.
 		/// </summary>
-		private void LogicalDeleteOBNote(string otherReason, Action callback)
+		private void LogicalDeleteOBNote(string deleteType, string otherReason, Action callback)
 		{
-			var operationResult = NORVOTRO.Model.Repository.ProblemRepos.SetOBNoteEnteredInError(TargetOB, "", otherReason);
+			var operationResult = NORVOTRO.Model.Repository.ProblemRepos.SetOBNoteEnteredInError(TargetOB, deleteType, otherReason);
 			if (operationResult.StatusOk.HasValue && operationResult.StatusOk.Value)
 			{
 				VisitInstruction targetOB = TargetOB.Clone();

@@ -47,7 +47,6 @@ namespace NORVOTRO.ViewModel
       public POVViewModel(MainViewModel mvmodel, VisitContext visitContext)
       {
          MVM = mvmodel;
-         VisitContext = visitContext;
          ESig.RegisterGroup("POV ");
          ESig.RegisterType(815, "POV ");
          ESig.RegisterType(818, "POV ");
@@ -90,6 +89,7 @@ namespace NORVOTRO.ViewModel
          // Setting the patient type rebuilds EMLevelOfServiceListFiltered from
          // _emLevelOfServiceList, so it has to run after the full list above is filled.
          SelectedPatientType = EMPatientType.EstablishedPatient;
+         VisitContext = visitContext;
       }
       #region PropertyDeclarations
       public ObservableCollection<string> AsthmaControls

@@ -338,6 +338,7 @@ namespace NORVOTRO.Model.Repository
                 var injury = new InjuryRecord
                 {
                     Date = dt.DateTime,
+                    Onset = dt,
                     AssociatedWith = result.Piece("^", 12),
                     Cause = result.Piece("^", 14),
                     Code = result.Piece("^", 25),

@@ -128,8 +128,8 @@ namespace NORVOTRO.Model.Repository
         public static string TemplateIDInfo(string id)
         {
             // Makes one server call for the roots and then one more for each root's children. It
-            // returns the first child line that starts with id or whose first piece equals id. It
-            // returns an empty string when nothing matches.
+            // returns the first child line whose first piece equals id. It returns an empty string
+            // when nothing matches.
             List<string> rootList = TemplateRepo.GetTemplateRoots(Provider.Handle);
 
             foreach (string item in rootList)     // Iterate through root entries and search to match IEN
@@ -138,8 +138,6 @@ namespace NORVOTRO.Model.Repository
                 foreach (string child in children)
                 {
                     string chID = child.Piece("^", 1);
-                    if (child.StartsWith(id))     // If we find it, return it immediately
-                        return child;
                     if (chID == id)       // If we find it, return it immediately
                         return child;
                 }

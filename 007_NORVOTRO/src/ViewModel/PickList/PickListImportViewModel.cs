@@ -189,7 +189,9 @@ namespace NORVOTRO.ViewModel.PickList
       // Loaded once before the loop, so items saved during this run are not in it; duplicates
       // within the import itself are not caught.
       var allPickListItems = PickListRepos.LoadPickListItems(this.PickList.Record.SIEN);
-      foreach (var item in this.PickListItems)
+      // Only the checked rows are imported; they are taken before the loop unchecks them.
+      var checkedItems = this.PickListItems.Where(i => i.IsSelected).ToList();
+      foreach (var item in checkedItems)
       {
         this.SelectedPickListItem = item;
 
@@ -219,12 +221,12 @@ namespace NORVOTRO.ViewModel.PickList
         workHappened++;
         // Progress as a whole percentage, e.g. 3 of 8 items done gives (int)(3 / 8.0 * 100) = 37.
         // With no items the loop never runs, so this never divides by zero.
-        _worker.ReportProgress((int)(workHappened / this.PickListItems.Count * 100));
+        _worker.ReportProgress((int)(workHappened / checkedItems.Count * 100));
       }
       
-      // Imported count is items minus errors, e.g. 10 items with 2 duplicates and 1 failed save
-      // gives 7.
-      ImportText = "Import operation competed.  Imported " + (this.PickListItems.Count - errors) + " items." + (errors > 0 ? "  Errors: " + errors : "");
+      // Imported count is checked items minus errors, e.g. 10 checked items with 2 duplicates and
+      // 1 failed save gives 7.
+      ImportText = "Import operation competed.  Imported " + (checkedItems.Count - errors) + " items." + (errors > 0 ? "  Errors: " + errors : "");
       ImportDone = true;
       if (this.PickListItems.Count > 0)
       {

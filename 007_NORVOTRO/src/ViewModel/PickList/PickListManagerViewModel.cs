@@ -161,7 +161,7 @@ namespace NORVOTRO.ViewModel.PickList
                                     LoadAllPickLists();
 
                                     //select the edited picklist
-                                    SelectedPickList = PickLists[pl.Index];
+                                    SelectedPickList = PickLists.FirstOrDefault(p => p.Record.SIEN == pl.Record.SIEN);
                                     return;
                                 }
                             ShowMessage("EditCommand error: " + result.Message, "Save PickList error");

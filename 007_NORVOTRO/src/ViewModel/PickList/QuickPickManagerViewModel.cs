@@ -676,10 +676,9 @@ namespace NORVOTRO.ViewModel.PickList
                                         LoadAllPickLists();
                                     }
                                 }
-                                // Reselects the target by its index in the reloaded PickLists
-                                // collection, so it relies on the order of the list being
-                                // unchanged.
-                                SelectedPickList = PickLists[toPickList.Index];
+                                // Reselects the target by its SIEN in the reloaded PickLists
+                                // collection, which holds new records.
+                                SelectedPickList = PickLists.FirstOrDefault(p => p.Record.SIEN == toPickList.Record.SIEN);
                                 // Shown after every merge, whether or not an error was reported.
                                 BaseViewModel.ShowMessage("Merged PickList: " + fromPickList.Record.Str + " items into PickList: " + toPickList.Record.Str, "Merged PickList");
                             }
@@ -723,8 +722,8 @@ namespace NORVOTRO.ViewModel.PickList
                                         ShowMessage("QueryCommand error: " + result.Message, "QueryPickLists error");
                                     }
                                 }
-                                // The list is selected by its index in PickLists.
-                                SelectedPickList = PickLists[queryRecord.PickList.Index];
+                                // The list is selected by its SIEN in PickLists.
+                                SelectedPickList = PickLists.FirstOrDefault(p => p.Record.SIEN == queryRecord.PickList.Record.SIEN);
                                 Items = LoadPickListItems();
                                 // Shown even after an error was reported.
                                 ShowMessage("Query Complete: Returned " + result.Code + " records.", "QueryPickLists Finished");
