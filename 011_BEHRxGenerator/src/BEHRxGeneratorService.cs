@@ -295,7 +295,7 @@ namespace BEHRxGenerator
         }
 
         /// <summary>
-        /// Whichever class template the dialog uses, items are logged under nrmTarget.
+        /// Each item is logged under the target of its class template, as PrintOrders logs them.
         /// </summary>
         private bool PrintTargetRxType(Target nrmTarget, Target ciiTarget, Target c35Target, IEnumerable<IPrintable> printables, PrintReason reason)
         {
@@ -311,7 +311,8 @@ namespace BEHRxGenerator
             presenter.Execute(printables, nrmTarget, ciiTarget, c35Target, (printer, items) => 
                 {
                     ret = true;
-                    OnSuccessfulPrint(printer, items, nrmTarget, reason); 
+                    foreach (var group in items.GroupBy(i => i.Target))
+                        OnSuccessfulPrint(printer, group, group.Key, reason);
                 });
 
             return ret;

@@ -39,9 +39,9 @@ namespace BEHSNMDSvc
             mForm.ShowDialog();
 
             // Callers split this result on '^'. The field order is DescriptionID, ConceptID,
-            // Description, ICD. ICD goes through MFunctions.Xlate with '^' and '|', so its content
-            // can be kept inside the last field.
-            return mForm.DescriptionID + U + mForm.ConceptID + U + mForm.Description + U + MFunctions.Xlate(mForm.ICD, U, "|");
+            // Description, ICD, DefaultStatus. ICD goes through MFunctions.Xlate with '^' and '|',
+            // so its content can be kept inside its field.
+            return mForm.DescriptionID + U + mForm.ConceptID + U + mForm.Description + U + MFunctions.Xlate(mForm.ICD, U, "|") + U + mForm.DefaultStatus;
         }
 
         public string ExecuteSubList(string Defaults, string Selected)

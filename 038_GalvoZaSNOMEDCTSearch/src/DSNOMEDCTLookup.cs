@@ -885,7 +885,8 @@ namespace GalvoZa.SNOMEDCTSearch
                 // SUBSET = 'B''s'". Quotes are doubled for DataView expression syntax. Defaults
                 // the server did not return are dropped.
                 string strFilter = string.Empty;
-                if (this.DefaultSubset != null && this.DefaultSubset.Count > 0)
+                bool blnDefaultsGiven = this.DefaultSubset != null && this.DefaultSubset.Count > 0;
+                if (blnDefaultsGiven)
                 {
                     string strSubset = string.Empty;
 
@@ -920,7 +921,7 @@ namespace GalvoZa.SNOMEDCTSearch
                     if (this.blnRXNorm)
                         return;
 
-                    if (this.DefaultSubset != null && this.DefaultSubset.Count > 0)
+                    if (blnDefaultsGiven)
                     {
                         dt.DefaultView.RowFilter = "SUBSET = ''";
                     }
@@ -1896,7 +1897,7 @@ namespace GalvoZa.SNOMEDCTSearch
                 // chose.
                 this.ReturnNumberofRecords();
                 this.ubtnSelect.Focus();
-                this.Close();
+                this.DialogResult = DialogResult.OK;
             }
         }
 
@@ -2284,11 +2285,14 @@ namespace GalvoZa.SNOMEDCTSearch
 
         /// <summary>
         /// Runs on every close, including the window's close box, so NumberofRecords always holds
-        /// the count checked at closing.
+        /// the count checked at closing. A close without a returned row (Cancel, the close box)
+        /// returns the empty concept, whatever a refused row or a cancelled laterality prompt filled.
         /// </summary>
         private void DSNOMEDCTLookup_FormClosing(object sender, FormClosingEventArgs e)
         {
             this.ReturnNumberofRecords();
+            if (this.DialogResult != DialogResult.OK)
+                this.DescriptionID = this.ConceptID = this.Description = this.ICD = this.DefaultStatus = "";
         }
 
         /// <summary>

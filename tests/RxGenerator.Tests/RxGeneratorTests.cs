@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PrintPrescription_prints_each_prescription_with_the_template_of_its_DEA_class()
+        public void PrintPrescription_prints_and_logs_each_prescription_under_the_type_of_its_DEA_class()
         {
             Ui.Do(() =>
             {
@@ -71,7 +71,7 @@ namespace Tests
                 Container.Queue("click btnPrint");
                 Assert.True(service.PrintPrescription(Xml("prescriptions.xml")));
                 Assert.Equal(new[] { "PN|Standard", "PC|Schedule II" }, Calls("BEHORX TEMPLATE GET"));
-                Assert.Equal(new[] { "4501|PN|PDF||", "4502|PN|PDF||" }, Calls("BEHORX PRINT LOG"));
+                Assert.Equal(new[] { "4501|PN|PDF||", "4502|PC|PDF||" }, Calls("BEHORX PRINT LOG"));
                 Assert.Contains("STATUS^Order 4502 for OXYCODONE 5MG TAB has been printed.", CSS_SessionClass.Current.FiredEvents);
             });
             string page = Printed();
@@ -93,7 +93,7 @@ namespace Tests
                 Assert.True(service.PrintPrescription(Xml("reprint.xml")));
                 Assert.Contains("DISABLED btnOK", Ui.Output.ToString());
                 Assert.Equal(new[] { "PF|Standard" }, Calls("BEHORX TEMPLATE GET"));
-                Assert.Equal(new[] { "4503|PN|PDF|L|Lost in the mail" }, Calls("BEHORX PRINT LOG"));
+                Assert.Equal(new[] { "4503|PF|PDF|L|Lost in the mail" }, Calls("BEHORX PRINT LOG"));
             });
             Assert.Contains("Rx: LORAZEPAM 1MG TAB", Printed());
         }
@@ -231,6 +231,19 @@ namespace Tests
                 Container.Queue("select cboLevel 0", "select cboTemplateType 0", "select cboPrinter PDF", "click btnOK");
                 service.EditPrinterPreferences();
                 Assert.Equal(new[] { "BEHORX PRINT FORMAT TYPE|PDF|USR|PN" }, Calls("CIAVMRPC SETPAR"));
+            });
+        }
+
+        [Fact]
+        public void Changing_the_level_shows_the_printer_stored_for_that_level()
+        {
+            Ui.Do(() =>
+            {
+                var service = Service("[rpc CIAVMRPC GETPAR|BEHORX PRINT FORMAT TYPE|SYS|PN]", "PDF");
+                Container.Queue("select cboLevel System", "select cboTemplateType 0", "select cboLevel CurrentUser", "dump", "click btnCancel");
+                service.EditPrinterPreferences();
+                Assert.Equal(new[] { "BEHORX PRINT FORMAT TYPE|SYS|PN", "BEHORX PRINT FORMAT TYPE|USR|PN" }, Calls("CIAVMRPC GETPAR"));
+                Assert.Contains("cboPrinter: (none)", Ui.Output.ToString());
             });
         }
 

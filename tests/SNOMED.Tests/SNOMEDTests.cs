@@ -14,10 +14,11 @@ namespace Tests
     {
         private static readonly string Today = DateTime.Today.ToShortDateString();
 
-        private static SNMDSVC Service(string prefs = "F|50|0|0")
+        /// <summary>The service on the sample data; lines given first answer before the sample's.</summary>
+        private static SNMDSVC Service(string prefs = "F|50|0|0", params string[] firstLines)
         {
             string file = Path.Combine(Path.GetDirectoryName(typeof(SNMDSVC).Assembly.Location), "..", "samples", "snomed.txt");
-            Container.StartWith(File.ReadAllLines(file).Select(l => l == "F|50|0|0" ? prefs : l).ToArray());
+            Container.StartWith(firstLines.Concat(File.ReadAllLines(file).Select(l => l == "F|50|0|0" ? prefs : l)).ToArray());
             return (SNMDSVC)CSS_SessionClass.Current.FindServiceByProgID("BEHSNMDSVC.SNMDSVC");
         }
 
@@ -41,7 +42,7 @@ namespace Tests
             {
                 SNMDSVC svc = Service();
                 string result = Run(() => svc.Execute("diabetes"), "dump", "select ugdSNOMEDResults 0", "click ubtnSelect");
-                Assert.Equal("121589010^73211009^Diabetes mellitus^E11.9|E10.9", result);
+                Assert.Equal("121589010^73211009^Diabetes mellitus^E11.9|E10.9^CHRONIC", result);
                 Assert.Equal(new[] { "diabetes|F||IHS Problem List|" + Today + "|50", "1" }, Last("BSTS SNOMED SEARCH"));
                 Assert.Contains("| Diabetic retinopathy | E11.319", Ui.Output.ToString());
             });
@@ -61,6 +62,17 @@ namespace Tests
                 Assert.Contains("lstSubset: Diabetes\n    | Diabetes\n    | Eye\n", shown.Replace("\r", ""));
                 Assert.DoesNotContain("Diabetic retinopathy", shown);
                 Assert.Equal("121589010^73211009^Diabetes mellitus^E11.9|E10.9", result);
+            });
+        }
+
+        [Fact]
+        public void Default_subsets_the_server_lacks_offer_no_subset()
+        {
+            Ui.Do(() =>
+            {
+                SNMDSVC svc = Service();
+                Run(() => svc.ExecuteSubList("SRCH Heart", "", "diabetes"), "dump");
+                Assert.Contains("lstSubset (disabled): \n  lblSubset", Ui.Output.ToString().Replace("\r", ""));
             });
         }
 
@@ -102,7 +114,21 @@ namespace Tests
                 Assert.Contains("|     DM - Diabetes mellitus | Synonym | \n    |     Type 2 diabetes mellitus | Child | \n", shown);
                 Assert.Contains("ubtnExpandAll: Collapse All", shown);
                 Assert.Equal("67084011", Last("BSTS GET CONCEPT DETAIL")[0]);
-                Assert.Equal("67084011^44054006^Type 2 diabetes mellitus^E11.9", result);
+                Assert.Equal("67084011^44054006^Type 2 diabetes mellitus^E11.9^CHRONIC", result);
+            });
+        }
+
+        [Fact]
+        public void Cancel_after_a_row_that_cannot_be_chosen_returns_the_empty_concept()
+        {
+            Ui.Do(() =>
+            {
+                SNMDSVC svc = Service("F|50|0|0", "[rpc BSTS GET CONCEPT DETAIL]",
+                    "CONCID^PRB_DSC^PRB_TRM^ICD^SELECTABLE^REQUIRE_EPISODICITY^PROMPT_LATERALITY^DEFAULT_STATUS", "44054006^67084011^Type 2 diabetes mellitus^E11.9^N^1^0^CHRONIC");
+                string result = Run(() => svc.Execute("diabetes"), "click ubtnExpandAll", "set chkShowPCrelationship 1", "select ugdSNOMEDResults 3",
+                    "click ubtnSelect", "dump", "click OK");
+                Assert.Contains("not a selectable concept", Ui.Output.ToString());
+                Assert.Equal("^^^^", result);
             });
         }
 

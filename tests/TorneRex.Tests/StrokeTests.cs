@@ -148,6 +148,18 @@ namespace Tests
         }
 
         [Fact]
+        public void An_edited_protocol_comment_is_sent_under_its_IEN()
+        {
+            StrokeRepository repository = Start("[rpc BGOVSTR SET]", "1");
+            StrokeRecord edited = repository.GetStrokeRecords(Patient).Single().Clone();
+            ProtocolRecord protocol = edited.ProtocolStandingOrders[0].Clone();
+            protocol.StandingOrderComment.Value = "Given at 10:10";
+            edited.ProtocolStandingOrders[0] = protocol;
+            Assert.True(repository.UpdateStrokeRecord(edited).StatusOk.Value);
+            Assert.Contains("PT^82^Given at 10:10", Rows(Last("BGOVSTR SET")));
+        }
+
+        [Fact]
         public void A_reply_with_a_caret_is_an_error()
         {
             StrokeRepository repository = Start("[rpc BGOVSTR SET]", "0^Record is locked");

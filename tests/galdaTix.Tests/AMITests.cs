@@ -75,6 +75,12 @@ namespace Tests
             return call.Args[0].Trim('(', ')').Split(',');
         }
 
+        /// <summary>The model's internal Clone, as MainViewModel's edit commands call it.</summary>
+        private static T Clone<T>(T item)
+        {
+            return (T)typeof(T).GetMethod("Clone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, null);
+        }
+
         [Fact]
         public void AMI_records_are_read_from_the_BGOVAMI_GET_rows()
         {
@@ -132,6 +138,24 @@ namespace Tests
         }
 
         [Fact]
+        public void An_edited_protocol_and_EKG_finding_are_sent_under_their_IENs()
+        {
+            AMIRecordsRepository repository = Start("[rpc BGOVAMI SET]", "1");
+            AMIRecord edited = repository.GetAMIRecords(Patient).Single().Clone();
+            ProtocolRecord protocol = Clone(edited.ProtocolStandingOrders[0]);
+            protocol.StandingOrderComment.Value = "Given at 10:10";
+            edited.ProtocolStandingOrders[0] = protocol;
+            edited.EKGFindingsList[0] = Clone(edited.EKGFindingsList[0]);
+            Assert.True(repository.UpdateAMIRecord(edited).StatusOk.Value);
+            string[] rows = Rows(Last("BGOVAMI SET"));
+            Assert.Contains("EF^411^164865005^2731012^ST elevation^I21.3^6^", rows);
+            Assert.Contains("EFT^412^Anterior leads", rows);
+            Assert.Contains("P^421^Aspirin 325 mg^3261214.1", rows);
+            Assert.Contains("PT^422^Given at 10:10", rows);
+            Assert.DoesNotContain(rows, r => r.Contains("@"));
+        }
+
+        [Fact]
         public void A_reply_with_a_caret_is_an_error()
         {
             AMIRecordsRepository repository = Start("[rpc BGOVAMI SET]", "-1^Record is locked");
@@ -151,6 +175,17 @@ namespace Tests
             Assert.True(vm.SaveCommand.CanExecute(null));
             repository.DeleteAMIRecord(vm.Record, vm.Reason.Value, vm.ReasonIfOther);
             Assert.Equal("401^3^Wrong patient", Last("BGOVAMI DEL").Args[0]);
+        }
+
+        [Fact]
+        public void The_symptom_pick_list_applies_its_ticks_on_Save_only()
+        {
+            var vm = new PickListViewModel<TorneRex.Model.Symptom>();
+            var applied = new System.Collections.Generic.List<bool>();
+            vm.CloseCallback = go => applied.Add(go);
+            vm.CloseCommand.Execute(null);
+            vm.SaveCommand.Execute(null);
+            Assert.Equal(new[] { false, true }, applied);
         }
 
         [Fact]

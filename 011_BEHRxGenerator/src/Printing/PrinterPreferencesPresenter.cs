@@ -51,6 +51,7 @@ namespace BEHRxGenerator.Printing
         public void OrderPrinterTargetSelected(ParameterTarget target)
         {
             _rxTarget = target;
+            if (_printerTemplate != null) OrderPrinterTemplateTypeSelected(_printerTemplate);
             UpdateRxSensitivity();
         }
 
@@ -65,7 +66,7 @@ namespace BEHRxGenerator.Printing
             _printerTemplate = template;
 
             // The stored printer is read for the level chosen at this moment; changing the level
-            // afterwards does not reload it.
+            // reads it again (OrderPrinterTargetSelected).
             var parameter = _printerSettingsRepo.Get(_rxTarget, template.Target);
             _rxPrinter = parameter == null ? (Printer?) null : parameter.Printer;
 

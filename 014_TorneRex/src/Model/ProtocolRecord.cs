@@ -44,6 +44,7 @@ namespace TorneRex.Model
                                 EventDateTime = EventDateTime
                             };
             clone.StandingOrderComment.Value = StandingOrderComment.Value;
+            clone.StandingOrderComment.Ien = StandingOrderComment.Ien;
             return clone;
         }
 

@@ -49,11 +49,12 @@ namespace galdaTix.Model
             // same InterpretedBy instance.
             var returnValue = new EKGFindingRecord
                                            {
+                                               Ien = Ien,
                                                EKGFinding = EKGFinding,
                                                ProviderText = ProviderText,
                                                InterpretedBy = InterpretedBy,
                                                EventDateTime = EventDateTime,
-                                               Comments = {Value = Comments.Value}
+                                               Comments = {Value = Comments.Value, Ien = Comments.Ien}
                                            };
             return returnValue;
         }

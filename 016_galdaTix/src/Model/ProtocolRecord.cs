@@ -98,14 +98,15 @@ namespace galdaTix.Model {
         /// </returns>
         internal ProtocolRecord Clone()
         {
-            // The clone copies only the comment's Value into the new record's own field, so
-            // editing the clone's comment leaves the source unchanged; Ien is not copied and stays
-            // null on the clone.
+            // The clone copies the comment's Value and Ien into the new record's own field, so
+            // editing the clone's comment leaves the source unchanged; the record's Ien is copied
+            // too, so the edit is saved on the same entries.
             var clone = new ProtocolRecord
                 {
+                        Ien = this.Ien,
                         ProtocolStandingOrders = this.ProtocolStandingOrders,
                         EventDateTime = this.EventDateTime,
-                        StandingOrderComment = { Value = this.StandingOrderComment.Value }
+                        StandingOrderComment = { Value = this.StandingOrderComment.Value, Ien = this.StandingOrderComment.Ien }
                 };
 
             return clone;

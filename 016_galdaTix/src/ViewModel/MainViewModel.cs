@@ -359,9 +359,10 @@ namespace galdaTix.ViewModel
 
               ((NORVOTRO.Interface.View.IView)dlg).Context = vm;
 
-              vm.CloseCallback = () =>
+              vm.CloseCallback = go =>
                 {
                   dlg.Close();
+                  if (!go) return;
 
                   // get current list of symptom orders
                   var currentRecordSymptoms = new System.Collections.Generic.Dictionary<Symptom, AMISymptom>();

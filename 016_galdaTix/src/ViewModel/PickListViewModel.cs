@@ -5,12 +5,12 @@ using TorneRex.Interface.ViewModel;
 namespace galdaTix.ViewModel
 {
     /// <summary>
-    /// Save and Close run the same callback with no argument, so the callback itself cannot tell
-    /// which was chosen.
+    /// Save and Close run the same callback: Close passes false and Save true, so the caller
+    /// applies the ticks on Save only.
     /// </summary>
     public class PickListViewModel<T> : BaseListViewModel<PickListItemViewModel<T>>, ICloseCommandProvider
     {
-		public Action CloseCallback { get; set; }
+		public Action<bool> CloseCallback { get; set; }
 
 		public ICommand CloseCommand
 		{
@@ -21,7 +21,7 @@ namespace galdaTix.ViewModel
 				                  	{
 				                  		if (CloseCallback != null)
 				                  		{
-				                  			CloseCallback();
+				                  			CloseCallback(false);
 				                  		}
 				                  	},
 				                  _ => true);
@@ -36,7 +36,7 @@ namespace galdaTix.ViewModel
     			                  	{
 										if (CloseCallback != null)
 										{
-											CloseCallback();
+											CloseCallback(true);
 										}
     			                  	},
 								  _ => true);
