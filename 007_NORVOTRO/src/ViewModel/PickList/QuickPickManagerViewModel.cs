@@ -473,7 +473,7 @@ namespace NORVOTRO.ViewModel.PickList
                                                   IsSelected = true,
                                                   Qualifiers = "",
                                                   Rank = "",
-                                                  Status = strVal.Piece("^", 5),
+                                                  Status = ProblemStatus.FromCode(strVal.Piece("^", 5)).Name,
                                                   UserNarrative = strVal.Piece("^", 3)
                                               };
                                               // An item counts as a duplicate only when both the
