@@ -276,6 +276,9 @@ namespace QuasaVan
         // ----------------------------------------------------------
         private void frmAntiCoag_Load(object sender, System.EventArgs e)
         {
+            // The choices come from the server and the start date is the host's date.
+            LoadComboValues();
+            dpDateStart.Value = VCInit.VCSession().HostDateTime.Date;
             // The goal box is usable only when Yes is checked. A preset goal is split into min and
             // max here, just as it is when the goal text changes.
             cboINRGoal.Enabled = rbYes.Checked;

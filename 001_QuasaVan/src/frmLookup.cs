@@ -167,17 +167,17 @@ namespace QuasaVan
                     LoadGrid(vData);
                 }
                 
-                // Auto-return fires only when the grid holds exactly two rows, and it takes its
-                // values from row 1. For ICD tables the name is built as "code - description" from
+                // Auto-return fires only when the grid holds exactly one row, and it takes its
+                // values from row 0. For ICD tables the name is built as "code - description" from
                 // columns 1 and 2. Other tables use column 2 alone.
-                if (dgvData.RowCount == 2 && m_sRecId == "" && autoReturn)
+                if (dgvData.RowCount == 1 && m_sRecId == "" && autoReturn)
                 {
                     if (m_eRefTable == rtRefTable.rtICD || m_eRefTable == rtRefTable.rtICDLex)
-                        m_sName = dgvData[1, 1].Value + " - " + dgvData[2, 1].Value;
+                        m_sName = dgvData[1, 0].Value + " - " + dgvData[2, 0].Value;
                     else
-                        m_sName = dgvData[2, 1].Value.ToString();
+                        m_sName = dgvData[2, 0].Value.ToString();
 
-                    m_sRecId = dgvData[0,1].Value.ToString();
+                    m_sRecId = dgvData[0,0].Value.ToString();
                     
                     return true;
                 }
@@ -203,13 +203,12 @@ namespace QuasaVan
         }
 
         /// <summary>
-        /// Removes every character of FromStr except the first from Value; the loop starts at index
-        /// 1. For example, Xlate("A|B#C", "x|#") gives "ABC", and a one-character FromStr leaves
-        /// Value unchanged.
+        /// Removes every character of FromStr from Value. For example, Xlate("A|B#C", "|#") gives
+        /// "ABC".
         /// </summary>
         public string Xlate(string Value, string FromStr)
         {
-            for (int ndx = 1; ndx < FromStr.Length; ndx++)
+            for (int ndx = 0; ndx < FromStr.Length; ndx++)
                 Value = Value.Replace(FromStr.Substring(ndx, 1), "");
             return Value;
         }
@@ -467,8 +466,8 @@ namespace QuasaVan
             
             if (m_eRefTable == rtRefTable.rtImmunization)
             {
-                ir = e.Y;
-                ic = e.X;
+                ir = dgvData.HitTest(e.X, e.Y).RowIndex;
+                ic = dgvData.HitTest(e.X, e.Y).ColumnIndex;
                 if (ir < 0 || ic < 0)
                     return;
 
@@ -489,7 +488,7 @@ namespace QuasaVan
 
         private void frmLookup_Activated(object sender, EventArgs e)
         {
-            if (dgvData.RowCount > 2)
+            if (dgvData.RowCount > 1)
                 dgvData.Focus();
             else
             {
@@ -523,7 +522,7 @@ namespace QuasaVan
                     // only when the flag is "0".
                     dgvData.Columns[col].Visible = MFunctions.Piece(sColumn, ":", 2) == "0";
                     // .NET raises a width below MinimumWidth to it; Mono throws, so it is raised here.
-                    dgvData.Columns[col].Width = Math.Max(dgvData.Columns[col].MinimumWidth, (col == 2 ? 460 : (dgvData.Columns[col].Visible ? 0 : 150)));
+                    dgvData.Columns[col].Width = Math.Max(dgvData.Columns[col].MinimumWidth, (col == 2 ? 460 : (dgvData.Columns[col].Visible ? 150 : 0)));
                     dgvData.Columns[col].HeaderText = MFunctions.Piece(sColumn, ":");
                 }
                 dgvData.Columns[1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;

@@ -244,7 +244,7 @@ namespace BEHChartReview
                 if (StoreEntry(domainType, actionType))
                 {
                     // Remove the Database object.
-                    ESig.Remove(id, VCInit.VCUser().Handle.ToString());
+                    ESig.Remove(ESIGTYPE, id.ToString());
 
                     // Only the domain that was signed is reloaded, so the other buttons keep their
                     // current state.

@@ -552,12 +552,12 @@ namespace ElviVex
                }
                 else
                 {
-                    // With no row selected, Add follows only the general flag, but the Add menu
-                    // item stays disabled.
+                    // With no row selected, Add follows only the general flag, and the Add menu
+                    // item follows the button.
                     btnAdd.Enabled = bEnable;
                     btnEdit.Enabled = false;
                     btnDelete.Enabled = false;
-                    mnuAdd.Enabled = false;
+                    mnuAdd.Enabled = btnAdd.Enabled;
                     mnuEdit.Enabled = false;
                     mnuDelete.Enabled = false;
                 }

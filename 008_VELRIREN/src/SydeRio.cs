@@ -36,13 +36,13 @@ namespace VELRIREN
         {
             if (actionForm == null)
             {
-                // The window is built only on the first click; later clicks reuse it and just call
-                // VELRIRENComp_Begin again, so changing SiteUrl after the first click does not
-                // reach the open window.
+                // The window is built only on the first click; later clicks reuse it and call
+                // VELRIRENComp_Begin again with the current SiteUrl.
                 actionForm = new VELRIRENComp(OpModeType.RESULT_ENT_OPMODE, configSiteUrl, gSession, string.Empty, SetDone);
-                actionForm.Text = configSiteUrl;
                 actionForm.Show();
             }
+            actionForm.siteUrl = configSiteUrl;
+            actionForm.Text = configSiteUrl;
             actionForm.VELRIRENComp_Begin();
         }
         protected void SetDone()

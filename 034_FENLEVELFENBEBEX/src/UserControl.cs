@@ -111,6 +111,7 @@ namespace FENLEVEL.FENBEBEX
             // 
             // dgvData
             // 
+            this.dgvData.AllowUserToAddRows = false;
             this.dgvData.AllowUserToDeleteRows = false;
             this.dgvData.AllowUserToResizeRows = false;
             this.dgvData.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
@@ -311,11 +312,11 @@ namespace FENLEVEL.FENBEBEX
 			{
 				oZones = new frmUpdateZones();
 				if (this.dgvData.IsHandleCreated == false) return;
-				// This prefill needs at least two rows. It reads only the first two, and picks the
-				// red or yellow box by the first letter of the zone cell.
-				if (dgvData.Rows.Count > 1) 
+				// This prefill reads the first two rows at most, and picks the red or yellow box by
+				// the first letter of the zone cell.
+				if (dgvData.Rows.Count > 0) 
 				{
-					for (i = 0, j = 0; i <= 1; i++) 
+					for (i = 0, j = 0; i <= 1 && i < dgvData.Rows.Count; i++) 
 					{
 						if (dgvData[cnZone, j+i].Value.ToString().StartsWith("R")) oZones.txtRedZone.Text = dgvData[cnInstructions, j+i].Value.ToString();
 						if (dgvData[cnZone, j+i].Value.ToString().StartsWith("Y")) oZones.txtYellowZone.Text = dgvData[cnInstructions, j+i].Value.ToString();

@@ -93,6 +93,18 @@ namespace Tests
         }
 
         [Fact]
+        public void A_stored_mark_leaves_the_signature_queue()
+        {
+            Ui.Do(() =>
+            {
+                Panel();
+                Container.Run("click btnAR", "click Reviewed", "sign", "sign");
+                Assert.Single(Stores());
+                Assert.Equal("", Queued());
+            });
+        }
+
+        [Fact]
         public void Pending_stores_an_updated_mark()
         {
             Ui.Do(() =>

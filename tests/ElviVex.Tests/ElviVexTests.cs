@@ -54,6 +54,18 @@ namespace Tests
         }
 
         [Fact]
+        public void Without_history_the_menu_Add_opens_the_dialog_as_the_button_does()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(Data.TakeWhile(l => l != "[rpc BGOVPHN GET]").ToArray());
+                Container.Create("ElviVex.Intervention");
+                Container.Run("click mnuAdd", "dump", "click btnCancel");
+                Assert.Contains("WINDOW frmAddIntervention", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
         public void Add_saves_the_entry_and_its_texts()
         {
             Ui.Do(() =>

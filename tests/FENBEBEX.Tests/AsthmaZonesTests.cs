@@ -47,9 +47,21 @@ namespace Tests
             {
                 Panel();
                 int loads = Loads();
-                Container.Run("click btnEdit", "set txtYellowZone Four puffs", "click btnOK");
+                Container.Run("click dgvData", "click btnEdit", "set txtYellowZone Four puffs", "click btnOK");
                 Assert.Equal("BGOVAST SETZONE|8|77|(R^Call 911,Y^Four puffs)", RpcServer.Calls.Last(c => c.Name == "BGOVAST SETZONE").ToString());
                 Assert.Equal(loads + 1, Loads());
+            });
+        }
+
+        [Fact]
+        public void Update_with_a_single_zone_starts_from_it()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(Data.Where(l => !l.StartsWith("22^")).ToArray());
+                Container.Create("RenlaLix.FenbebexAsthmaZones");
+                Container.Run("click dgvData", "click btnEdit", "click btnOK");
+                Assert.Equal("BGOVAST SETZONE|8|77|(R^Call 911,Y^)", RpcServer.Calls.Last(c => c.Name == "BGOVAST SETZONE").ToString());
             });
         }
 

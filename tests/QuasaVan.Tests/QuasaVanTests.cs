@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FENLEVEL.VC.Common;
 using Host;
@@ -14,7 +16,10 @@ namespace Tests
     {
         private static readonly string[] Data =
         {
+            "[session]", "HostDateTime=2027-03-09 10:30",
             "[patient]", "Handle=8", "[encounter]", "Handle=77", "Prepared=1", "[user]", "Handle=5", "[site]", "Handle=1",
+            "[rpc BGOUTL3 GETSET|9000010.51|.04|]", "1^2.0 - 3.0", "2^1.5 - 2.5", "3^Other", "4^N/A",
+            "[rpc BGOUTL3 GETSET|9000010.51|.07|]", "3^3 Months", "6^6 Months", "12^12 Months", "I^Indefinitely",
             "[rpc BGOUTL DICLKUP|200^SMITH^^^2500^^I $$ACTPRV(Y)^^.01]", "101^^SMITH,JOHN MD", "102^^SMITHERS,ANNA NP",
             "[rpc BGOUTL DICLKUP]", "310^^ASPIRIN 81MG TAB",
             "[rpc BGOICDLK ICDLKUP]", "DIABETES MELLITUS TYPE II^4421^^E11.9",
@@ -58,7 +63,7 @@ namespace Tests
                 Container.Run("click rbYes", "select cboINRGoal 0", "select cboDuration 0");
                 Container.Run(PickProvider);
                 Container.Run("set txtComment Weekly INR", "click btnSave", "dump", "click OK", "click btnSave", "dump", "click OK", "click btnSave");
-                string record = "^1^8^77^102^2.0 - 3.0^2.0^3.0^3 Months^3120420^" + DateFunctions.DateToFMDateStr(DateTime.Today) + "^1^^0^Weekly INR";
+                string record = "^1^8^77^102^2.0 - 3.0^2.0^3.0^3 Months^3270309^" + DateFunctions.DateToFMDateStr(DateTime.Today) + "^1^^0^Weekly INR";
                 Assert.Equal(new[] { record, record, record }, Sets());
                 Assert.Equal("SMITHERS,ANNA NP", Text("txtProvider"));
                 string shown = Ui.Output.ToString();
@@ -77,9 +82,19 @@ namespace Tests
                     "click btnProviderLookup", "click btnSearch", "dump", "click OK", "click Cancel");
                 Assert.Contains("DISABLED btnSave", Ui.Output.ToString());
                 Assert.Contains("message: You must first enter some text to be searched.", Ui.Output.ToString());
-                Assert.Equal(new DateTime(2012, 4, 20).AddDays(90).ToShortDateString(), Text("lblDateEnd"));
+                Assert.Equal(new DateTime(2027, 3, 9).AddDays(90).ToShortDateString(), Text("lblDateEnd"));
                 Assert.Empty(Sets());
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "BGOUTL DICLKUP");
+            });
+        }
+
+        [Fact]
+        public void The_goal_box_holds_the_server_choices()
+        {
+            Ui.Do(() =>
+            {
+                Dialog();
+                Assert.Equal(new object[] { "2.0 - 3.0", "1.5 - 2.5", "Other" }, ((ComboBox)Container.Find("cboINRGoal")).Items.Cast<object>());
             });
         }
 
@@ -97,6 +112,7 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData(frmLookup.rtRefTable.rtDrug, "as^p", "BGOUTL DICLKUP|50^ASP^^^2500^^^^.01", "ASPIRIN 81MG TAB", "310")]
         [InlineData(frmLookup.rtRefTable.rtProvider, "smith", "BGOUTL DICLKUP|200^SMITH^^^2500^^I $$ACTPRV(Y)^^.01", "SMITH,JOHN MD", "101")]
         [InlineData(frmLookup.rtRefTable.rtICD, "diab", "BGOICDLK ICDLKUP|^DIAB^^^2500^^^^.01", "Diabetes Mellitus Type Ii", "4421")]
         [InlineData(frmLookup.rtRefTable.rtICDLex, "hyper", "BGOUTL ICDLEX|^HYPER^^^2500^^^^.01", "Hypertension", "5010")]
@@ -115,6 +131,50 @@ namespace Tests
                 Assert.Equal(call, RpcServer.Calls.Single().ToString());
                 Assert.Equal(name, lookup.m_sName);
                 Assert.Equal(id, lookup.m_sRecId);
+            });
+        }
+
+        [Fact]
+        public void Auto_return_takes_a_single_match_without_the_list()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(Data);
+                var lookup = (frmLookup)ProgIds.Create("QuasaVan.frmLookup");
+                Container.Queue("click btnCancel");
+                Assert.True(lookup.RunQuery(frmLookup.rtRefTable.rtDrug, "asp", true));
+                Assert.Equal("310", lookup.m_sRecId);
+            });
+        }
+
+        [Fact]
+        public void The_lookup_gives_its_shown_columns_the_width()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(Data);
+                var lookup = (frmLookup)ProgIds.Create("QuasaVan.frmLookup");
+                lookup.Show();
+                lookup.RunQuery(frmLookup.rtRefTable.rtTransCode, "tc");
+                var grid = (DataGridView)Container.Find("dgvData");
+                Assert.Equal(new[] { 150, 460, 150, 150 }, grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Width));
+            });
+        }
+
+        [Fact]
+        public void Moving_over_the_immunization_lookup_takes_the_cell_under_the_mouse()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(Data.Concat(new[] { "[rpc BGOUTL DICLKUP|9999999.14^FLU^^^2500^^.07'=1^^.01;1.14]", "1^^FLU^FLUZONE", "2^^FLU HD^FLUZONE HD" }).ToArray());
+                var lookup = (frmLookup)ProgIds.Create("QuasaVan.frmLookup");
+                lookup.Show();
+                lookup.RunQuery(frmLookup.rtRefTable.rtImmunization, "flu");
+                var grid = (DataGridView)Container.Find("dgvData");
+                Rectangle cell = grid.GetCellDisplayRectangle(3, 1, false);
+                typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.None, 0, cell.X + 2, cell.Y + 2, 0) });
+                Assert.Equal(new[] { 1, 3 }, new[] { frmLookup.m_ir, frmLookup.m_ic });
             });
         }
     }

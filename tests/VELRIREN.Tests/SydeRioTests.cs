@@ -34,6 +34,20 @@ namespace Tests
         }
 
         [Fact]
+        public void A_site_address_set_later_reaches_the_window_on_the_next_click()
+        {
+            Ui.Do(() =>
+            {
+                object button = Button("http://localhost:8080/results/");
+                Container.Run("click Button", "click btnDone");
+                Container.Call(button, "set_SiteUrl", new[] { "http://localhost:9090/other/" });
+                Container.Run("click Button");
+                Assert.Equal("http://localhost:9090/other/", ((Form)Container.Find("VELRIRENComp")).Text);
+                Assert.Equal("http://localhost:9090/other/", Container.Find("txtAddress").Text);
+            });
+        }
+
+        [Fact]
         public void Without_a_site_address_nothing_is_opened()
         {
             Ui.Do(() =>
