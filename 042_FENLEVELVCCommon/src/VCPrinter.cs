@@ -40,7 +40,7 @@ namespace FENLEVEL.VC.Common
             btnClose.Text = "Close";
             btnClose.DialogResult = DialogResult.Cancel;
             btnClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            btnClose.Location = new Point(frm.ClientSize.Width - 85, 5);
+            btnClose.Location = new Point(pnlButtons.Width - 85, 5);
             btnClose.Click += delegate { frm.Close(); };
 
             Button btnPrint = new Button();
@@ -48,7 +48,7 @@ namespace FENLEVEL.VC.Common
             btnPrint.Text = "Print";
             btnPrint.Enabled = allowPrint;
             btnPrint.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            btnPrint.Location = new Point(frm.ClientSize.Width - 170, 5);
+            btnPrint.Location = new Point(pnlButtons.Width - 170, 5);
             btnPrint.Click += delegate { Print(text, title); };
 
             pnlButtons.Controls.Add(btnPrint);

@@ -141,30 +141,45 @@ namespace FENLEVEL.VC.Controls
         }
 
         /// <summary>
-        /// Searches only the top-level Nodes collection, starting after startNode's index, so child
-        /// nodes are never matched.
+        /// Searches the whole tree, each parent before its children, starting after startNode.
         /// </summary>
         public TvcTreeNode FindPieceNode( string value, int piece, string parentDelim, TvcTreeNode startNode )
         {
+          System.Collections.ArrayList all = AllNodes( Nodes );
           int i = 0;
           if ( startNode != null )
-            i = startNode.Index + 1;
-          // With startNode at index 2, the scan begins at index 3; a null startNode scans from 0.
-          for ( int j = i; j < Nodes.Count; j++ )
+            i = all.IndexOf( startNode ) + 1;
+          // A null startNode scans from the first node.
+          for ( int j = i; j < all.Count; j++ )
           {
-            TvcTreeNode node = Nodes[j] as TvcTreeNode;
+            TvcTreeNode node = all[j] as TvcTreeNode;
             if ( GetNodeID( node, piece, parentDelim ) == value )
               return node;
           }
           return null;
         }
 
+        /// <summary>
+        /// The nodes and all their descendants, each parent before its children.
+        /// </summary>
+        private System.Collections.ArrayList AllNodes( TreeNodeCollection nodes )
+        {
+          System.Collections.ArrayList result = new System.Collections.ArrayList();
+          foreach ( TreeNode node in nodes )
+          {
+            result.Add( node );
+            result.AddRange( AllNodes( node.Nodes ) );
+          }
+          return result;
+        }
+
         public string GetExpandedIDStr( int piece, string parentDelim )
         {
           string result = "";
-          for ( int i = 0; i < Nodes.Count; i++ )
+          System.Collections.ArrayList all = AllNodes( Nodes );
+          for ( int i = 0; i < all.Count; i++ )
           {
-            TvcTreeNode node = Nodes[i] as TvcTreeNode;
+            TvcTreeNode node = all[i] as TvcTreeNode;
             if ( ( node != null ) && node.IsExpanded )
             {
               // Delimiter goes only between IDs, so two expanded nodes "A" and "B" give "A^B" with
@@ -173,7 +188,7 @@ namespace FENLEVEL.VC.Controls
                 result += FDelim;
               // Each ID is the chosen piece of the node's data, followed by its parents' IDs when
               // parentDelim differs from FDelim.
-              result += GetNodeID( (TvcTreeNode)Nodes[i], piece, parentDelim );
+              result += GetNodeID( node, piece, parentDelim );
             }
           }
           return result;
@@ -240,9 +255,10 @@ namespace FENLEVEL.VC.Controls
           // A piece of zero or less leaves labels untouched.
           if ( ( FDelim == null ) || ( FPiece <= 0 ) )
             return;
-          for ( int i = 0; i < Nodes.Count; i++ )
+          System.Collections.ArrayList all = AllNodes( Nodes );
+          for ( int i = 0; i < all.Count; i++ )
           {
-            TvcTreeNode node = Nodes[i] as TvcTreeNode;
+            TvcTreeNode node = all[i] as TvcTreeNode;
             if ( node != null )
               node.UpdateText( FENLEVEL.VC.Common.MFunctions.Piece( node.FStringData, FDelim, FPiece ), false );
           }

@@ -71,6 +71,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Contained_form_toolbar_buttons_sit_on_the_toolbar_as_wide_as_their_texts()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click Notes");
+                var bar = (ToolBar)Container.Find("tbMenuBar");
+                foreach (ToolBarButton b in bar.Buttons)
+                {
+                    Assert.Same(bar, b.Parent);
+                    int text = TextRenderer.MeasureText(b.Text, bar.Font, System.Drawing.Size.Empty, TextFormatFlags.NoPadding).Width;
+                    Assert.True(b.Rectangle.Width >= text && b.Rectangle.Height > 0, b.Text + " " + b.Rectangle);
+                }
+            });
+        }
+
+        [Fact]
+        public void Report_box_shows_print_and_close_inside_the_window()
+        {
+            Ui.Do(() =>
+            {
+                Form box = FENLEVEL.VC.Common.VCPrinter.CreateReportBox("EYEGLASS PRESCRIPTION", "Report", true, false);
+                Application.DoEvents();
+                foreach (Control b in new[] { box.Controls.Find("btnPrint", true)[0], box.Controls.Find("btnClose", true)[0] })
+                    Assert.True(box.ClientRectangle.Contains(box.RectangleToClient(b.Parent.RectangleToScreen(b.Bounds))), b.Name + " " + b.Bounds);
+            });
+        }
+
+        [Fact]
         public void Cover_lists_the_visits_and_shows_a_row_in_the_report_box()
         {
             Ui.Do(() =>
@@ -95,6 +124,20 @@ namespace Tests
                 Container.Create("FrameworkExample.Example");
                 Container.Run("wait 300", "wait 0");
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "EXAMPLE VISITS");
+            });
+        }
+
+        [Fact]
+        public void Cover_shows_the_detail_of_a_list_error_on_a_click_on_its_status()
+        {
+            Ui.Do(() =>
+            {
+                // a birth date far ahead makes the caption's age fail while the list loads
+                Container.StartWith("[session]", "HostDateTime=2026-12-14 10:30", "[patient]", "Handle=8", "DOB=9999-12-31");
+                Container.Create("FrameworkExample.Example");
+                Container.Run("wait 300", "wait 0", "click pnlStatus", "dump", "click OK");
+                Assert.Contains("\"Error Retrieving Visits...\"", Ui.Output.ToString());
+                Assert.Contains("message: Value was either too large or too small for an Int16.", Ui.Output.ToString());
             });
         }
 
@@ -230,6 +273,20 @@ namespace Tests
                     "click btnReload");
                 Assert.Equal("Expanded 1^2", Text("lblResult"));
                 Assert.Equal(2, RpcServer.Calls.Count(c => c.Name == "EXAMPLE ORDERS"));
+            });
+        }
+
+        [Fact]
+        public void Tree_nests_orders_three_levels_deep_and_keeps_their_expanded_nodes_over_a_reload()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith("[rpc EXAMPLE ORDERS]", "1^Laboratory^", "2^Radiology^", "3^Chemistry^1", "4^HbA1c^3");
+                Container.Create("FrameworkExample.Example");
+                Container.Run("click btnControls", "select tvOrders Laboratory", "key tvOrders Right", "key tvOrders Down", "key tvOrders Right",
+                    "click btnReload");
+                Assert.Equal("HbA1c", ((TreeView)Container.Find("tvOrders")).Nodes[0].Nodes[0].Nodes[0].Text);
+                Assert.Equal("Expanded 1^3", Text("lblResult"));
             });
         }
     }

@@ -57,7 +57,6 @@ namespace FENLEVEL.VC.ActiveForms
       this.pnlCaptionBar.Size = new System.Drawing.Size(621, 23);
       this.pnlCaptionBar.Text = "Contained Form";
       //
-      this.tbMenuBar.ButtonSize = new System.Drawing.Size(23, 22);
       this.tbMenuBar.DropDownArrows = true;
       this.tbMenuBar.Location = new System.Drawing.Point(0, 23);
       this.tbMenuBar.Name = "tbMenuBar";
@@ -105,12 +104,11 @@ namespace FENLEVEL.VC.ActiveForms
       {
         ToolButtonEx tb;
 
-        // Buttons are made from the last menu item downward, each put in front of the others so
-        // they keep the menu's order, and each drops down that item's menu.
-        for (int i = FContainedForm.Menu.MenuItems.Count - 1; i >= 0; i--)
+        // Buttons are added in the menu's order, each dropping down that item's menu.
+        for (int i = 0; i < FContainedForm.Menu.MenuItems.Count; i++)
         {
           tb = new ToolButtonEx();
-          tbMenuBar.Buttons.Insert(0, tb);
+          tbMenuBar.Buttons.Add(tb);
           tb.Text = FContainedForm.Menu.MenuItems[i].Text;
           // A drop-down button takes a context menu: it gets a copy of the menu item's items.
           tb.DropDownMenu = new ContextMenu();

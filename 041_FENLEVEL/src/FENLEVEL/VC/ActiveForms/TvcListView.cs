@@ -622,7 +622,7 @@ namespace FENLEVEL.VC.ActiveForms
 		private void pnlStatus_Click(object sender, System.EventArgs e)
 		{
 			if(!String.IsNullOrEmpty(pnlStatus.Text))
-				Utility.ShowError("", pnlStatus.Text);
+				Utility.ShowError(pnlStatus.AccessibleDescription, pnlStatus.Text);
 		}
 
 		private void lvItems_ColumnClick(object sender, System.Windows.Forms.ColumnClickEventArgs e)
