@@ -667,33 +667,7 @@ namespace CALTANIX
                                         var tTitle = "CCDA - Clinical Summary";
                                         worker.RequestStop();
                                         demoThread.Join();
-                                        var editor = new CCDACustomization(_session, _patient)
-                                        {
-                                            XmlContents = xml,
-                                            SelectedVisits = visits,
-                                            CcdaDocumentType = "ClinicalSummary",
-                                            CurrentSelectedSection = "",
-                                            HelpTopic = "Generate_Clinical_Summary_for_Current_Date_of_Service_Visits.htm"
-                                        };
-
-                                        var launcher = new CLaunchWindow();
-                                        try
-                                        {
-                                            launcher.LaunchCcdaWindow(
-                                            editor,
-                                             tTitle,
-                                             600,
-                                             1000,
-                                             "HealthSummary",
-                                             true);
-                                        }
-                                        finally
-                                        {
-                                            if (launcher != null)
-                                            {
-                                                launcher.Dispose();
-                                            }
-                                        }
+                                        LaunchCcdaCustomizationWindow(xml, visits, tTitle);
                                     }
                                     return;
                             }
@@ -708,6 +682,37 @@ namespace CALTANIX
 
             worker.RequestStop();
             demoThread.Join();
+        }
+
+        private void LaunchCcdaCustomizationWindow(string xml, List<VisitViewModel> visits, string tTitle)
+        {
+            var editor = new CCDACustomization(_session, _patient)
+            {
+                XmlContents = xml,
+                SelectedVisits = visits,
+                CcdaDocumentType = "ClinicalSummary",
+                CurrentSelectedSection = "",
+                HelpTopic = "Generate_Clinical_Summary_for_Current_Date_of_Service_Visits.htm"
+            };
+
+            var launcher = new CLaunchWindow();
+            try
+            {
+                launcher.LaunchCcdaWindow(
+                editor,
+                 tTitle,
+                 600,
+                 1000,
+                 "HealthSummary",
+                 true);
+            }
+            finally
+            {
+                if (launcher != null)
+                {
+                    launcher.Dispose();
+                }
+            }
         }
 
         private void LaunchCcdaCustomizationScreen(string helpTopic)

@@ -117,6 +117,22 @@ namespace Tests
         }
 
         [Fact]
+        public void Save_for_the_date_of_service_from_the_menu_writes_each_visit_of_that_day()
+        {
+            Ui.Do(() =>
+            {
+                Start();
+                Container.Create("CALTANIX.CCDACTRL");
+                Container.Run("hover btnCCDA", "click GENERATE 'Clinical Summary'   for current date of service visits>Save");
+                var saved = Directory.GetFiles(folder).Select(File.ReadAllText).OrderBy(x => x.Contains("extension=\"5679\"")).ToList();
+                Assert.Equal(2, saved.Count);
+                Assert.Contains("<encompassingEncounter><id extension=\"5678\"", saved[0]);
+                Assert.Contains("<encompassingEncounter><id extension=\"5679\"", saved[1]);
+                Assert.All(saved, x => Assert.Contains("<content ID=\"M1\">Lisinopril 10 MG tablet</content>", x));
+            });
+        }
+
+        [Fact]
         public void Transition_of_care_for_the_date_of_service_covers_the_referrals_of_its_visits()
         {
             Ui.Do(() =>
@@ -233,6 +249,22 @@ namespace Tests
                 Assert.Equal(new[] { "BEHOCCD STORESN|1234|(5679)|F|T|302|" + id, "BEHOCCD STORESN|1234|(5601)|N|T|303|" + id }, Calls("BEHOCCD STORESN"));
             });
             Assert.Empty(mail.Messages);
+        }
+
+        [Fact]
+        public void Care_team_fix_up_leaves_the_sections_after_it_as_they_are()
+        {
+            Ui.Do(() =>
+            {
+                using (var other = new CcdaService(Sample.Concat(new[] { "[ccda PLAN OF CARE]", "<content>Diet</content>; low salt<content>Activity</content>; walk daily" })))
+                {
+                    Start(other.Url);
+                    Container.Queue("click OK");
+                    string xml = Document("ClinicalSummary", "5678");
+                    Assert.Contains("</content>; low salt<content", xml);
+                    Assert.Contains("</content>; walk daily</text>", xml);
+                }
+            });
         }
 
         [Fact]

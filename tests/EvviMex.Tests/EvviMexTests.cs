@@ -54,7 +54,8 @@ namespace Tests
                 "[user]", "Handle=983", "[encounter]", "Handle=77", "Prepared=" + prepared,
                 "[rpc CIAVMRPC GETPAR|CALRENOR INFO BTN ACCOUNT ID]", account,
                 "[rpc BEHWEB DEFSURL]", "PubMed",
-                "[rpc BEHWEB GETSITES]", "MedlinePlus^1^https://medlineplus.test/search?q=", "PubMed^2^https://pubmed.test/?term=");
+                "[rpc BEHWEB GETSITES]", "MedlinePlus^1^https://medlineplus.test/search?q=", "PubMed^2^https://pubmed.test/?term=",
+                "Merck Manual^3^https://merck.test/SearchResults?query=");
             VCInit.ReleaseAll();
             Container.Create("EvviMex.InfoBtnSvc");
         }
@@ -109,6 +110,18 @@ namespace Tests
                 Assert.Contains("txtSearch: Chest pain", shown);
                 Assert.Contains("cboSites: PubMed", shown);
                 Assert.Empty(OpenedLinks());
+            });
+        }
+
+        [Fact]
+        public void Search_opens_the_chosen_site_with_the_text_in_the_default_browser()
+        {
+            Ui.Do(() =>
+            {
+                Start("1");
+                Container.Run("fire INFOBUTTON TYPE=ICD^CODE=^NAME=Chest pain^SYSTEM=ED_BUTTON", "select cboSites Merck Manual",
+                    "set txtSearch Diabetes with hyperglycemia", "click btnSearch", "wait 1000", "click btnClose");
+                Assert.Equal(new[] { "https://merck.test/SearchResults?query=Diabetes%20with%20hyperglycemia" }, OpenedLinks());
             });
         }
 

@@ -261,8 +261,6 @@ namespace CALTANIX.Service
             {
 
                 var strProvs = new List<string>();
-                // The flag is never reset, so once a "Care Team" title has been seen, the text
-                // nodes of every later section are processed as well.
                 bool foundCareTeam = false;
 
                 var xmlDoc = new XmlDocument();
@@ -291,10 +289,7 @@ namespace CALTANIX.Service
                         if (tvNode.Name == Keys.CcdaXmlNodes.title)
                         {
                             string sText = tvNode.InnerText;
-                            if (sText.ToUpper() == "CARE TEAM")
-                            {
-                                foundCareTeam = true;
-                            }
+                            foundCareTeam = sText.ToUpper() == "CARE TEAM";
                         }
 
 

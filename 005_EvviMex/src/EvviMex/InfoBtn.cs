@@ -134,14 +134,14 @@ namespace EvviMex
                         ButtonAccountNumbers.Add("INFO_BUTTON", sResult);
                 }
 
-                string[] pieces = new string[] { "," };
                 string sDefault = m_gSession.CallRPCStr("BEHWEB DEFSURL", "");
                 string sValue = m_gSession.CallRPCList("BEHWEB GETSITES", "");
-                string[] aTmp = sValue.Split(pieces, StringSplitOptions.None);
+                System.Collections.ArrayList aTmp = new System.Collections.ArrayList();
+                Utility.CommaTextToList(sValue, aTmp);
                 // Sites is sized to every comma piece, empty ones included, but only non-empty
                 // pieces are filled, so trailing slots keep default values. Resize also keeps the
                 // old entries when the list shrinks or grows.
-                Array.Resize<WebSearch.TSite>(ref Sites, aTmp.Length);
+                Array.Resize<WebSearch.TSite>(ref Sites, aTmp.Count);
                 int i = 0;
                 foreach (string sSite in aTmp)
                 {
@@ -219,7 +219,7 @@ namespace EvviMex
             }
         }
 
-        internal string GetSystemDefaultBrowser()
+        internal static string GetSystemDefaultBrowser()
         {
             string browser = string.Empty;
             Microsoft.Win32.RegistryKey key = null;
@@ -245,7 +245,7 @@ namespace EvviMex
                 browser = string.Format("ERROR: An exception of type: {0} occurred in method: {1} in the following module: {2}",
                     ex.GetType(),
                     ex.TargetSite,
-                    this.GetType());
+                    typeof(InfoBtnSvc));
             }
             finally
             {

@@ -45,7 +45,7 @@ namespace EvviMex
                 {
                     try
                     {
-                        Process.Start(site.URL + Uri.EscapeDataString(txtSearch.Text));
+                        Process.Start(InfoBtnSvc.GetSystemDefaultBrowser(), site.URL + Uri.EscapeDataString(txtSearch.Text));
                     }
                     catch (Exception ex)
                     {
