@@ -32,18 +32,16 @@ namespace GalvoZa.BEH.MDAO.FORMS
 
 		public enum GRISTypes {RCISReporting} // Used to determine the data to retrieve
 
-		private bool blCancelled = false;
+		public bool blCancelled = false;
+		public System.Collections.Specialized.StringCollection SelectedIENs = new System.Collections.Specialized.StringCollection();
 		private GRISTypes DataType;
 
-		/// <summary>
-		/// RetrievalType is never stored, so DataType keeps its default value. That default is
-		/// RCISReporting, the first enum member.
-		/// </summary>
 		public frmGeneralRetrievalItemSelector(GRISTypes RetrievalType)
 		{
 			InitializeComponent();
 			try
 			{
+				DataType = RetrievalType;
 			}
 			catch(Exception e)
 			{
@@ -393,8 +391,9 @@ namespace GalvoZa.BEH.MDAO.FORMS
 		{
 			try
 			{
-				// OK keeps all current marks as they are. Selections are read only from the
-				// listview's "*" column.
+				// The marked rows' IENs go to SelectedIENs for the caller.
+				for(int i=0;i<lvGRIS.Items.Count;i++)
+					if(lvGRIS.Items[i].SubItems[1].Text == "*") SelectedIENs.Add(lvGRIS.Items[i].Text);
 				blCancelled = false;
 				Close();
 			}

@@ -514,6 +514,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 								strMore = CPT_GGLRF[i].strCPTDescription;
 						}
 
+						btnMore.Enabled = strMore != "";
 						lvData.Enabled=true;
 						lvData.Refresh();
 
@@ -923,7 +924,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 					return;
 				}
 
-				string strPromptText = "Edit notes for " + lvSelected.SelectedItems[0].Text + " - " + lvSelected.SelectedItems[0].SubItems[2].Text + ":";
+				string strPromptText = "Edit notes for " + lvSelected.SelectedItems[0].SubItems[1].Text + " - " + lvSelected.SelectedItems[0].SubItems[2].Text + ":";
 				myNotesForm = new frmInputFreeText(lvSelected.SelectedItems[0].SubItems[4].Text, strPromptText, "Edit notes", 0x8000);
 				myNotesForm.ShowDialog(this);
 

@@ -432,9 +432,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 								lvVisitBrowser.Items.Add(strLine);
 							}
 
-							// Starts at 1, so the first string of each returned collection is
-							// never shown; only the lines after it reach the list.
-							for(int ReportCt = 1; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
+							for(int ReportCt = 0; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
 							{
 								lvVisitBrowser.Items.Add(DataToDisplay[EncCt][ReportCt]);
 							}
@@ -477,7 +475,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 								lvVisitBrowser.Items.Add(strLine);
 							}
 
-							for(int ReportCt = 1; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
+							for(int ReportCt = 0; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
 							{
 								lvVisitBrowser.Items.Add(DataToDisplay[EncCt][ReportCt]);
 							}
@@ -520,7 +518,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 								lvVisitBrowser.Items.Add(strLine);
 							}
 
-							for(int ReportCt = 1; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
+							for(int ReportCt = 0; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
 							{
 								lvVisitBrowser.Items.Add(DataToDisplay[EncCt][ReportCt]);
 							}
@@ -551,7 +549,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 								lvVisitBrowser.Items.Add(strLine);
 							}
 
-							for(int ReportCt = 1; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
+							for(int ReportCt = 0; ReportCt <= DataToDisplay[EncCt].Count - 1; ReportCt++)
 							{
 								lvVisitBrowser.Items.Add(DataToDisplay[EncCt][ReportCt]);
 							}

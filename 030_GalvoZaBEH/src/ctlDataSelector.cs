@@ -283,7 +283,7 @@ namespace GalvoZa.BEH
 		private bool allowmultiselect = false;
 
 		/// <summary>
-		/// Read each time a dialog opens. The constructors' multi-select argument does not set it.
+		/// Read each time a dialog opens.
 		/// </summary>
 		public bool optAllowMultiSelect
 		{
@@ -359,6 +359,7 @@ namespace GalvoZa.BEH
 				// These fields are written directly instead of through the property, so
 				// InitControl runs once, after the fonts are in place.
 				genericchooserinfo = GenericChooserInfo;
+				allowmultiselect = blAllowMultiSelect;
 				ControlMode = "GENERIC";
 				InitControl();
 			}
@@ -385,6 +386,7 @@ namespace GalvoZa.BEH
 				// Same as above for the predefined type: the field is set first, then validated
 				// once.
 				datatype = ChooserDataType;
+				allowmultiselect = blAllowMultiSelect;
 				ControlMode = "PREDEFINED";
 				InitControl();
 			}
@@ -412,6 +414,7 @@ namespace GalvoZa.BEH
 				// Mode and list are both set before InitControl, so their order here does not
 				// matter.
 				datalist = DataListValues;
+				allowmultiselect = blAllowMultiSelect;
 				InitControl();
 			}
 			catch (Exception e)

@@ -464,9 +464,9 @@ namespace GalvoZa.BEH
 									if (rParms[lngCount].strDXCode.Length >= 6
 										& rParms[lngCount].strDXCode.ToUpper().Substring(0, 6) == "..MORE")
 									{
-										// For ICD rows the cursor is taken from the code field of
-										// the marker row.
-										strMore = rParms[lngCount].strDXCode;
+										// For ICD rows the cursor is taken from the description
+										// field of the marker row.
+										strMore = rParms[lngCount].strDXDescription;
 									}
 									else
 									{
@@ -760,10 +760,11 @@ namespace GalvoZa.BEH
 							case MDAOFunctions.ChooserDataType.DRG:
 							case MDAOFunctions.ChooserDataType.ReferralTemplates:
 							case MDAOFunctions.ChooserDataType.ReferralLetters:
+							case MDAOFunctions.ChooserDataType.Communities:
 								SelectedItems.Add(lvChooser.SelectedItems[lngCount].Text,
 									lvChooser.SelectedItems[lngCount].SubItems[1].Text);
 								break;
-							// Data types that have no case above, Communities among them, throw
+							// Data types that have no case above throw
 							// here. The exception is caught below and the form stays open.
 							default:
 								throw new System.Exception("Invalid Data Type");

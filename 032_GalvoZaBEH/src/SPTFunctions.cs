@@ -415,7 +415,7 @@ namespace GalvoZa.BEH
 			IServer mServerDSL = new Server();
 			int nResults = 0;
 			string strP = FENLEVEL.VC.Common.Utility.ChrString(26);
-			string strCR = FENLEVEL.VC.Common.Utility.ChrString(175);
+			string strCR = FENLEVEL.VC.Common.Utility.ChrString(13);
 			string strMSG = null;
 			string strINAME = null;
 			string strDUZ = null;

@@ -726,8 +726,8 @@ namespace GalvoZa.BEH
                 // VisitDateTime. The text is parsed back using the current culture's short date
                 // and time formats.
                 TIUParms.VisitDateTime = Convert.ToDateTime(this.FormData.EncounterDate.ToShortDateString() + " " + this.FormData.ArrivalTime.ToShortTimeString());
-                //---Set the visit ien to a constant
-                TIUParms.VisitIEN = "2020537";
+                //---Set the visit ien to the current encounter's visit
+                TIUParms.VisitIEN = ((CSS_Encounter.ICSS_Encounter)this.xSession.FindServiceByProgID("CSS_Encounter.Encounter")).VisitID;
 
                 //---Call the CreateTIUNote function and save the TIU new IEN returned
                 iTIUIEN = this.TIULib.CreateTIUNote(ref this.xSession, TIUParms);
@@ -890,12 +890,6 @@ namespace GalvoZa.BEH
                     return;
                 }
 
-                //---if the note requires a cosigner then enable the expected cosigner control
-                if (this.TIULib.CosignatureRequired(ref this.xSession, this.FormData.NoteTitleIEN, null, this.FormData.AuthorIEN))
-                    this.cdsExpectedCosigner.Enabled = true;
-                else
-                    this.cdsExpectedCosigner.Enabled = false;
-
                 //---check for cleared
                 if (this.cdsAuthor.retCleared)
                 {
@@ -907,6 +901,10 @@ namespace GalvoZa.BEH
                 //---set the form data author
                 this.FormData.AuthorName = this.cdsAuthor.retDESCRIPTIONs[0];
                 this.FormData.AuthorIEN = this.cdsAuthor.retIENs[0];
+
+                //---set the cosignature controls for the new author as on title change
+                this.SetCosignatureControls();
+                this.cdsExpectedCosigner.Enabled = this.cdsExpectedCosigner.Visible;
 
                 return;
             }

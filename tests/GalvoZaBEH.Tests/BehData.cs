@@ -13,7 +13,7 @@ namespace Tests
         {
             "[session]", "HostDateTime=2026-12-14 10:30", "Listeners=EXTNOTE",
             "[patient]", "Handle=8", "Name=DEMO,PATIENT", "Sex=F", "Age=46", "HRN=12345",
-            "[encounter]", "Handle=77", "Prepared=1",
+            "[encounter]", "Handle=77", "Prepared=1", "VisitID=88123",
             "[site]", "Handle=1", "LongName=DEMO HOSPITAL",
             "[file VA PATIENT|2]",
             "8|.01=DEMO,PATIENT|.02=F|.03=2800101|.09=123456789",

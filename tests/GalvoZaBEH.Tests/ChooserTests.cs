@@ -48,6 +48,28 @@ namespace Tests
         }
 
         [Fact]
+        public void Chooser_returns_a_community()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[rpc BEH GETCOMMUNITIES]", "1", "44^TUBA CITY^AZ");
+                var f = BehData.Dialog<frmChooser>("GalvoZa.BEH.frmChooser", new[] { "session", "Communities", "0" }, "select lvChooser 0", "click btnOK");
+                Assert.Equal("TUBA CITY", f.SelectedItems["44"]);
+            });
+        }
+
+        [Fact]
+        public void ICD_More_asks_the_next_page_after_the_last_code()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[rpc BEHORC2 GETDXLST]", "3", "250.00^DIABETES^11", "250.01^DIABETES TYPE 1^12", "..MORE^250.01");
+                BehData.Dialog<frmChooser>("GalvoZa.BEH.frmChooser", new[] { "session", "ICDDiagnosticCategories", "0" }, "click btnMore", "click btnCancel");
+                Assert.Equal("|13|250.01|", string.Join("|", RpcServer.Calls.Last().Args));
+            });
+        }
+
+        [Fact]
         public void Picking_a_sensitive_patient_warns_and_another_patient_does_not()
         {
             Ui.Do(() =>
@@ -95,6 +117,28 @@ namespace Tests
                 Assert.Equal("PROVIDER,TWO", c.Text);
                 Assert.Contains("txtTextBox: PROVIDER,TWO", Ui.Output.ToString());
                 Assert.Equal(1, changed);
+            });
+        }
+
+        [Fact]
+        public void Data_selector_made_for_several_users_returns_every_user_picked()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start();
+                var c = (ctlDataSelector)Container.Create("GalvoZa.BEH.ctlDataSelector", "Users", "1");
+                // The driver selects one row at a time: the user's second pick is made here.
+                var pick = new System.Windows.Forms.Timer { Interval = 50 };
+                pick.Tick += delegate
+                {
+                    var lv = Container.Find("lvChooser") as System.Windows.Forms.ListView;
+                    if (lv == null || lv.Items.Count < 2) return;
+                    pick.Stop();
+                    lv.Items[0].Selected = lv.Items[1].Selected = true;
+                };
+                pick.Start();
+                Container.Run("click btnSelectButton", "wait 500", "click btnOK");
+                Assert.Equal(new[] { "5", "6" }, c.retIENs);
             });
         }
     }

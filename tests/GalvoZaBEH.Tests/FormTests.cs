@@ -35,6 +35,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Edit_Notes_names_the_code_of_the_item_as_Add_does()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[rpc BEHORC GETCPTLIST]", "2", "99213^OFFICE VISIT EST^1", "99214^OFFICE VISIT EST MOD^2");
+                ICSS_Session s = CSS_SessionClass.Current;
+                HybridDictionary picked = BehData.Modal(() => new CommonFormFunctions().MultiChoose(ref s, CommonFormFunctions.MultiChooserType.CPT_Procedure, true, null),
+                    "select lvData 1", "dblclick lvData", "click btnOK", "select lvSelected 0", "click btnEditNotes", "dump", "set txtInput Right knee", "click btnOK", "click btnOK");
+                Assert.Contains("lblPrompt: Edit notes for 99214 - OFFICE VISIT EST MOD:", Ui.Output.ToString());
+                Assert.Equal("99214|OFFICE VISIT EST MOD|Right knee", picked["2"]);
+            });
+        }
+
+        [Fact]
+        public void CPT_More_is_disabled_on_the_last_page()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[rpc BEHORC GETCPTLIST||16||]", "2", "99213^OFFICE VISIT EST^1", "..MORE^99213",
+                    "[rpc BEHORC GETCPTLIST||16|99213|]", "1", "99214^OFFICE VISIT EST MOD^2");
+                ICSS_Session s = CSS_SessionClass.Current;
+                BehData.Modal(() => new CommonFormFunctions().MultiChoose(ref s, CommonFormFunctions.MultiChooserType.CPT_Procedure, true, null),
+                    "click btnMore", "dump", "click btnCancel", "click Yes");
+                Assert.Equal("|16|99213|", string.Join("|", RpcServer.Calls.Last().Args));
+                Assert.Contains("btnMore (disabled)", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
         public void Face_sheet_is_previewed_for_print_and_listed_for_display()
         {
             Ui.Do(() =>
@@ -62,6 +91,7 @@ namespace Tests
                 var f = BehData.Dialog<frmVisitBrowser>("GalvoZa.BEH.MDAO.FORMS.frmVisitBrowser", new[] { "IBHVisitEncounter", "12" },
                     "click btnDisplay", "dump", "click btnPrint", "click btnClose");
                 Assert.Contains("| PROVIDER: PROVIDER,ONE", Ui.Output.ToString());
+                Assert.Contains("| ENCOUNTER FORM 12", Ui.Output.ToString());
                 Assert.Contains("PROVIDER: PROVIDER,ONE", string.Join("", vcPrint.vcPrintXClass.Printed));
             });
         }
@@ -100,6 +130,23 @@ namespace Tests
                 BehData.Dialog<frmGeneralRetrievalItemSelector>("GalvoZa.BEH.MDAO.FORMS.frmGeneralRetrievalItemSelector", new[] { "RCISReporting" }, "dump", "click btnOK");
                 string shown = Ui.Output.ToString();
                 Assert.True(shown.IndexOf("| 2 |  | 1 | REFERRAL DATE") > 0 && shown.IndexOf("| 2 |  | 1 | REFERRAL DATE") < shown.IndexOf("| 1 |  | 2 | PATIENT NAME"), shown);
+            });
+        }
+
+        [Fact]
+        public void Retrieval_item_selector_hands_the_marked_IENs_or_the_cancel_to_its_caller()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[file RCIS REPORT LISTER ITEMS|90001.13]", "xref C=.09", "1|.01=PATIENT NAME|.09=2", "2|.01=REFERRAL DATE|.09=1");
+                var f = BehData.Dialog<frmGeneralRetrievalItemSelector>("GalvoZa.BEH.MDAO.FORMS.frmGeneralRetrievalItemSelector", new[] { "RCISReporting" },
+                    "select lvGRIS 1", "click btnSelect", "click btnOK");
+                Assert.False(f.blCancelled);
+                Assert.Equal(new[] { "1" }, f.SelectedIENs.Cast<string>());
+                f = BehData.Dialog<frmGeneralRetrievalItemSelector>("GalvoZa.BEH.MDAO.FORMS.frmGeneralRetrievalItemSelector", new[] { "RCISReporting" },
+                    "select lvGRIS 1", "click btnSelect", "click btnCancel", "click Yes");
+                Assert.True(f.blCancelled);
+                Assert.Empty(f.SelectedIENs);
             });
         }
     }

@@ -32,9 +32,9 @@ namespace Tests
             Ui.Do(() =>
             {
                 BehData.Start();
-                // (the bulletin's text also asks for character 175, which the framework refuses with a message)
-                Assert.True(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "SUICIDE FORM"), "dump", "click OK", "click OK"));
+                Assert.True(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("9", "SUICIDE FORM"), "dump", "click OK"));
                 Assert.Contains("Access to this patient is tracked", Ui.Output.ToString());
+                Assert.DoesNotContain("out of range", Ui.Output.ToString());
                 FmEntry access = FileMan.Find("DG SECURITY LOG").Record("9").Multiple("50").Values.Single();
                 Assert.Equal(new[] { "5", "SUICIDE FORM", "y" }, new[] { access.Get("2"), access.Get("3"), access.Get("4") });
                 Assert.Equal(new[] { "9", (char)26 + "^SUICIDE FORM", "2" }, RpcServer.Calls.Single(c => c.Name == "DG SENSITIVE RECORD BULLETIN").Args);

@@ -20,9 +20,25 @@ namespace Tests
                 Container.Run("click btnTIUAction", "select cboNoteTitle 0", "click btnOK", "dump");
                 string[] args = RpcServer.Calls.Single(c => c.Name == "TIU CREATE RECORD").Args;
                 Assert.Equal(new[] { "8", "1002", "", "12" }, args.Take(4));
-                Assert.Contains(".03\u00012020537", args[5]);
+                Assert.Contains(".03\u000188123", args[5]);
                 Assert.Equal("1^5001^BH INTAKE NOTE^^^^^^^^^^^^^^^^1", CSS_SessionClass.Current.FiredEvents.Single().Substring("EXTNOTE^".Length));
                 Assert.Contains("txtNoteTitle: BH INTAKE NOTE", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
+        public void A_new_author_who_needs_a_cosigner_gets_the_cosigner_selector_and_the_note_is_created()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[rpc TIU REQUIRES COSIGNATURE|1002||6]", "1");
+                Container.Create("GalvoZa.BEH.ctlTIUHeader", "null", "ADD");
+                Container.Run("click btnTIUAction", "select cboNoteTitle 0", "click cdsAuthor.btnSelectButton", "select lvChooser 1", "click btnOK",
+                    "click cdsExpectedCosigner.btnSelectButton", "select lvChooser 0", "click btnOK", "click btnOK");
+                Assert.Contains(RpcServer.Calls, c => c.ToString() == "TIU REQUIRES COSIGNATURE|1002||6");
+                string[] args = RpcServer.Calls.Single(c => c.Name == "TIU CREATE RECORD").Args;
+                Assert.Contains("1202\u00016", args[5]);
+                Assert.Contains("1208\u00015", args[5]);
             });
         }
 
