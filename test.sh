@@ -5,4 +5,16 @@ cd "$(dirname "$0")"
 dotnet build ClinicalClient.sln -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_IOMAP=all
-timeout 4000 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" bin/*.Tests.dll -noshadow -noappdomain -parallel none
+log=$(mktemp)
+set +e
+timeout 4000 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" bin/*.Tests.dll -noshadow -noappdomain -parallel none 2>&1 | tee "$log"
+rc=${PIPESTATUS[0]}
+set -e
+# Mono's finalizer can still crash the runner at exit, after its summary: a run whose summary
+# counts every test passed (no error, no failure) passes; a crash before the summary fails.
+if [ "$rc" -ne 0 ] && grep -Eq 'GRAND TOTAL: +[0-9]+ +0 +0 ' "$log"; then
+  echo "test.sh: exit code $rc after a summary with every test passed (Mono's finalizer at exit)"
+  rc=0
+fi
+rm -f "$log"
+exit "$rc"

@@ -671,11 +671,11 @@ namespace GalvoZa.BEH.IBH.SUICIDE
                     throw new Exception(strError);
                 }
 
-                // The changed flag is cleared only after the delete succeeds, so hiding the form
+                // The changed flag is cleared only after the delete succeeds, so closing the form
                 // does not then prompt to save a record that is gone.
                 SetDataChanged(false);
                 oCMFile.CloseFile();
-                this.Hide();
+                this.Close();
             }
             catch (Exception etop)
             {

@@ -281,6 +281,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE
             this.cboLethality.Name = "cboLethality";
             this.cboLethality.Size = new System.Drawing.Size(264, 21);
             this.cboLethality.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cboLethality.SelectedIndexChanged += new System.EventHandler(this.cboPreviousAttempts_SelectedIndexChanged);
             // groupBox2
             this.groupBox2.Location = new System.Drawing.Point(420, 140);
             this.groupBox2.Name = "groupBox2";

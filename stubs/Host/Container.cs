@@ -261,10 +261,33 @@ namespace Host
             retries = 0;
         }
 
+        /// <summary>Every window the driver has seen, closed dialogs too: CloseWindows disposes them.</summary>
+        private static readonly HashSet<Form> seen = new HashSet<Form>();
+
         /// <summary>The open windows, the one on top first.</summary>
         private static IEnumerable<Form> Forms()
         {
+            seen.UnionWith(Application.OpenForms.Cast<Form>());
             return Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList();
+        }
+
+        /// <summary>
+        /// Disposes the run's windows, each dialog before its owner, when a run or test ends: an owned
+        /// form left undisposed is finalized by Mono at exit, after its fonts are gone, and crashes there.
+        /// </summary>
+        public static void CloseWindows()
+        {
+            seen.UnionWith(Application.OpenForms.Cast<Form>());
+            if (Window != null) seen.Add(Window);
+            if (Component is Form) seen.Add((Form)Component);
+            foreach (Form f in seen.ToList()) DisposeWithOwned(f);
+            seen.Clear();
+        }
+
+        private static void DisposeWithOwned(Form form)
+        {
+            foreach (Form owned in form.OwnedForms) DisposeWithOwned(owned);
+            if (!form.IsDisposed) form.Dispose();
         }
 
         private static IEnumerable<Control> All(Control parent)

@@ -42,11 +42,12 @@ namespace Host
                 string[] callArgs = new string[args.Length - 3];
                 Array.Copy(args, 3, callArgs, 0, callArgs.Length);
                 object result = Container.Call(service, args[2], callArgs);
-                output.WriteLine("RESULT " + result);
+                output.WriteLine("RESULT " + ResultText(result));
                 // A dialog hands its choice back in public fields (frmLookup's m_sName, m_sRecId): print them.
                 if (service is Form)
                     foreach (var f in service.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
                         if (f.FieldType == typeof(string)) output.WriteLine("FIELD " + f.Name + " " + f.GetValue(service));
+                Container.CloseWindows();
                 return 0;
             }
 
@@ -67,7 +68,18 @@ namespace Host
                 foreach (var f in form.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
                     if (f.FieldType == typeof(string) || f.FieldType == typeof(bool) || typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType))
                         output.WriteLine("FIELD " + f.Name + " " + RpcServer.ArgText(f.GetValue(form)));
+            Container.CloseWindows();
             return 0;
+        }
+
+        /// <summary>A collection as RPC list arguments print, a struct as its public fields, else the value.</summary>
+        private static string ResultText(object result)
+        {
+            if (result is System.Collections.IEnumerable && !(result is string)) return RpcServer.ArgText(result);
+            if (result == null || !result.GetType().IsValueType || result.GetType().IsEnum) return Convert.ToString(result);
+            var fields = result.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            if (fields.Length == 0) return Convert.ToString(result);
+            return "(" + string.Join(",", fields.Select(f => f.Name + "=" + RpcServer.ArgText(f.GetValue(result)))) + ")";
         }
 
         /// <summary>Standard input feeds the driver; its end leaves the window open.</summary>

@@ -13,10 +13,12 @@ namespace HostStandIn
     public abstract class ContextValues
     {
         protected abstract string SectionName { get; }
+        /// <summary>The text after the name in the section's header: none for [patient].</summary>
+        protected virtual string SectionKey { get { return ""; } }
 
         protected string Get(string name, string deflt = "")
         {
-            DataSection s = RpcServer.Section(SectionName);
+            DataSection s = RpcServer.Section(SectionName, SectionKey);
             string v = s == null ? null : s.Value(name);
             return v ?? deflt;
         }
@@ -69,6 +71,8 @@ namespace CSS_Patient
     public class PatientClass : ContextValues, Patient
     {
         protected override string SectionName { get { return "patient"; } }
+        /// <summary>The patient the program set answers from [patient N] (N its Handle) when the file has it.</summary>
+        protected override string SectionKey { get { return handle != null && RpcServer.Section("patient", handle.ToString()) != null ? handle.ToString() : ""; } }
         private int? handle;
         /// <summary>[patient] Handle, or the patient the program set (0: none).</summary>
         public int Handle { get { return handle ?? GetInt("Handle"); } set { handle = value; } }

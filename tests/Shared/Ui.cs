@@ -41,8 +41,7 @@ namespace Tests
                 catch (Exception e) { error = e; }
                 finally
                 {
-                    foreach (Form f in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
-                        f.Dispose();
+                    Host.Container.CloseWindows();
                     done.Set();
                 }
             });

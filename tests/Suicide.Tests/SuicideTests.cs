@@ -127,6 +127,32 @@ namespace Tests
         }
 
         [Fact]
+        public void A_change_of_lethality_alone_is_saved()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("select grdSuicide 0", "click btnEdit", "select cboLethality 1", "click btnSave");
+                Assert.Equal("2", Form("31").Get(".24"));
+            });
+        }
+
+        [Fact]
+        public void A_form_of_another_patient_shows_that_patient_and_the_list_returns_to_the_first()
+        {
+            Ui.Do(() =>
+            {
+                Open("Keys=DG SENSITIVITY", "[patient 9]", "Name=SECRET,SAM", "HRN=99123", "DOB=1970-05-05");
+                Container.Run("call set_PatientCentric False", "click btnDisplay", "dump");
+                int row = Ui.Output.ToString().Split('\n').Where(l => l.StartsWith("    | ")).ToList().FindIndex(l => l.Contains("SECRET,SAM"));
+                Container.Run("select grdSuicide " + row, "click btnEdit", "dump", "click btnExit");
+                Assert.Contains("lblName: SECRET,SAM", Ui.Output.ToString());
+                Assert.Contains("99123", Ui.Output.ToString());
+                Assert.Equal(8, ((CSS_Patient.ICSS_Patient)new SELNONEX.CSS_ServerClass().Session.FindServiceByProgID("CSS_Patient.Patient")).Handle);
+            });
+        }
+
+        [Fact]
         public void A_form_missing_required_fields_is_refused()
         {
             Ui.Do(() =>
@@ -162,9 +188,11 @@ namespace Tests
                 Container.Run("select grdSuicide 0", "click btnEdit", "dump", "click btnExit");
                 Assert.DoesNotContain("btnDelete", Ui.Output.ToString());
                 Open("Keys=APCDZ SUICIDE FORM DELETE");
-                Container.Run("select grdSuicide 0", "click btnEdit", "click btnDelete", "click Yes");
+                Container.Run("select grdSuicide 0", "click btnEdit", "click btnDelete", "click Yes", "click btnAdd", "dump", "click btnExit", "click Yes");
                 Assert.Null(Form("31"));
                 Assert.NotNull(Form("30"));
+                Assert.DoesNotContain("DISABLED btnAdd", Ui.Output.ToString());
+                Assert.Contains("WINDOW frmSuicideInfo", Ui.Output.ToString());
             });
         }
 
