@@ -166,6 +166,7 @@ namespace CALTANIX.Service
                 var response = (HttpWebResponse)http.GetResponse();
                 var reader = new StreamReader(response.GetResponseStream());
                 string strResponse = reader.ReadToEnd();
+                response.Close();
 
                 //special case: the SOAP response has errors
                 if (strResponse.Contains("<Error>"))
