@@ -7,7 +7,8 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 export MONO_IOMAP=all
 log=$(mktemp)
 set +e
-timeout 4000 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" bin/*.Tests.dll -noshadow -noappdomain -parallel none 2>&1 | tee "$log"
+# -noreset: on a busy machine the runner could otherwise connect while Xvfb resets, and find no display.
+timeout 4000 xvfb-run -a -s "-noreset -screen 0 1280x1024x24" mono "$runner" bin/*.Tests.dll -noshadow -noappdomain -parallel none 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
 # Mono's finalizer can still crash the runner at exit, after its summary: a run whose summary

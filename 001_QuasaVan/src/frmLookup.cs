@@ -471,12 +471,6 @@ namespace QuasaVan
                 if (ir < 0 || ic < 0)
                     return;
 
-                if (ir == 0)
-                {
-                    toolTip1.SetToolTip(dgvData, "");
-                    return;
-                }
-
                 if (m_ic != ic || m_ir != ir)
                 {
                     m_ir = ir;

@@ -540,6 +540,8 @@ namespace GalvoZa.BEH.MDAO.FORMS
 							}
 
 							lvSelected.Refresh();
+							// Filled once, when the dialog opens: More and Apply keep the user's picks.
+							InputData = null;
 						}
 						break;
 
@@ -608,6 +610,8 @@ namespace GalvoZa.BEH.MDAO.FORMS
 							}
 
 							lvSelected.Refresh();
+							// Filled once, when the dialog opens: More and Apply keep the user's picks.
+							InputData = null;
 						}
 
 						break;

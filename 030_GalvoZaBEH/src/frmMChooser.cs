@@ -2296,8 +2296,7 @@ namespace GalvoZa.BEH
                         break;
                     }
 
-                // Facilities and Locations share the INSTITUTION layout. Entry 0 is assigned
-                // twice, and only the second set of values is kept.
+                // Facilities and Locations share the INSTITUTION layout.
                 case MDAOFunctions.ChooserDataType.Facilities:
                 case MDAOFunctions.ChooserDataType.Locations:
                     {
@@ -2322,11 +2321,6 @@ namespace GalvoZa.BEH
                         FileAttributes.FieldIndex[0] = "IEN";
                         FileAttributes.FieldLength[0] = 6;
                         FileAttributes.ColumnWidth[0] = 0;
-                        FileAttributes.ColumnTitle[0] = "IEN";
-                        FileAttributes.FieldName[0] = "CODE";
-                        FileAttributes.FieldIndex[0] = "CODE";
-                        FileAttributes.FieldLength[0] = 10;
-                        FileAttributes.ColumnWidth[0] = 25;
                         FileAttributes.ColumnTitle[0] = "IEN";
 
                         FileAttributes.FieldIndex[1] = ".01";

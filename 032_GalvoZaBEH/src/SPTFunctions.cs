@@ -436,6 +436,8 @@ namespace GalvoZa.BEH
 					}
 				} else {
 					
+					strINAME = GetUserName();
+					strDUZ = GetUserHandle();
 					strMSG = ("The following NEW PERSON record does not contain a Social Security Number. " + strCR);
 					strMSG = (strMSG + ("This is required to access PATIENT file entries." + (strCR + (strCR + (strINAME + (strCR + ("NEW PERSON (#200) File Internal Entry Number (DUZ): " + (strDUZ + (strCR + strCR)))))))));
 					strMSG = (strMSG + ("This message has been sent to DG MISSING NEW PERSON SSN mail group." + (strCR + "Please take appropriate action.")));

@@ -882,19 +882,18 @@ namespace GalvoZa.BEH
                 //---check for cancelled
                 if (this.cdsAuthor.retCancelled)
                     return;
+                //---check for cleared (the text is then empty too)
+                if (this.cdsAuthor.retCleared)
+                {
+                    this.FormData.AuthorIEN = null;
+                    this.FormData.AuthorName = null;
+                }
+
                 //---check that a value is entered
                 if ((this.cdsAuthor.Text == null) || (this.cdsAuthor.Text.Trim() == "") )
                 {
                     //---disable the expected cosigner control
                     this.cdsExpectedCosigner.Enabled = false;
-                    return;
-                }
-
-                //---check for cleared
-                if (this.cdsAuthor.retCleared)
-                {
-                    this.FormData.AuthorIEN = null;
-                    this.FormData.AuthorName = null;
                     return;
                 }
 

@@ -401,9 +401,6 @@ namespace FENLEVEL.FENBEBEX
 			int iRow;
 			// Without a grid handle nothing is loaded, and the existing rows are left as they are.
 			if (this.dgvData.IsHandleCreated == false) return;
-			// Button state is set before the rows are cleared. The Update enabling therefore
-			// reflects the rows shown before this reload.
-			UpdateControls();
 			this.dgvData.Rows.Clear();
 			try	
 			{
@@ -436,6 +433,11 @@ namespace FENLEVEL.FENBEBEX
 			catch (Exception ex)
 			{
 				Utility.ShowError(ex.Message + Environment.NewLine + ex.TargetSite.ToString(), "RenlaLix LoadGrid");
+			}
+			finally
+			{
+				// Button state follows the rows of this reload.
+				UpdateControls();
 			}
 
 		}

@@ -547,8 +547,9 @@ namespace fenbebexEyeExam
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {
             Control c = (Control)sender;
-            if (c.Tag.ToString() == "L_SPHERE" || c.Tag.ToString() == "R_SPHERE" ||
-                c.Tag.ToString() == "L SPHERE" || c.Tag.ToString() == "R SPHERE")
+            // The lens-use radio buttons share this handler and have no Tag.
+            if (c.Tag != null && (c.Tag.ToString() == "L_SPHERE" || c.Tag.ToString() == "R_SPHERE" ||
+                c.Tag.ToString() == "L SPHERE" || c.Tag.ToString() == "R SPHERE"))
                 if (e.KeyCode == Keys.P)
                 {
                     e.SuppressKeyPress = true;

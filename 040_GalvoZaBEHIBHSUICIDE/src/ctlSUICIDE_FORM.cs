@@ -964,11 +964,8 @@ namespace GalvoZa.BEH.IBH.SUICIDE
                 }
                 else
                 {
-                    if (this._dvGridData != null)
-                    {
-                        // In date-range mode the list reloads only if it already had rows.
-                        if (_dvGridData.Count > 0) { InitGrid(true); }
-                    }
+                    // Reloads with the current date range, as Edit does.
+                    this.btnDisplay_Click(this, new EventArgs());
                 }
 
             }

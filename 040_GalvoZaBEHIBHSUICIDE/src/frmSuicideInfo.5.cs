@@ -720,7 +720,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE
                 string strOutput = FENLEVEL.VC.Common.Utility.CenterPrintLine("*** CONFIDENTIAL PATIENT INFORMATION ***", intMaxCols) + CRLF;
                 strOutput = strOutput + strUnderline + CRLF;
                 // Build the document
-                for (int i = 1; i <= strData[0].Count - 1; i++)
+                for (int i = 0; i <= strData[0].Count - 1; i++)
                 {
                     if (strData[0][i].Trim() != "") strOutput = strOutput + (strData[0][i]) + CRLF;
                 }

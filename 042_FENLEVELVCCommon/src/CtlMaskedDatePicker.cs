@@ -478,7 +478,10 @@ namespace FENLEVEL.VC.Common
       {
         if (String.IsNullOrEmpty(txtDate.Text.Trim()) == true)
         {
+          DateIsSet = false;
           NoDateSet = true;
+          dtSelectedDate = NullDate;
+          strSelectedDate = null;
           // An empty box raises the event only if it held text when focus entered it.
           if (this.OrigText != txtDate.Text.Trim() && DateValueChanged != null)
           {

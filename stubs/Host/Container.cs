@@ -64,6 +64,8 @@ namespace Host
                 poster = new Control();
                 poster.CreateControl();
             }
+            // The X pointer rests where the windows open; a real hover there would answer the driver's own.
+            Cursor.Position = new Point(Screen.PrimaryScreen.Bounds.Right - 1, Screen.PrimaryScreen.Bounds.Bottom - 1);
             timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate { Step(); };
             timer.Start();
@@ -183,6 +185,13 @@ namespace Host
             if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
             if (type.IsEnum) return Enum.Parse(type, text, true);
             if (type == typeof(string[])) return text.Split(',');
+            // "k=v,k=v" a dictionary (codes already chosen, as the choosers return them)
+            if (type == typeof(System.Collections.Specialized.HybridDictionary))
+            {
+                var d = new System.Collections.Specialized.HybridDictionary();
+                foreach (string kv in text.Split(',')) d[kv.Substring(0, kv.IndexOf('='))] = kv.Substring(kv.IndexOf('=') + 1);
+                return d;
+            }
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 

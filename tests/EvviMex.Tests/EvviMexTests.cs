@@ -23,7 +23,7 @@ namespace Tests
         private readonly bool hadHttp = Registry.ClassesRoot.OpenSubKey("HTTP") != null;
         private readonly object previous;
 
-        private const string Medline = "https://connect.medlineplus.gov/application?mainSearchCriteria.v.cs=2.16.840.1.113883.6.3"
+        private const string Medline = "https://connect.medlineplus.gov/application?mainSearchCriteria.v.cs=2.16.840.1.113883.6.90"
             + "&mainSearchCriteria.v.c=E11.65&mainSearchCriteria.v.dn=Type%202%20diabetes&informationRecipient.languageCode.c=en";
 
         public EvviMexTests()

@@ -83,6 +83,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Enter_on_a_lens_use_button_moves_on_as_on_a_text_box()
+        {
+            Ui.Do(() =>
+            {
+                Panel();
+                Container.Run("click btnEdit", "key rbFullTimeUse Return", "click btnCancel");
+                Assert.DoesNotContain("ERROR", Ui.Output.ToString());
+            });
+        }
+
+        [Fact]
         public void A_value_without_sign_or_refused_by_the_server_is_not_taken()
         {
             Ui.Do(() =>

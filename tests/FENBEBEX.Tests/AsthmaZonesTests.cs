@@ -20,6 +20,7 @@ namespace Tests
         private static Control Panel(params string[] more)
         {
             Container.StartWith(Data.Concat(more).ToArray());
+            FENLEVEL.VC.Common.VCInit.ReleaseAll(); // the panel reaches the session through VCInit: this run's session
             return (Control)Container.Create("RenlaLix.FenbebexAsthmaZones");
         }
 
@@ -47,7 +48,7 @@ namespace Tests
             {
                 Panel();
                 int loads = Loads();
-                Container.Run("click dgvData", "click btnEdit", "set txtYellowZone Four puffs", "click btnOK");
+                Container.Run("click btnEdit", "set txtYellowZone Four puffs", "click btnOK");
                 Assert.Equal("BGOVAST SETZONE|8|77|(R^Call 911,Y^Four puffs)", RpcServer.Calls.Last(c => c.Name == "BGOVAST SETZONE").ToString());
                 Assert.Equal(loads + 1, Loads());
             });
@@ -59,8 +60,9 @@ namespace Tests
             Ui.Do(() =>
             {
                 Container.StartWith(Data.Where(l => !l.StartsWith("22^")).ToArray());
+                FENLEVEL.VC.Common.VCInit.ReleaseAll();
                 Container.Create("RenlaLix.FenbebexAsthmaZones");
-                Container.Run("click dgvData", "click btnEdit", "click btnOK");
+                Container.Run("click btnEdit", "click btnOK");
                 Assert.Equal("BGOVAST SETZONE|8|77|(R^Call 911,Y^)", RpcServer.Calls.Last(c => c.Name == "BGOVAST SETZONE").ToString());
             });
         }
@@ -93,6 +95,7 @@ namespace Tests
                 Panel("[rpc BGOVAST GETZONE]", "21^RED^Call 911^3261201.0930", "[rpc BGOVAST GETZONE]", "-3^Patient record is locked");
                 Container.Run("fire REFRESH", "dump", "click OK");
                 Assert.Contains("message: Patient record is locked", Ui.Output.ToString());
+                Assert.False(Container.Find("btnEdit").Enabled);
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "BGOVAST SETZONE");
             });
         }

@@ -218,7 +218,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Masked_date_picker_takes_a_typed_date_up_to_the_host_date()
+        public void Masked_date_picker_takes_a_typed_date_up_to_the_host_date_and_an_erased_one_as_none()
         {
             Ui.Do(() =>
             {
@@ -226,6 +226,8 @@ namespace Tests
                 Container.Run("click btnControls", "type txtDate 12/20/2026", "dump", "click OK", "type txtDate 12/10/2026");
                 Assert.Contains("message: The date entered cannot be after 12/14/2026", Ui.Output.ToString());
                 Assert.Equal("Review 12/10/2026", Text("lblResult"));
+                Container.Run("type txtDate");
+                Assert.Equal("Review 01/01/1980", Text("lblResult"));
             });
         }
 

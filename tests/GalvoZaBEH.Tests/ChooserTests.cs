@@ -104,6 +104,18 @@ namespace Tests
         }
 
         [Fact]
+        public void A_location_is_returned_by_its_name()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[file INSTITUTION|4]", "1|.01=DEMO HOSPITAL", "2|.01=NORTH CLINIC");
+                var f = BehData.Dialog<frmMChooser>("GalvoZa.BEH.frmMChooser", new[] { "Locations", "0" }, "select lvChooser 1", "click btnOK");
+                Assert.Equal(new[] { "2" }, f.SelectedIENs);
+                Assert.Equal(new[] { "NORTH CLINIC" }, f.SelectedItems);
+            });
+        }
+
+        [Fact]
         public void Data_selector_shows_the_chosen_user_and_raises_its_event()
         {
             Ui.Do(() =>

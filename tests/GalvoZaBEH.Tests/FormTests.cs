@@ -20,17 +20,20 @@ namespace Tests
         };
 
         [Fact]
-        public void MultiChoose_returns_the_codes_picked_with_their_notes()
+        public void MultiChoose_returns_the_codes_given_and_those_picked_before_More_with_their_notes()
         {
             Ui.Do(() =>
             {
-                BehData.Start("[rpc BEHORC GETCPTLIST]", "2", "99213^OFFICE VISIT EST^1", "99214^OFFICE VISIT EST MOD^2");
+                BehData.Start("[rpc BEHORC GETCPTLIST||16||]", "3", "99213^OFFICE VISIT EST^1", "99214^OFFICE VISIT EST MOD^2", "..MORE^99214",
+                    "[rpc BEHORC GETCPTLIST||16|99214|]", "1", "99215^OFFICE VISIT EST HIGH^3");
                 ICSS_Session s = CSS_SessionClass.Current;
-                HybridDictionary picked = BehData.Modal(() => new CommonFormFunctions().MultiChoose(ref s, CommonFormFunctions.MultiChooserType.CPT_Procedure, true, null),
-                    "select lvData 1", "dblclick lvData", "set txtInput Left knee", "click btnOK", "click btnOK");
-                Assert.Equal("|16||", string.Join("|", RpcServer.Calls.Single().Args));
+                var existing = new HybridDictionary { { "9", "99201|NEW PATIENT VISIT|earlier note" } };
+                HybridDictionary picked = BehData.Modal(() => new CommonFormFunctions().MultiChoose(ref s, CommonFormFunctions.MultiChooserType.CPT_Procedure, true, existing, null),
+                    "select lvData 1", "dblclick lvData", "set txtInput Left knee", "click btnOK", "click btnMore", "click btnOK");
+                Assert.Equal("|16||", string.Join("|", RpcServer.Calls.First().Args));
                 Assert.Equal("99214|OFFICE VISIT EST MOD|Left knee", picked["2"]);
-                Assert.Equal(1, picked.Count);
+                Assert.Equal("99201|NEW PATIENT VISIT|earlier note", picked["9"]);
+                Assert.Equal(2, picked.Count);
             });
         }
 

@@ -61,6 +61,20 @@ namespace Tests
         }
 
         [Fact]
+        public void A_user_without_SSN_is_refused_and_the_mail_names_the_user()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start("[file NEW PERSON|200]", "7|.01=PROVIDER,THREE", "[user]", "Handle=7", "Name=PROVIDER,THREE", "[rpc BGU MAILMAN MESSAGE]", "1");
+                Assert.False(BehData.Modal(() => new SPTFunctions().SensitivePatientTrack("8", "OP"), "dump", "click OK"));
+                Assert.Contains("Your SSN is missing", Ui.Output.ToString());
+                string mail = RpcServer.Calls.Single(c => c.Name == "BGU MAILMAN MESSAGE").Args[0];
+                Assert.Contains("\rPROVIDER,THREE\r", mail);
+                Assert.Contains("(DUZ): 7\r", mail);
+            });
+        }
+
+        [Fact]
         public void MDAO_functions_find_or_add_narratives_read_fields_and_run_RPCs()
         {
             Ui.Do(() =>

@@ -43,14 +43,17 @@ namespace Tests
         }
 
         [Fact]
-        public void A_note_without_a_title_is_refused_and_a_cancelled_one_is_not_created()
+        public void A_note_without_a_title_or_an_author_is_refused_and_a_cancelled_one_is_not_created()
         {
             Ui.Do(() =>
             {
                 BehData.Start();
                 Container.Create("GalvoZa.BEH.ctlTIUHeader", "null", "ADD");
-                Container.Run("click btnTIUAction", "click btnOK", "dump", "click OK", "click btnCancel", "click Yes", "dump", "click OK");
+                Container.Run("click btnTIUAction", "click btnOK", "dump", "click OK",
+                    "click cdsAuthor.btnSelectButton", "click btnClear", "click Yes", "select cboNoteTitle 0", "click btnOK", "dump", "click OK",
+                    "click btnCancel", "click Yes", "dump", "click OK");
                 Assert.Contains("message: You must select a note title!", Ui.Output.ToString());
+                Assert.Contains("message: You must select a note author!", Ui.Output.ToString());
                 Assert.Contains("message: Creation of the TIU note was cancelled", Ui.Output.ToString());
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "TIU CREATE RECORD");
                 Assert.Empty(CSS_SessionClass.Current.FiredEvents);

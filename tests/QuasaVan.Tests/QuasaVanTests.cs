@@ -162,7 +162,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Moving_over_the_immunization_lookup_takes_the_cell_under_the_mouse()
+        public void Moving_over_the_immunization_lookup_shows_the_brand_of_the_row_under_the_mouse()
         {
             Ui.Do(() =>
             {
@@ -171,10 +171,12 @@ namespace Tests
                 lookup.Show();
                 lookup.RunQuery(frmLookup.rtRefTable.rtImmunization, "flu");
                 var grid = (DataGridView)Container.Find("dgvData");
-                Rectangle cell = grid.GetCellDisplayRectangle(3, 1, false);
+                Rectangle cell = grid.GetCellDisplayRectangle(3, 0, false);
                 typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.None, 0, cell.X + 2, cell.Y + 2, 0) });
-                Assert.Equal(new[] { 1, 3 }, new[] { frmLookup.m_ir, frmLookup.m_ic });
+                Assert.Equal(new[] { 0, 3 }, new[] { frmLookup.m_ir, frmLookup.m_ic });
+                var tip = (ToolTip)typeof(frmLookup).GetField("toolTip1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lookup);
+                Assert.Equal("FLUZONE", tip.GetToolTip(grid));
             });
         }
     }

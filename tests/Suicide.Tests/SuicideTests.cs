@@ -110,6 +110,21 @@ namespace Tests
         }
 
         [Fact]
+        public void A_form_added_in_date_range_mode_is_listed()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("call set_PatientCentric False", "set dtpStartDate " + System.DateTime.Today.AddDays(-2).ToString("MM/dd/yyyy"), "click btnDisplay",
+                    "click btnAdd", "click Yes", "click btnSave", "click Yes", "dump");
+                Assert.NotNull(Form("33"));
+                string[] rows = Ui.Output.ToString().Split('\n').Where(l => l.StartsWith("    | ")).ToArray();
+                Assert.Single(rows);
+                Assert.Contains("| DEMO,PATIENT | PROVIDER,ONE", rows[0]);
+            });
+        }
+
+        [Fact]
         public void Edit_shows_the_form_and_saves_the_change_in_place()
         {
             Ui.Do(() =>
@@ -175,7 +190,7 @@ namespace Tests
                 Container.Run("select grdSuicide 0", "click btnEdit", "click btnPrint", "dump", "click btnClose", "click btnExit");
                 Assert.Equal("31", RpcServer.Calls.Last(c => c.Name == "AMHBH SUICIDE FORM DSP").Args[0]);
                 Assert.Contains("WINDOW frmPreview \"IHS STANDARD SUICIDE FORM\"", Ui.Output.ToString());
-                Assert.Contains("CASE NUMBER: 505901121020260000000008", Ui.Output.ToString());
+                Assert.Contains("\nSUICIDE FORM\nCASE NUMBER: 505901121020260000000008", vcPrint.vcPrintXClass.Previewed.Last().Replace("\r", ""));
             });
         }
 

@@ -87,7 +87,7 @@ namespace EvviMex
             /// right system.
             /// </summary>
             public const string ICD9 = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.103";
-            public const string ICD10 = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.3";
+            public const string ICD10 = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.90";
             public const string CPT = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.12";
             public const string RXNORM = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.88";
             public const string NDC = "mainSearchCriteria.v.cs=2.16.840.1.113883.6.69";

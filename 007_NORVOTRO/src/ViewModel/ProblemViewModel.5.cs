@@ -185,18 +185,16 @@ namespace NORVOTRO.ViewModel
                                   {
                                       try
                                       {
-                                          // Unlike the clinical-course command, the dialog here is
-                                          // given FindingSites itself and not the clones, so edits
-                                          // made in the dialog act on the live list even if it is
-                                          // cancelled.
+                                          // As for clinical courses, the dialog works on deep
+                                          // copies, so cancelling it leaves FindingSites unchanged.
                                           List<QualifierRecord> clonedQr =
                                               new List<QualifierRecord>(FindingSites.Count);
 
                                           FindingSites.ForEach(item => clonedQr.Add(item.DeepCopy()));
-                                          CheckTheBoxOnExistingQualifiers(FindingSites);
+                                          CheckTheBoxOnExistingQualifiers(clonedQr);
                                           var vm = new QualifiersSelectionViewModel
                                           {
-                                              QualifierRecords = FindingSites,
+                                              QualifierRecords = clonedQr,
                                               Title = "Select Finding Sites"
                                           };
                                           QualifiersSelectionView dlg = new QualifiersSelectionView { Context = vm };
