@@ -105,6 +105,8 @@ namespace CALTANIX
 
         public static bool HasSaveLocation { get; set; }
 
+        private static Assembly _mshtmlAssembly;
+
         /// <summary>
         /// Initialization and Load
         /// </summary>
@@ -148,12 +150,20 @@ namespace CALTANIX
         }
 
         /// <summary>
-        /// This handler answers every failed assembly lookup in the domain with the embedded mshtml
-        /// bytes, whatever name was asked for. It returns null when the resource is absent, so
-        /// normal resolution failure goes on.
+        /// This handler answers failed lookups for Microsoft.mshtml with the embedded mshtml
+        /// bytes, loaded once and reused. It returns null for other names or when the resource is
+        /// absent, so normal resolution failure goes on.
         /// </summary>
         private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
+            if (new AssemblyName(args.Name).Name != "Microsoft.mshtml")
+            {
+                return null;
+            }
+            if (_mshtmlAssembly != null)
+            {
+                return _mshtmlAssembly;
+            }
             using (var assemblyStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("CALTANIX.Resources.Assemblies.Microsoft.mshtml.dll"))
             {
                 if (assemblyStream != null)
@@ -161,7 +171,8 @@ namespace CALTANIX
                     var data = new byte[assemblyStream.Length];
                     // A single Read is relied on to fill the whole buffer.
                     assemblyStream.Read(data, 0, data.Length);
-                    return Assembly.Load(data);
+                    _mshtmlAssembly = Assembly.Load(data);
+                    return _mshtmlAssembly;
                 }
             }
             return null;
@@ -201,9 +212,10 @@ namespace CALTANIX
         /// </summary>
         private void PrintDocument(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
+            var printPath = e.Url.LocalPath;
             ((WebBrowser)sender).ShowPrintDialog();
             ((WebBrowser)sender).Dispose();
-            File.Delete(CurrentPrintJob);
+            File.Delete(printPath);
             CurrentPrintJob = "";
         }
 
@@ -226,8 +238,9 @@ namespace CALTANIX
                 var uri = new Uri(tempPath);
                 browser.Url = uri;
                 System.Threading.Thread.Sleep(100);
-                // This is set after navigation starts, and PrintDocument clears it. When several
-                // documents are printed in a row, only the last path is held here.
+                // This is set after navigation starts, and PrintDocument clears it. PrintDocument
+                // deletes the file its own browser loaded, so each document printed in a row
+                // removes its own file.
                 CurrentPrintJob = tempPath;
             }
             catch (Exception ex)
@@ -486,6 +499,8 @@ namespace CALTANIX
             Keys.EncounterManagement.CurrentVisitString = "";
             if (_encounter == null)
             {
+                worker.RequestStop();
+                demoThread.Join();
                 return;
             }
             Keys.EncounterManagement.CurrentVisitString = _encounter.VisitStr;
@@ -507,10 +522,9 @@ namespace CALTANIX
 
                                         if (xml.Length == 0)
                                         {
-                                            // An empty summary returns without stopping the
-                                            // worker. This also applies to the other early returns
-                                            // inside the switch.
-                                            return;
+                                            // An empty summary leaves the switch, so the
+                                            // worker is stopped below.
+                                            break;
                                         }
                                         // The document ID is recorded before printing, so the
                                         // record is written even if the print is cancelled.
@@ -529,7 +543,7 @@ namespace CALTANIX
 
                                         if (xml.Length == 0)
                                         {
-                                            return;
+                                            break;
                                         }
 
                                         // Save strips the Mscid attributes before writing, while
@@ -662,7 +676,7 @@ namespace CALTANIX
 
                                         if (xml.Length == 0)
                                         {
-                                            return;
+                                            break;
                                         }
                                         var tTitle = "CCDA - Clinical Summary";
                                         worker.RequestStop();
@@ -731,7 +745,9 @@ namespace CALTANIX
 
             if (s.Length == 0)
             {
-                // Returning here skips RequestStop and Join on this method's worker.
+                // This method's worker is stopped before returning.
+                worker.RequestStop();
+                demoThread.Join();
                 return;
             }
             var title = "CCDA - Clinical Summary";
