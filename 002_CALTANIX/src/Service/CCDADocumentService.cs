@@ -299,7 +299,7 @@ namespace CALTANIX.Service
                             int instance = 0;
                             foreach (XmlNode contentNode in tvNode.ChildNodes)
                             {
-                                if (contentNode.Name == Keys.CcdaXmlNodes.content && contentNode.NextSibling != null)
+                                if (contentNode.Name == Keys.CcdaXmlNodes.content && contentNode.NextSibling != null && contentNode.NextSibling.Value != null)
                                 {
                                     // The provider is taken from the text that directly follows a
                                     // content element, up to the first semicolon. For example,
@@ -795,8 +795,12 @@ namespace CALTANIX.Service
                                             }
 
                                             //TREAT THE LAST 2 CHARACTERS LIKE A COMITA (IE ",")
-                                            strAllergyListXml = strAllergyListXml.Substring(0, (strAllergyListXml.Length - 2));
-                                            strAllergyListXml = strAllergyListXml + Keys.CcdaXmlTags.ItemEnd + Keys.CcdaXmlTags.ListEnd;
+                                            if (numItems > 0)
+                                            {
+                                                strAllergyListXml = strAllergyListXml.Substring(0, (strAllergyListXml.Length - 2));
+                                                strAllergyListXml = strAllergyListXml + Keys.CcdaXmlTags.ItemEnd;
+                                            }
+                                            strAllergyListXml = strAllergyListXml + Keys.CcdaXmlTags.ListEnd;
 
                                             // The inactive allergies part is fixed text and is not
                                             // built from the document.
