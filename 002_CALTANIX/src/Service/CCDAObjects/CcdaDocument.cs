@@ -40,9 +40,9 @@ namespace CALTANIX.Service.CCDAObjects
             }
 
             var xmlDoc = new XmlDocument();
-            // DTDs are allowed in the input, but with a null resolver no external entity or DTD is
-            // fetched.
-            var settings = new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null };
+            // DTDs are accepted in the input but ignored, and with a null resolver no external
+            // entity or DTD is fetched.
+            var settings = new XmlReaderSettings() { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
 
             using (var reader = XmlReader.Create(new StringReader(xml), settings))
             {
@@ -84,6 +84,10 @@ namespace CALTANIX.Service.CCDAObjects
             // The match ignores case under the current culture; the anchor text ends just before
             // the closing A tag.
             var anchorTagFirstIndexI = htmlBody.IndexOf(currentSelectedSection + "</A>", System.StringComparison.CurrentCultureIgnoreCase);
+            if (anchorTagFirstIndexI < 0)
+            {
+                return "";
+            }
             // Searches backwards from the title for the nearest '#', the start of the href
             // fragment.
             var anchor = htmlBody.LastIndexOf("#", anchorTagFirstIndexI, System.StringComparison.Ordinal);
@@ -100,9 +104,17 @@ namespace CALTANIX.Service.CCDAObjects
         public string GetVisitDate(string htmlBody)
         {
             var documentService = htmlBody.IndexOf("Visit Date:", System.StringComparison.OrdinalIgnoreCase);
+            if (documentService < 0)
+            {
+                return "";
+            }
             // The date ends at the first <br after the label, and the label itself stays in the
             // result.
             var indexOf1 = htmlBody.IndexOf("<br", documentService, System.StringComparison.OrdinalIgnoreCase);
+            if (indexOf1 < 0)
+            {
+                return "";
+            }
             var visitDate = htmlBody.Substring(documentService, indexOf1 - documentService);
             visitDate = visitDate.Replace("</SPAN>", "");
             return visitDate;
