@@ -20,7 +20,7 @@ namespace CALTANIX.Service.CCDAObjects
             Text = node.InnerText;
             // Text that directly follows the element, such as a separator, is kept with its
             // markup.
-            if (node.NextSibling != null && node.NextSibling.Value.Length > 0)
+            if (node.NextSibling != null && !string.IsNullOrEmpty(node.NextSibling.Value))
             {
                 InnerSubSectionElementXml = node.OuterXml + node.NextSibling.Value;
             }
