@@ -179,7 +179,7 @@ namespace CALTANIX.Service.CCDAObjects
         private bool IsSectionElement(XmlNode contentNode)
         {
             // Only Bold or Italics styleCode values mark a section element.
-            if (contentNode.Attributes != null)
+            if (contentNode.Attributes != null && contentNode.Attributes["styleCode"] != null)
                 return contentNode.Attributes["styleCode"].Value == "Bold" || contentNode.Attributes["styleCode"].Value == "Italics";
             return false;
         }
