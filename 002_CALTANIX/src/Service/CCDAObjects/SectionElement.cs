@@ -252,11 +252,11 @@ namespace CALTANIX.Service.CCDAObjects
                 // sub-entries.
                 var startIndex = SectionElementXml.IndexOf("<content ID", StringComparison.Ordinal);
                 string sectionElementXml0 = "";
-                // Here sectionElementXml is the caller's argument after it was balanced, not the
-                // property. The slice starts at the index found in the property.
+                // The slice is taken from the property, starting at the index found in the
+                // property.
                 if (startIndex > 0)
                 {
-                     sectionElementXml0 = sectionElementXml?.Substring(startIndex, sectionElementXml.Length - startIndex) ?? "";
+                     sectionElementXml0 = SectionElementXml.Substring(startIndex, SectionElementXml.Length - startIndex);
                 }
                 else
                 {
