@@ -85,6 +85,8 @@ namespace CALTANIX.Service
 
         public string TransformXml(string xmlContent)
         {
+            string tempXslPath = null;
+            string tempXmlPath = null;
             try
             {
                 Stream resStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("CALTANIX.Resources.CDA.xslt");
@@ -96,7 +98,7 @@ namespace CALTANIX.Service
                 string content = StreamToString(resStream);
 
                 // Getting Path for a temporary XSL file for doc() to resolve
-                string tempXslPath = Path.GetTempPath();
+                tempXslPath = Path.GetTempPath();
                 string xstfrandomFileName = Guid.NewGuid() + ".xslt";
                 tempXslPath = tempXslPath + xstfrandomFileName;
 
@@ -112,7 +114,7 @@ namespace CALTANIX.Service
 
 
                 // Save the XML file to a Temp Path
-                string tempXmlPath = Path.GetTempPath();
+                tempXmlPath = Path.GetTempPath();
                 string randomFileName = Guid.NewGuid() + ".xml";
                 tempXmlPath = tempXmlPath + randomFileName;
 
@@ -177,6 +179,11 @@ namespace CALTANIX.Service
             {
                 MessageBox.Show(ex.Message, "Transform Xml");
                 throw;
+            }
+            finally
+            {
+                if (tempXmlPath != null) File.Delete(tempXmlPath);
+                if (tempXslPath != null) File.Delete(tempXslPath);
             }
 
 
