@@ -38,8 +38,10 @@ namespace CALTANIX.Service
 
             try
             {
-                var response = (HttpWebResponse)webRequest.GetResponse();
-                result = response.StatusCode == HttpStatusCode.OK;
+                using (var response = (HttpWebResponse)webRequest.GetResponse())
+                {
+                    result = response.StatusCode == HttpStatusCode.OK;
+                }
             }
 
             catch (TimeoutException)
