@@ -176,6 +176,7 @@ namespace CALTANIX.Service
             }
 
             var isIndeterminate = false;
+            var countUnchecked = 0;
 
             foreach (var item in currentItems)
             {
@@ -312,15 +313,22 @@ namespace CALTANIX.Service
                     // countCheck goes up once per child, so for a single parent it ends equal to
                     // item.Children.Count. Example: 3 children with one unchecked gives countCheck
                     // 3 and isIndeterminate true, so the parent becomes null. All 3 checked makes
-                    // it true. A parent whose children are all unchecked is also set to null here,
-                    // never false.
+                    // it true. A parent whose children are all unchecked is set to false.
                     countCheck++;
                     if (nodeSection.IsChecked == false || nodeSection.IsChecked == null)
                     {
                         isIndeterminate = true;
                     }
+                    if (nodeSection.IsChecked == false)
+                    {
+                        countUnchecked++;
+                    }
                 }
-                if (countCheck != item.Children.Count && countCheck != 0)
+                if (countCheck == item.Children.Count && countCheck != 0 && countUnchecked == countCheck)
+                {
+                    item.IsChecked = false;
+                }
+                else if (countCheck != item.Children.Count && countCheck != 0)
                 {
                     item.IsChecked = null;
                 }
@@ -343,7 +351,7 @@ namespace CALTANIX.Service
 
         /// <summary>
         /// remove is the new checked state of the document root, so each part's Remove becomes its
-        /// inverse. InnerSubSectionElements are left as they are.
+        /// inverse. InnerSubSectionElements are updated the same way.
         /// </summary>
         private void UpdateAllChildrent(CcdaDocument ccdaDocument, bool remove)
         {
@@ -358,6 +366,11 @@ namespace CALTANIX.Service
                     foreach (SubSectionElement subSectionElement in sectionElement.SubSectionElements)
                     {
                         subSectionElement.Remove = !remove;
+
+                        foreach (var innerSubSectionElement in subSectionElement.InnerSubSectionElements)
+                        {
+                            innerSubSectionElement.Remove = !remove;
+                        }
                     }
                 }
             }
