@@ -341,8 +341,8 @@ namespace CALTANIX.Service
         xml.Append("<Visit id=\"" + visit.VisitDescriptor + "\">");
         xml.Append(" Visit Detail: (" +
                                         "Time: " + visit.Date.ToShortTimeString() + "; " +
-                                        "Location: " + visit.Location + "; " +
-                                        "Status: " + visit.Status + "; " +
+                                        "Location: " + System.Security.SecurityElement.Escape(visit.Location) + "; " +
+                                        "Status: " + System.Security.SecurityElement.Escape(visit.Status) + "; " +
                                         "ID: " + visit.VisitId +
                                         ")");
         xml.Append("</Visit>");
@@ -619,7 +619,7 @@ namespace CALTANIX.Service
       // The reply is tab-separated: access code first, verify code second.
       string[] responseArray = airRpcResponse.Split(Convert.ToChar(9));
 
-      if (responseArray.Length > 0)
+      if (responseArray.Length > 1)
       {
         access = responseArray[0];
         verify = responseArray[1];
@@ -632,7 +632,7 @@ namespace CALTANIX.Service
       string airRpcResponse = VCInit.VCSession().CallRPCStr("BEHOCCD ACCESS", new object[] { null, 1 });
       string[] responseArray = airRpcResponse.Split(Convert.ToChar(9));
 
-      if (responseArray.Length > 0)
+      if (responseArray.Length > 1)
       {
         access = responseArray[0];
         verify = responseArray[1];
@@ -648,7 +648,7 @@ namespace CALTANIX.Service
       // The parameter value is in "address:port" form.
       string[] responseArray = airRpcResponse.Split(':');
 
-      if (responseArray.Length > 0)
+      if (responseArray.Length > 1)
       {
         ipAddress = responseArray[0];
         port = responseArray[1];
