@@ -35,7 +35,7 @@ namespace CALTANIX.Service
           {
             // Field 2 equal to "1" marks the primary visit provider; anything else is listed as
             // secondary.
-            bool visitProvider = input[2] == "1";
+            bool visitProvider = input.Length > 2 && input[2] == "1";
             if (visitProvider)
             {
               providerList.Add("Visit Provider: " + input[1]);
@@ -81,7 +81,7 @@ namespace CALTANIX.Service
             // first name.
             string[] name = input[1].Split(',');
 
-            bool visitProvider = input[2] == "1";
+            bool visitProvider = input.Length > 2 && input[2] == "1";
             if (visitProvider)
             {
               providerList.Add(new ProviderViewModel{FirstName=name[1],LastName = name[0],ProviderType="Visit Provider:"});
