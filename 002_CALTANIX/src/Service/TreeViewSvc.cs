@@ -16,7 +16,7 @@ namespace CALTANIX.Service
         /// <summary>
         /// Rebuilds the document from the header, every section and the footer, applying each
         /// element the user ticked for removal. It stores the result as the customized XML and
-        /// refreshes the browser view. It always returns true.
+        /// refreshes the browser view. It returns false, without saving, when building the text fails.
         /// </summary>
         public bool RegenerateCcdaXmlBasedOnTreeViewSelections(CcdaDocument ccdaDocument)
         {
@@ -279,11 +279,14 @@ namespace CALTANIX.Service
                                                 var tableHeadEnd = currentSectionXml.IndexOf(Keys.CcdaXmlTags.tHeadEnd, labResultsIndex, StringComparison.Ordinal);
                                                 if (tableHeadStart > 0 && tableHeadStart < tableHeadEnd && tableHeadStart > labResultsIndex)
                                                 {
-                                                    // This changes the model's SectionXml, not just the
-                                                    // output text. Later lookups against
-                                                    // section.SectionXml, and later calls for this
-                                                    // document, see the XML without the header.
-                                                    section.SectionXml = section.SectionXml.Remove(tableHeadStart, tableHeadEnd + Keys.CcdaXmlTags.tHeadEnd.Length - tableHeadStart);
+                                                    // This changes only the output text. The model's
+                                                    // SectionXml keeps its header for later calls.
+                                                    var tableHead = currentSectionXml.Substring(tableHeadStart, tableHeadEnd + Keys.CcdaXmlTags.tHeadEnd.Length - tableHeadStart);
+                                                    var tableHeadTextIndex = text.IndexOf(tableHead, StringComparison.Ordinal);
+                                                    if (tableHeadTextIndex >= 0)
+                                                    {
+                                                        text = text.Remove(tableHeadTextIndex, tableHead.Length);
+                                                    }
                                                 }
                                             }
                                         }
@@ -453,10 +456,10 @@ namespace CALTANIX.Service
             }
             catch (Exception ex)
             {
-                // Any failure while building the text is reported and then swallowed. The partly
-                // built text still goes through the transform, is saved and is displayed, and the
-                // method still returns true.
+                // Any failure while building the text is reported. The partly built text is not
+                // saved or displayed, and the method returns false.
                 MessageBox.Show(ex.Message, "Regenerate CCDA Xml Based On TreeView Selections");
+                return false;
             }
 
 
@@ -718,7 +721,7 @@ namespace CALTANIX.Service
                     {
                         foreach (XmlNode contentNode in node.ChildNodes)
                         {
-                            if (contentNode.Name == Keys.CcdaXmlNodes.content && contentNode.Attributes != null)
+                            if (contentNode.Name == Keys.CcdaXmlNodes.content && contentNode.Attributes != null && contentNode.Attributes["ID"] != null)
                             {
                                 var contentId = contentNode.Attributes["ID"].Value;
                                 if (contentId != null)
