@@ -20,11 +20,16 @@ namespace CALTANIX.ViewModel
             get
             {
                 // VisitId is read from VisitDescriptor: "a;b;c;42" yields "42". A null descriptor
-                // or fewer than four fields throws.
-                string[] words = VisitDescriptor.Split(';');
-                return words[3];
+                // or fewer than four fields yields the stored value.
+                if (VisitDescriptor != null)
+                {
+                    string[] words = VisitDescriptor.Split(';');
+                    if (words.Length > 3)
+                        return words[3];
+                }
+                return _visitId;
             }
-            // The stored value is never read back by the getter.
+            // The stored value is read back when the descriptor gives no id.
             set { _visitId = value; }
         }
 
