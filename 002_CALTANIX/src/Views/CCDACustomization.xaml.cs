@@ -390,6 +390,7 @@ namespace CALTANIX.Views
             // Save the original xml contents in Keys managements for later comparison
             // so as not to insert the " - Some information may have been redacted at patients request or legal requirements." blurb
             Keys.XmlDocumentManagement.OriginalXmlFileContents = XmlContents;
+            Keys.XmlDocumentManagement.CustomizedXmlFileContents = _documentService.RemoveMscidAttributes(XmlContents);
 
             CcdaTreeView.ItemsSource = _treeViewSvc.FillTree(_ccdaDocument);
 
