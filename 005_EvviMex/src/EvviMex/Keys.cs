@@ -20,7 +20,7 @@ namespace EvviMex
                 case "EN":
                     return "en";
                 case "SP":
-                    return "sp";
+                    return "es";
                 default:
                     return "en";
             }
