@@ -699,12 +699,12 @@ namespace ElviVex
             frmAdd.vcDateBox.Text = dgvData[cnVisitDate, i].Value.ToString();
             frmAdd.LevelOfIntervention = dgvData[cnLOI, i].Value.ToString();
             frmAdd.TypeDecisionMaking = dgvData[cnTOD, i].Value.ToString();
-            // Value.ToString() throws if the row had no matching text line, because the cell is
-            // then null.
-            frmAdd.txtPSE.Text = dgvData[cnPSE, i].Value.ToString();
-            frmAdd.txtNSG.Text = dgvData[cnNSG, i].Value.ToString();
-            frmAdd.txtLTG.Text = dgvData[cnLTG, i].Value.ToString();
-            frmAdd.txtSTG.Text = dgvData[cnSTG, i].Value.ToString();
+            // A cell is null if the row had no matching text line; Convert.ToString then gives
+            // an empty string.
+            frmAdd.txtPSE.Text = Convert.ToString(dgvData[cnPSE, i].Value);
+            frmAdd.txtNSG.Text = Convert.ToString(dgvData[cnNSG, i].Value);
+            frmAdd.txtLTG.Text = Convert.ToString(dgvData[cnLTG, i].Value);
+            frmAdd.txtSTG.Text = Convert.ToString(dgvData[cnSTG, i].Value);
             if (dgvData[cnVisitCat, i].Value.ToString().StartsWith("T") ||
                 dgvData[cnVisitCat, i].Value.ToString().StartsWith("C"))
             {
