@@ -32,8 +32,8 @@ namespace NORVOTRO.Model
         }
 
         /// <summary>
-        /// Object initializers run in the order written, so SignedDate, set after IsLocked, decides
-        /// the final Status and StatusName of the copy.
+        /// Object initializers run in the order written, so Status and StatusName, copied after
+        /// IsLocked and SignedDate, decide the final Status and StatusName of the copy.
         /// </summary>
         public VisitInstruction Clone()
         {
@@ -54,6 +54,8 @@ namespace NORVOTRO.Model
                 VisitCategory = VisitCategory,
                 VisitDate = VisitDate,
                 VisitIEN = VisitIEN,
+                Status = Status,
+                StatusName = StatusName,
                 Texts = new WordProcessingField
                 {
                     Value = Texts.Value
