@@ -322,7 +322,11 @@ namespace PagedDataHandler
                 // ItemList.
                 DataPage newPage = LoadPage(startFrom, direction, -1);
                 success = newPage.RowCount > 0;
-                if (success)
+                if (success && _cachePages.Length < 2)
+                    _cachePages = direction == PagedDataConstants.Direction.Up
+                        ? new[] { newPage, _cachePages[0] }
+                        : new[] { _cachePages[0], newPage };
+                else if (success)
                 {
                     _cachePages[stayer] = _cachePages[goner];
                     _cachePages[goner] = newPage;
@@ -350,10 +354,10 @@ namespace PagedDataHandler
         public void SearchForElement(string searchValue)
         {
             // Lowers the last character by one and appends '~' so the downward read starts just
-            // before every value with the typed prefix; "AB" becomes "AA~". Only the part before
-            // the last character is upper-cased, and an empty value throws.
+            // before every value with the typed prefix; "AB" becomes "AA~". The whole value is
+            // upper-cased, and an empty value throws.
             string truncated = searchValue.Substring(0, searchValue.Length - 1).ToUpper();
-            char lastChar = searchValue[searchValue.Length - 1];
+            char lastChar = char.ToUpper(searchValue[searchValue.Length - 1]);
             lastChar--;
 
             truncated += lastChar + "~";
