@@ -140,6 +140,9 @@ namespace NORVOTRO.Templates
                     FChildren = TemplateChildren.TcNone;
                     break;
             }
+
+            // Values set while loading are not changes, so the backup starts empty.
+            _bkup = null;
         }
 
         private TemplateChildren _children;
