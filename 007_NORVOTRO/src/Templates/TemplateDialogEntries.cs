@@ -24,7 +24,7 @@ namespace NORVOTRO.Templates
         {
             if (anID != "")
             {
-                return FEntries.Where(entry => entry.FID == anID).FirstOrDefault();
+                return this.Where(entry => entry.FID == anID).FirstOrDefault();
             }
             return null;
         }
@@ -32,8 +32,8 @@ namespace NORVOTRO.Templates
         public TemplateDialogEntry GetDialogEntry(Control aParent, string anID, string aText)
         {
             TemplateDialogEntry result = Find(anID);
-            // A new entry is only built and returned; it is never added to FEntries, so a second
-            // call with the same ID builds another one.
+            // A new entry adds itself to TemplateField.UDlgEntries in its constructor, so a second
+            // call with the same ID finds it.
             if (result == null && anID != "")
             {
                 result = new TemplateDialogEntry(aParent, anID, aText.Trim().ToList());
