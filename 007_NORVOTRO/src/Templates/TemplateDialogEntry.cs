@@ -51,6 +51,8 @@ namespace NORVOTRO.Templates
     public FieldPanel FPanel { get; set; }
     private bool FUpdating { get; set; }
 
+    private readonly List<Label> _labels = new List<Label>();
+
     /// <summary>
     /// Registers itself in TemplateField.UDlgEntries before any field controls are created for it.
     /// </summary>
@@ -174,7 +176,7 @@ namespace NORVOTRO.Templates
         if (pos >= 0)
         {
           items.AddRange(tf.Items);
-          return items[pos];
+          return tf.Items.ElementAt(pos);
         }
       }
       catch (Exception ex)
@@ -339,6 +341,7 @@ namespace NORVOTRO.Templates
           Left = _x, 
           Top = _y
       };
+      _labels.Add(lb);
       _x += lb.Width;
     }
 
@@ -364,6 +367,9 @@ namespace NORVOTRO.Templates
       {
         if (FFirstBuild)
           FFirstBuild = false;
+        foreach (var oldLbl in _labels)
+          oldLbl.Dispose();
+        _labels.Clear();
         _y = 0;
         _x = 0;
         _maxX = 0;
@@ -402,7 +408,7 @@ namespace NORVOTRO.Templates
                 // where it can.
                 do
                 {
-                  if (ett[numCh + 1] == ' ')
+                  if (ett[numCh] == ' ')
                   {
                     DoLabel(ett.Substring(0, numCh));
                     NextLine();
@@ -417,9 +423,10 @@ namespace NORVOTRO.Templates
                 {
                   if (_x == 0)
                   {
-                    DoLabel(ett.Substring(0, maxLen));
+                    int fit = NumCharsFitInWidth(FFont, ett, maxLen);
+                    DoLabel(ett.Substring(0, fit));
                     NextLine();
-                    ett = ett.Substring(maxLen + 1);
+                    ett = ett.Substring(fit);
                   }
                   else
                     NextLine();
@@ -447,7 +454,7 @@ namespace NORVOTRO.Templates
                     && ((TvcCheckBox) entry.Control).StringData == "NL")
                   _x = maxLen;
                 // Auto-check embedded checkbox
-                if (parent is TvcCheckBox && ((TvcCheckBox) parent).Checked)
+                if (parent is TvcCheckBox && ((TvcCheckBox) parent).Checked && entry.Control is TvcCheckBox)
                   ((TvcCheckBox) entry.Control).Checked = true;
                 // NewLine if control won't fit
                 if (entry.Control.Width + _x + indAmt > maxLen)
@@ -483,7 +490,10 @@ namespace NORVOTRO.Templates
     private static int NumCharsFitInWidth(Font font, string txt, int width)
     {
       var sz = new Size(width, font.Height);
-      return TextRenderer.MeasureText(txt, font, sz).Width;
+      var n = 0;
+      while (n < txt.Length && TextRenderer.MeasureText(txt.Substring(0, n + 1), font, sz).Width <= width)
+        n++;
+      return n;
     }
 
     public void UpDownChange(object sender, EventArgs e)
