@@ -318,8 +318,8 @@ namespace NORVOTRO.Templates
                     else
                         k = i + "{FLD:".Length + k - 1;
                 }
-                if (i > 0 && j == 0)
-                    i = 0;
+                if (j <= 0)
+                    i = -1;
                 if (i > 0 && j > 0)
                 {
                     if (j > k)
@@ -552,17 +552,17 @@ namespace NORVOTRO.Templates
             var result = value;
             var i = result.IndexOf("{FLD:", StringComparison.InvariantCultureIgnoreCase);
             var x = 0;
-            while (i > 0)
+            while (i >= 0)
             {
                 var j = result.Substring(x + i + "{FLD:".Length).IndexOf("}", StringComparison.InvariantCultureIgnoreCase);
                 if (j > 0)
                 {
                     result = result.Remove(i + x, "{FLD:".Length + j + "}".Length);
-                    x = x + i - 1;
-                    i = result.Substring(x + 1).IndexOf("{FLD:", StringComparison.InvariantCultureIgnoreCase);
+                    x = x + i;
+                    i = result.Substring(x).IndexOf("{FLD:", StringComparison.InvariantCultureIgnoreCase);
                 }
                 else
-                    i = 0;
+                    i = -1;
             }
             return result;
         }
@@ -683,7 +683,7 @@ namespace NORVOTRO.Templates
                             else
                             {
                                 tvcComboBox.Width = (FontWidth() * TextWidth());
-                                tvcComboBox.MaxDropDownItems = tvcComboBox.Items.Count;
+                                tvcComboBox.MaxDropDownItems = Math.Max(tvcComboBox.Items.Count, 1);
                             }
                             control = tvcComboBox;
                         }
@@ -841,7 +841,7 @@ namespace NORVOTRO.Templates
                                 TextAlign = HorizontalAlignment.Right,
                                 BorderStyle = BorderStyle.FixedSingle,
                                 Width = FontWidth() * 10,
-                                 Value = EditDefault.ToIntDef(0)
+                                 Value = Math.Min(Math.Max(EditDefault.ToIntDef(0), FMinVal), FMaxVal)
                             };
                             var numericUpDown2 = numericUpDown;
                             numericUpDown2.TextChanged += Entry.UpDownChange;
