@@ -207,8 +207,8 @@ namespace NORVOTRO.Util
 			if (String.IsNullOrEmpty(stop))
 				return result;
 			int index = s.IndexOf(stop, StringComparison.Ordinal);
-			// A match at position 0 counts as not found, so the whole string is returned.
-			result = index > 0 ? s.Substring(0, index) : s;
+			// A match at position 0 gives an empty string.
+			result = index >= 0 ? s.Substring(0, index) : s;
 			return result;
 		}
 
@@ -221,8 +221,8 @@ namespace NORVOTRO.Util
 			if (String.IsNullOrEmpty(stop))
 				return result;
 			int index = s.IndexOf(stop, StringComparison.Ordinal);
-			// A match at position 0 likewise gives an empty result.
-			if (index > 0)
+			// A match at position 0 gives the text following the stop.
+			if (index >= 0)
 				result = s.Substring(index + stop.Length);
 			return result;
 		}
