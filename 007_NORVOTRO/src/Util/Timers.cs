@@ -50,6 +50,7 @@ namespace NORVOTRO.Util
         // Start waits the interval once and then calls the action, unless Stop is called before
         public void Start(TimeSpan interval, Action action)
         {
+            if (_timerSub != null) _timerSub.Dispose();
             _isEnabled = true;
             _action = action;
 
