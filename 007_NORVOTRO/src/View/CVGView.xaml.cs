@@ -205,7 +205,10 @@ namespace NORVOTRO.View
 				// Only records with a nonzero IEN are deleted through the repository. Records
 				// created in this dialog have IEN 0 and are dropped from the list only.
 				if (_educationValues[newKey].IEN != 0)
+				{
 					ProblemRepos.DeleteVisitEducation(_educationValues[newKey].IEN);
+					_educationValues[newKey] = new EducationRecord { Topic = newKey, IEN = 0 };
+				}
 			}
 
 			// This overrides the visibility set from the selection count at the top of the method,
