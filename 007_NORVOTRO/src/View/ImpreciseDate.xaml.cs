@@ -197,10 +197,16 @@ namespace NORVOTRO.View
             if (CboYear.SelectedValue != null && CboYear.SelectedValue.ToString() != "Year")
             {
                 CboMonth.IsEnabled = true;
-                // Picking a year resets ImpDate to that year alone, even though the month and day
-                // combos keep their current selection.
+                // Picking a year sets ImpDate to that year, then rebuilds the days and the date
+                // from any month and day still selected.
                 ImpDate = IPDate.ToIPDate(CboYear.SelectedValue.ToString());
                 TxtImpFormatedDate.Text = ImpDate.Display;
+                if (CboMonth.SelectedValue != null && CboMonth.SelectedValue.ToString() != "Mon")
+                {
+                    int day = CboDay.SelectedIndex;
+                    Month_SelectionChanged(sender, e);
+                    CboDay.SelectedIndex = Math.Min(Math.Max(day, 0), CboDay.Items.Count - 1);
+                }
             }
             else
             {
