@@ -182,9 +182,13 @@ namespace NORVOTRO.View
             }
             else
             {
-                // The regex does not limit length, so a digit string beyond the Int32 range makes
-                // Convert.ToInt32 throw OverflowException.
-                Value = Convert.ToInt32(tb.Text);
+                // The regex does not limit length, so a digit string beyond the Int32 range is
+                // taken as the bound on its side.
+                int parsed;
+                if (Int32.TryParse(tb.Text, out parsed))
+                    Value = parsed;
+                else
+                    Value = tb.Text.StartsWith("-") ? Minimum : Maximum;
                 // Out-of-range input is clamped. For example, with Minimum 0 and Maximum 10,
                 // typing 15 stores 10 and typing -3 stores 0.
                 if (Value < Minimum)
