@@ -53,7 +53,7 @@ namespace NORVOTRO.View
                 {
                     while ((dep != null) && !(dep is System.Windows.Controls.TextBox))
                     {
-                        dep = VisualTreeHelper.GetParent(dep);
+                        dep = (dep is Visual || dep is System.Windows.Media.Media3D.Visual3D) ? VisualTreeHelper.GetParent(dep) : null;
                     }
                 }
             }
@@ -343,7 +343,7 @@ namespace NORVOTRO.View
             // SelectedProblemViewModel on the next line.
             this.POVDataGrid.SelectedItem = this.POVDataGrid.Items.Count == 0 ? null : this.POVDataGrid.Items[0];
 
-            povviewmodel.HasAnyEducation = povviewmodel.SelectedProblemViewModel.HasAnyEducation;
+            povviewmodel.HasAnyEducation = povviewmodel.SelectedProblemViewModel != null && povviewmodel.SelectedProblemViewModel.HasAnyEducation;
         }
 
         /// <summary>
