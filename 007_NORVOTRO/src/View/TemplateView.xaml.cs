@@ -180,7 +180,7 @@ namespace NORVOTRO.View
 					if ( p > 0 )
 						tmpl = tmpl.Remove( 0, p + ( "^@@^" ).Length );
 				}
-				while ( p >= 0 );
+				while ( p > 0 );
 
 				// With no markers the caller's list is emptied.
 				if ( FCount > 0 )
@@ -519,9 +519,9 @@ namespace NORVOTRO.View
 			int  p       = indexPiece.Piece( "~", 1 ).ToIntDef( 0 );
 			int  len     = indexPiece.Piece( "~", 2 ).ToIntDef( 0 );
 			var  attr    = indexPiece.Piece( "~", 3 );
-			bool isBold  = attr.Substring( 0, 1 ) == "1";
-			bool noTxt   = attr.Substring( 1, 1 ) == "1";
-			bool isRadio = attr.Substring( 2, 1 ) == "1";
+			bool isBold  = attr.Length > 0 && attr.Substring( 0, 1 ) == "1";
+			bool noTxt   = attr.Length > 1 && attr.Substring( 1, 1 ) == "1";
+			bool isRadio = attr.Length > 2 && attr.Substring( 2, 1 ) == "1";
 
 			int numCR = 0;
 			// The fifth attribute character gives the number of leading CRLFs to strip.
