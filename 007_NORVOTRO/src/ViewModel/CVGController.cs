@@ -127,12 +127,11 @@ namespace NORVOTRO.ViewModel
             wpText.AddRow(replaceText);
             oldPi.Texts = wpText;
 
-            // The IEN passed in is overwritten. The IEN used is the second "^"-piece of the first
-            // row of care plan data for the problem, so oldCvgIEN has no effect on which entry is
-            // targeted.
+            // The IEN passed in is kept only when it matches the second "^"-piece of a row of
+            // care plan data for the problem.
             var cpds = ProblemRepos.GetCarePlanData(problemIEN, 999);
-            oldPi.IEN = cpds.FirstOrDefault().Piece("^", 2).ToIntDef(0);
-            // A first row with no numeric second piece gives 0. The method then returns false
+            oldPi.IEN = cpds.Select(c => c.Piece("^", 2).ToIntDef(0)).FirstOrDefault(i => i == oldCvgIEN);
+            // An IEN with no matching row gives 0. The method then returns false
             // before any view model is built.
             if (oldPi.IEN == 0)
                 return false;
@@ -697,9 +696,9 @@ namespace NORVOTRO.ViewModel
                             };
                             mvm.SelectedProblemViewModel.SelectedOBNote = ob;
                             toRun = "Execute the Sign Dialog";
-                            // The OB note is selected as SelectedOBNote, but the VI sign command
+                            // The OB note is selected as SelectedOBNote, and the OB sign command
                             // is the one run here.
-                            mvm.SelectedProblemViewModel.SignVICommand.Execute(null);
+                            mvm.SelectedProblemViewModel.SignOBCommand.Execute(null);
                         }
                         break;
                 }
