@@ -422,7 +422,7 @@ namespace NORVOTRO.ViewModel
         /// <summary>
         /// Runs after the e-signature service reports the item as completed. A -1 code from the
         /// server stops the update. The problem is reloaded so that the signed date is set on fresh
-        /// data. LoadProblemVM also adds a new view model to the list collections.
+        /// data. The reloaded record replaces the problem of the existing list entry.
         /// </summary>
         private void SignVisitInstruction( string eSigID)
         {
@@ -434,7 +434,7 @@ namespace NORVOTRO.ViewModel
             if (pv == null)
                 return;
 
-            pv = LoadProblemVM(pv.Problem.IEN);
+            pv.Problem = LoadProblem(pv.Problem);
             VisitInstruction vi = pv.VisitInstructions.FirstOrDefault(g => g.IEN == viIEN);
             if (vi == null) return;
             vi.SignedDate = Session.HostDateTime;
@@ -454,7 +454,7 @@ namespace NORVOTRO.ViewModel
             if (pv == null)
                 return;
 
-            pv = LoadProblemVM(pv.Problem.IEN, true);
+            pv.Problem = LoadProblem(pv.Problem, true);
             VisitInstruction vi = pv.OBNotes.FirstOrDefault(g => g.IEN == obIEN);
             if (vi == null) return;
             vi.SignedDate = Session.HostDateTime;
@@ -470,7 +470,7 @@ namespace NORVOTRO.ViewModel
             if (pv == null)
                 return;
 
-            pv = LoadProblemVM(pv.Problem.IEN);
+            pv.Problem = LoadProblem(pv.Problem);
             PlanningInstruction vi = pv.CarePlans.FirstOrDefault(g => g.IEN == cpIEN);
             if (vi == null) return;
             vi.SignedDate = Session.HostDateTime;
@@ -486,7 +486,7 @@ namespace NORVOTRO.ViewModel
             if (pv == null)
                 return;
 
-            pv = LoadProblemVM(pv.Problem.IEN);
+            pv.Problem = LoadProblem(pv.Problem);
             PlanningInstruction vi = pv.GoalNotes.FirstOrDefault(g => g.IEN == gnIEN);
             if (vi == null) return;
             vi.SignedDate = Session.HostDateTime;
@@ -1312,7 +1312,8 @@ namespace NORVOTRO.ViewModel
                                                                            if (updatedProblem == null)
                                                                                return;
                                                                            ProblemViewModel vm = AllProblems.FirstOrDefault(p => p.Problem.IEN == updatedProblem.IEN);
-                                                                           updatedPVM.Add(vm);
+                                                                           if (vm != null)
+                                                                               updatedPVM.Add(vm);
                                                                        }
                                                                        else
                                                                        {
@@ -1464,6 +1465,8 @@ namespace NORVOTRO.ViewModel
                     if (savePickAsPOV)
                     {
                         pvm = AddNewProblemNI(pl);
+                        if (pvm == null)
+                            return;
                         pvm.IsSelected = true;
                         SelectedProblemViewModels.Add(pvm);
                     }
@@ -2438,9 +2441,9 @@ namespace NORVOTRO.ViewModel
         /// values. The list entry's Problem is not replaced, so callers must assign the returned
         /// record themselves. This relies on the problem already being in AllProblems.
         /// </summary>
-        public ProblemRecord LoadProblem(ProblemRecord problem)
+        public ProblemRecord LoadProblem(ProblemRecord problem, bool getOBNotes = false)
         {
-            problem = ProblemRepos.GetProblemRecord(problem.IEN);
+            problem = ProblemRepos.GetProblemRecord(problem.IEN, getOBNotes);
 
             List<EducationRecord> educations = null;
             if (Encounter != null)
@@ -2466,7 +2469,8 @@ namespace NORVOTRO.ViewModel
                 {
                     semaSncList.Add(pvm.SNOMEDConceptID);
                     var semaList = ProblemRepos.GetICDSemantics(semaSncList.ToArray());
-                    pvm.SnomedConceptInfo = this.FormatSnomedSemantics(semaList[pvm.SNOMEDConceptID]);
+                    if (semaList != null && semaList.ContainsKey(pvm.SNOMEDConceptID))
+                        pvm.SnomedConceptInfo = this.FormatSnomedSemantics(semaList[pvm.SNOMEDConceptID]);
                 }
             }
 
@@ -2691,7 +2695,8 @@ namespace NORVOTRO.ViewModel
                 if (!String.IsNullOrEmpty(pvm.SNOMEDConceptID)) {
                     semaSncList.Add(pvm.SNOMEDConceptID);
                     var semaList = ProblemRepos.GetICDSemantics(semaSncList.ToArray());
-                    pvm.SnomedConceptInfo = this.FormatSnomedSemantics(semaList[pvm.SNOMEDConceptID]);
+                    if (semaList != null && semaList.ContainsKey(pvm.SNOMEDConceptID))
+                        pvm.SnomedConceptInfo = this.FormatSnomedSemantics(semaList[pvm.SNOMEDConceptID]);
                 }
             }
 
