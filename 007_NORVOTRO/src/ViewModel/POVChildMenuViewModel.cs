@@ -752,6 +752,10 @@ namespace NORVOTRO.ViewModel
 		/// </summary>
 		private void ExecuteInactivate(Action callback)
 		{
+			if (TargetPI == null)
+			{
+				return;
+			}
 			var viewModel = new ConfirmDialogViewModel();
 			if (CellName == "Goal")
 			{
@@ -1295,15 +1299,15 @@ namespace NORVOTRO.ViewModel
 				TargetProblemViewModel.ProviderInfo.InUnitVisitInstructions.Remove(visitInstruction);
 			}
 
+			// The new item goes to the front, so the login provider's list stays newest first.
+			TargetProblemViewModel.LoginProviderLatestInfo.InUnitVisitInstructions.Insert(0, tempPI);
 			// If removing the old item left the shown list empty, the first entry of the login
-			// provider's list is copied in. This happens before the new item is inserted there.
+			// provider's list is copied in. This happens after the new item is inserted there.
 			if (TargetProblemViewModel.ProviderInfo.InUnitVisitInstructions.Count == 0)
 			{
 				TargetProblemViewModel.ProviderInfo.InUnitVisitInstructions.Insert(0,
 					TargetProblemViewModel.LoginProviderLatestInfo.InUnitVisitInstructions[0]);
 			}
-			// The new item goes to the front, so the login provider's list stays newest first.
-			TargetProblemViewModel.LoginProviderLatestInfo.InUnitVisitInstructions.Insert(0, tempPI);
 
 			TargetProblemViewModel.Problem = TargetProblemViewModel.MVM.LoadProblem(TargetProblemViewModel.Problem);
 			TargetProblemViewModel.RePopulateCVGs();
@@ -1371,12 +1375,12 @@ namespace NORVOTRO.ViewModel
 				TargetProblemViewModel.ProviderInfo.InUnitOBNotes.Remove(visitInstruction);
 			}
 
+			TargetProblemViewModel.LoginProviderLatestInfo.InUnitOBNotes.Insert(0, tempPI);
 			if (TargetProblemViewModel.ProviderInfo.InUnitOBNotes.Count == 0)
 			{
 				TargetProblemViewModel.ProviderInfo.InUnitOBNotes.Insert(0,
 					TargetProblemViewModel.LoginProviderLatestInfo.InUnitOBNotes[0]);
 			}
-			TargetProblemViewModel.LoginProviderLatestInfo.InUnitOBNotes.Insert(0, tempPI);
 
 			TargetProblemViewModel.Problem = TargetProblemViewModel.MVM.LoadProblem(TargetProblemViewModel.Problem);
 			TargetProblemViewModel.RePopulateCVGs();
