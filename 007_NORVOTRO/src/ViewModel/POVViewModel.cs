@@ -548,8 +548,8 @@ namespace NORVOTRO.ViewModel
                   #region Apply to All Skipped Educations
                   // Before saving, education details are copied from the selected problem to other
                   // problems that have education but no comprehension, readiness or duration of
-                  // their own. LocalIsPOV is committed to IsPOV in the same loop, so this only
-                  // happens when a problem is selected.
+                  // their own. The copy only happens when a problem is selected; LocalIsPOV is
+                  // committed to IsPOV for every problem before saving.
                   if (SelectedProblemViewModel != null)
                   {
                      foreach (ProblemViewModel problemViewModel in ProblemViewModels)
@@ -562,13 +562,14 @@ namespace NORVOTRO.ViewModel
                            problemViewModel.ReadinessString = SelectedProblemViewModel.ReadinessString;
                            problemViewModel.EducationDuration = SelectedProblemViewModel.EducationDuration;
                         }
-                        
-                        problemViewModel.IsPOV = problemViewModel.LocalIsPOV;
-                               
-
                      }
                   }                 
                   #endregion
+
+                  foreach (ProblemViewModel problemViewModel in ProblemViewModels)
+                  {
+                     problemViewModel.IsPOV = problemViewModel.LocalIsPOV;
+                  }
 
                   Save();
                   if (CloseCallback != null)
@@ -1140,12 +1141,13 @@ namespace NORVOTRO.ViewModel
             }
             // The duration is rounded up per education. For example, 25 minutes across 4
             // educations gives ceil(6.25) = 7 minutes each.
-            int avgDuration = Convert.ToInt32(Math.Ceiling((double)SelectedProblemViewModel.EducationDuration / educationsCount));
+            ProblemViewModel sourceProblemViewModel = SelectedProblemViewModel ?? ProblemViewModels.FirstOrDefault(p => p.EducationSummary.Any());
+            int avgDuration = Convert.ToInt32(Math.Ceiling((double)sourceProblemViewModel.EducationDuration / educationsCount));
             ReadinessRecord readinessToLearnRec = new ReadinessRecord();
 
-            if (SelectedProblemViewModel.Problem.ReadinessToLearn != null)
+            if (sourceProblemViewModel.Problem.ReadinessToLearn != null)
             {
-               readinessToLearnRec.Term = SelectedProblemViewModel.Problem.ReadinessToLearn.Term;
+               readinessToLearnRec.Term = sourceProblemViewModel.Problem.ReadinessToLearn.Term;
                // Only the first readiness record whose term matches supplies the IEN. When none
                // matches, the IEN keeps its default.
                foreach (var rl in ProblemRepos.ReadinessRecords.Where(rr => rr.Term == readinessToLearnRec.Term))
@@ -1159,7 +1161,7 @@ namespace NORVOTRO.ViewModel
             {
                if(item.IsPOV && item.Problem.Educations.Count > 0)
                {
-                  operationResult = ProblemRepos.AddVisitEducation(item.Problem, item.Problem.Educations.ToArray(), Encounter.IEN, SelectedProblemViewModel.Problem.ComprehensionLevel, readinessToLearnRec, avgDuration, true);
+                  operationResult = ProblemRepos.AddVisitEducation(item.Problem, item.Problem.Educations.ToArray(), Encounter.IEN, sourceProblemViewModel.Problem.ComprehensionLevel, readinessToLearnRec, avgDuration, true);
                   if (operationResult.StatusOk != null && operationResult.StatusOk.Value)
                   {
                      MainViewModel.AppendToPOVUpdateDictionary(item.Problem.IEN);
