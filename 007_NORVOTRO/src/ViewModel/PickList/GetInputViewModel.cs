@@ -325,14 +325,15 @@ namespace NORVOTRO.ViewModel.PickList
             }
             else
             {
+                var searchValue = _searchValue;
                 SelectedItem =
-                    Items.FirstOrDefault(item => item.Str.ToUpper().StartsWith(_searchValue.ToUpper()));
+                    Items.FirstOrDefault(item => item.Str.ToUpper().StartsWith(searchValue.ToUpper()));
 
                 if (SelectedItem == null)
                     if (PagedDataHandler.EntireListCached == false)
-                        SelectedItem = PagedDataHandler.SearchForItem(_searchValue.ToUpper());
+                        SelectedItem = PagedDataHandler.SearchForItem(searchValue.ToUpper());
                     else 
-                        SelectedItem =  Items.FirstOrDefault(item => item.Str.ToUpper().Contains(_searchValue.ToUpper()));
+                        SelectedItem =  Items.FirstOrDefault(item => item.Str.ToUpper().Contains(searchValue.ToUpper()));
             }
 
             NotifyPropertyChanged("SelectedItem");
