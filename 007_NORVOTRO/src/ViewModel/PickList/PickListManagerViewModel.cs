@@ -235,10 +235,14 @@ namespace NORVOTRO.ViewModel.PickList
                             // name, so if two lists share that name, the first match is taken.
                             PickListRepos.SubsetImport(selectedSubset, newName);
                             LoadAllPickLists();
+                            PickListRecord imported = null;
                             if (PickLists != null)
-                                SelectedPickList = PickLists.FirstOrDefault(pl => pl.Record.Str == newName);
-                            if (SelectedPickList != null)                              
+                                imported = PickLists.FirstOrDefault(pl => pl.Record.Str == newName);
+                            if (imported != null)
+                            {
+                                SelectedPickList = imported;
                                 this.SaveCommand.Execute(null);
+                            }
                         }
                     };       
                     dlg.ShowDialog();
