@@ -308,8 +308,8 @@ namespace NORVOTRO.ViewModel.PickList
                                       _pickLists = PickListRepos.HasCACKey ? PickListRepos.LoadPickLists(0, 0, 0, PickListRepos.HasCACKey) : PickListRepos.LoadPickLists(Provider.Handle);
                                       if (_pickLists != null)
                                       {
-                                          var bFound = _pickLists.Any(pl => pl.Record.Str == _selectedPickList.Record.Str);
-                                          if (!bFound) _selectedPickList = _pickLists[0];
+                                          var bFound = _selectedPickList != null && _pickLists.Any(pl => pl.Record.Str == _selectedPickList.Record.Str);
+                                          if (!bFound && _pickLists.Count > 0) _selectedPickList = _pickLists[0];
                                       }
                                       var QuickPickMgrVM = new QuickPickManagerViewModel { PickLists = _pickLists, SelectedPickList = _selectedPickList };
                                       var dlg = new QuickPickManagerView { Context = QuickPickMgrVM };
