@@ -229,11 +229,11 @@ namespace NORVOTRO.ViewModel
             set
             {
                 // The value is matched back to the instance in Episodicities by Term, so the
-                // selected item is the list's own object. A value with no match leaves the field
-                // null and the next line throws.
-                _selectedEpisodicity = this.Episodicities.FirstOrDefault(e => e.Term == value.Term);
+                // selected item is the list's own object. A null value or one with no match leaves
+                // the field null and adds no qualifier.
+                _selectedEpisodicity = value == null ? null : this.Episodicities.FirstOrDefault(e => e.Term == value.Term);
                 // A blank term selects the entry but adds no qualifier.
-                if (!String.IsNullOrEmpty(_selectedEpisodicity.Term))
+                if (_selectedEpisodicity != null && !String.IsNullOrEmpty(_selectedEpisodicity.Term))
                 {
                     this.AddQualifier(value);
                 }
@@ -285,9 +285,9 @@ namespace NORVOTRO.ViewModel
         {
             get
             {
-                // With no visit, the last fetched list is returned, which may still be null.
+                // With no visit, the last fetched list is returned, or an empty list if none was fetched.
                 if (this.VisitContext.Visit == null)
-                    return _existingPOVs;
+                    return _existingPOVs ?? new List<POVRecord>();
                 // This re-queries the repository on every read and, as a side effect, copies this
                 // problem's POV state into the view model.
                 _existingPOVs = ProblemRepos.GetPOVs(Encounter.IEN);
