@@ -362,15 +362,14 @@ namespace NORVOTRO.ViewModel
               if (providerAllActiveInfo.Owner == Encounter.ProviderName)
               {
                 // _loginProviderInfo now points at the same instance stored in
-                // ProviderAllActiveInfos, so the visit instruction assignment below also changes
-                // that list entry.
+                // ProviderAllActiveInfos.
                 _loginProviderInfo = providerAllActiveInfo;
-                // This inner loop scans all providers, not only the matching one. The last
-                // provider with any visit instructions overwrites the login provider's list, even
-                // when that provider is someone else.
+                // This inner loop scans all providers, but only an entry owned by the login
+                // provider supplies the visit instructions.
                 foreach (var infoMatchingLogin in ProviderAllActiveInfos)
                 {
-                  if (infoMatchingLogin.InUnitVisitInstructions.Count > 0 )
+                  if (infoMatchingLogin.Owner == Encounter.ProviderName &&
+                      infoMatchingLogin.InUnitVisitInstructions.Count > 0 )
                   {
                     _loginProviderInfo.InUnitVisitInstructions = infoMatchingLogin.InUnitVisitInstructions;
                   }
