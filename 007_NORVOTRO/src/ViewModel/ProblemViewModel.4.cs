@@ -337,7 +337,7 @@ namespace NORVOTRO.ViewModel {
         }
 
         public DateTime ResolvedInjuryDateTime {
-            get { return ResolvedInjuryOnset.DateTime; }
+            get { return ResolvedInjuryOnset == null ? DateTime.MinValue : ResolvedInjuryOnset.DateTime; }
             set {
                 // Only the date part survives the round trip through the short date string, so any
                 // time of day is dropped.
