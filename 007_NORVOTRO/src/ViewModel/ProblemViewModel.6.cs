@@ -454,11 +454,14 @@ namespace NORVOTRO.ViewModel
                 ItemRecord irec = new ItemRecord { MappedICD = dupProblem.ICD, SNOMEDConceptID = dupProblem.SNOMEDConceptID, SNOMEDDesc = dupProblem.Desc, SNOMEDDescID = dupProblem.SNOMEDDescID, LateralityInfo = new LateralityRecord() };
                 irec.Laterality = dupProblem.Laterality;
                 var pvm = MVM.AddNewProblemNI(irec);
+                if (pvm == null)
+                    return null;
                 problem = pvm.Problem;
             }
             else if (dupProblem.IEN != problem.IEN)
             {
-                problem = MVM.AllProblems.FirstOrDefault(pvm => pvm.Problem.IEN == dupProblem.IEN).Problem;
+                var existingPvm = MVM.AllProblems.FirstOrDefault(pvm => pvm.Problem.IEN == dupProblem.IEN);
+                problem = existingPvm != null ? existingPvm.Problem : ProblemRepos.GetProblemRecord(dupProblem.IEN, false);
             }
             return problem;
         }
