@@ -155,12 +155,12 @@ namespace NORVOTRO.ViewModel
 
         public int CompareTo(ProblemViewModel that)
         {
-            // A higher Priority sorts first, so it returns -1. This applies only when both sides
-            // have a value.
-            if (Priority > that.Priority && Priority.HasValue && that.Priority.HasValue)
+            // A higher Priority sorts first, so it returns -1. A Priority with a value also
+            // sorts before a null one.
+            if (Priority.HasValue && (!that.Priority.HasValue || Priority > that.Priority))
                 return -1;
             // Two null priorities count as equal. Every remaining case returns 1, so a null
-            // Priority on either side sorts after.
+            // Priority sorts after one with a value.
             if (Priority == that.Priority && this.Priority.HasValue == that.Priority.HasValue)
                 return 0;
             else
