@@ -588,7 +588,7 @@ namespace NORVOTRO.ViewModel
     /// <summary>
     /// Compares the snapshot texts taken at construction by two managers for one problem. Returns
     /// false when either manager lacks the problem in any of the goal, care plan, visit or OB
-    /// dictionaries, true on any count difference, then compares care plan, visit and OB texts.
+    /// dictionaries, true on any count difference, then compares goal, care plan, visit and OB texts.
     /// Education is not considered.
     /// </summary>
     public static bool ProblemInstructionHasChanged(long ien, RPCChangeManager c1, RPCChangeManager c2)
@@ -634,10 +634,18 @@ namespace NORVOTRO.ViewModel
         return true;
       }
 
-      // The goal lists are never compared by text: ToList makes a copy, the copy is sorted and
-      // discarded, so only the count check above covers goal notes.
-      c1.OrigGNDic[ien].ToList().Sort((x, y) => x.Value.Length.CompareTo(y.Value.Length));
-      c2.OrigGNDic[ien].ToList().Sort((x, y) => x.Value.Length.CompareTo(y.Value.Length));
+      // The goal lists are compared by text in the same way as the lists below.
+      var g10SortedList = c1.OrigGNDic[ien].ToList();
+      g10SortedList.Sort((x, y) => x.Value.Length.CompareTo(y.Value.Length));
+      var g20SortedList = c2.OrigGNDic[ien].ToList();
+      g20SortedList.Sort((x, y) => x.Value.Length.CompareTo(y.Value.Length));
+      for (var i = 0; i < g10SortedList.Count; i++)
+      {
+        if (g10SortedList[i].Value.Trim() != g20SortedList[i].Value.Trim())
+        {
+          return true;
+        }
+      }
 
       // Lists are compared position by position after sorting by text length only; entries of
       // equal length keep no guaranteed order, since List.Sort is not stable, so two dictionaries
