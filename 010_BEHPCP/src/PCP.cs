@@ -428,10 +428,12 @@ namespace BEHPCP
                 if (Msgs.Count > 0)
                 {
                     // A first line starting with "-" is treated as a server error; when ErrorCheck
-                    // reports it, the method returns before UpdateControls, leaving the grid empty
-                    // and the buttons in their previous state.
+                    // reports it, the method updates the controls for the empty grid and returns.
                     if (Msgs[0].ToString().StartsWith("-") && ModShared.ErrorCheck(Msgs[0].ToString(), "Error Result"))
+                    {
+                        UpdateControls();
                         return;
+                    }
 
                     try
                     {
