@@ -61,6 +61,8 @@ namespace BEHRxGenerator.Swf
             // unprinted item.
             int index = 0;
 
+            doc.BeginPrint += (o, e) => index = 0;
+
             doc.PrintPage += (o, e) =>
                 {
                     Rectangle area = e.MarginBounds;
