@@ -48,7 +48,7 @@ namespace BEHRxGenerator.Templates
 
     public override int GetHashCode()
     {
-      var hashCode = Target.GetHashCode();
+      var hashCode = 0;
       // A null or empty Id or Name adds nothing to the hash.
       if (!string.IsNullOrEmpty(Id)) hashCode ^= Id.GetHashCode();
       if (!string.IsNullOrEmpty(Name)) hashCode ^= Name.GetHashCode();
