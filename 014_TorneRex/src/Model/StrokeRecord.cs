@@ -18,17 +18,10 @@ namespace TorneRex.Model {
 		public static DateTime FMStringToDate(string s) {
 			DateTime? d;
 			try {
-				//the following code will work until January 15, 2101 at which point we will get the leap second of .99999
-				//2101 -> -0.00001
-				//2102 -> +0.99997
-				//2103 -> +0.99998
-				//2104 -> +0.99999
 				if (s.EndsWith(".24")) {
-					// A time of ".24" is rolled into the next day at midnight by adding 0.76. For
+					// A time of ".24" is rolled into the next day at midnight. For
 					// example, 3240115.24 becomes 3240116.
-					float ffs = float.Parse(s);
-					ffs = ffs + 0.76f;
-					s = ffs.ToString();
+					return new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)), Convert.ToInt32(s.Substring(5, 2))).AddDays(1);
 				}
 				// The first three digits plus 1700 give the year, followed by month and day. For
 				// example, "3240115.143" gives 2024-01-15. It is padded to "3240115.1430", so
