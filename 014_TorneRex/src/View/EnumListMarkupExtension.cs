@@ -66,7 +66,7 @@ namespace TorneRex.View
             }
             else
             {
-                IEnumerable<object> enumValues = Enum.GetValues(type).Cast<object>();
+                IEnumerable<object> enumValues = Enum.GetValues(Nullable.GetUnderlyingType(type) ?? type).Cast<object>();
 
                 list = enumValues.Select(enumValue => new EnumMember {Value = enumValue, Description = GetDescription(enumValue) })
                                           .ToList();
