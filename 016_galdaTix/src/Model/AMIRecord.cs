@@ -408,7 +408,7 @@ namespace galdaTix.Model
                 {
                     case "A":
                         // This Record
-                        model.ArrivalDateTime = FENLEVEL.VC.Common.DateFunctions.FMStringToDate(data[1]);
+                        model.ArrivalDateTime = String.IsNullOrEmpty(data[1]) ? (DateTime?)null : FENLEVEL.VC.Common.DateFunctions.FMStringToDate(data[1]);
                         model.Patient = patient;
                         model.Visit = new Visit {IEN = data[3]};
                         long encprov;
@@ -424,7 +424,7 @@ namespace galdaTix.Model
                         break;
                     case "O":
                         // AMI Symptoms
-                        model.OnsetSymptomsDate = FENLEVEL.VC.Common.DateFunctions.FMStringToDate(data[1]);
+                        model.OnsetSymptomsDate = String.IsNullOrEmpty(data[1]) ? (DateTime?)null : FENLEVEL.VC.Common.DateFunctions.FMStringToDate(data[1]);
                         break;
                     case "OT":
                         // AMI Symptom Comments
