@@ -20,7 +20,7 @@ namespace galdaTix.Model
 
         public override int GetHashCode()
         {
-            return String.IsNullOrEmpty(SNOMEDCode) ? base.GetHashCode() : SNOMEDCode.GetHashCode();
+            return SNOMEDCode == null ? 0 : SNOMEDCode.GetHashCode();
         }
 
         public override bool Equals(object obj)
