@@ -8,7 +8,7 @@ namespace galdaTix.Model
     /// Finding record with its reader, event time and comment text. Only InterpretedBy raises
     /// PropertyChanged; the other properties change silently.
     /// </summary>
-    public class EKGFindingRecord
+    public class EKGFindingRecord : INotifyPropertyChanged
     {
         public EKGFindingRecord()
         {
