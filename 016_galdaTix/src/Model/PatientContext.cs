@@ -73,14 +73,15 @@ namespace galdaTix.Model
             {
                 var handle = _cssPatient.Handle.ToString();
                 // No event is raised when the handle matches the cached patient.
-                if ((_patient == null || _patient.IEN != handle) && PatientSelectionChangedHandler != null)
+                if (_patient == null || _patient.IEN != handle)
                 {
                     var patient = new StringId(_cssPatient.Name, handle);
                     // The old value is captured before _patient is overwritten, so the event args
                     // carry both patients.
                     var e = new PatientSelectionChangedEventArgs(_patient, patient);
                     _patient = patient;
-                    PatientSelectionChangedHandler(this, e);
+                    if (PatientSelectionChangedHandler != null)
+                        PatientSelectionChangedHandler(this, e);
                 }
             }
             else
