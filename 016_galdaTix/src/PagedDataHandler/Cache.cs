@@ -41,7 +41,7 @@ namespace PagedDataHandler
             {
                 // An empty list counts as fully cached. Otherwise both ends of the cached pages
                 // must match the list's known first and last items.
-                return ((RowCount == 0) ||
+                return ((RowCount == 0) || (_firstListItem == null) ||
                         ((_firstListItem.CompareTo(FirstItem) == 0) &&
                          (_lastListItem.CompareTo(LastItem) == 0)));
             }
@@ -242,8 +242,8 @@ namespace PagedDataHandler
         {
             var firstPage = LoadPage(searchFrom, direction, 0);
             // A first page shorter than a full page means the end was reached, so only one page is
-            // cached. _cachePages then holds one entry, not two.
-            _cachePages = firstPage.RowCount < _rowsPerPage ? new[] {firstPage} : new[] {firstPage, LoadPage(firstPage.LastValue, direction, 1)};
+            // cached. _cachePages then holds that one page in both slots.
+            _cachePages = firstPage.RowCount < _rowsPerPage ? new[] {firstPage, firstPage} : new[] {firstPage, LoadPage(firstPage.LastValue, direction, 1)};
 
             LoadItemList();
             return ItemList.Count > 0;
@@ -285,7 +285,7 @@ namespace PagedDataHandler
 
             if (direction != PagedDataConstants.Direction.Unknown)
             {
-                var dataPage = LoadPage(searchFrom, direction, pageIndex);
+                var dataPage = LoadPage(searchFrom, direction, direction == PagedDataConstants.Direction.Up ? _cachePages[0].PageIndex - 1 : _cachePages[1].PageIndex + 1);
 
                 // An empty fetch leaves the cache unchanged and returns null.
                 if (dataPage.RowCount > 0) // returned empty list
@@ -365,10 +365,10 @@ namespace PagedDataHandler
         public void SearchForElement(string searchValue)
         {
             // searchValue must be non-empty. Example: "SMITH" becomes "SMITG~", which in ASCII
-            // order sorts after every "SMITG" entry made of letters and just before "SMITH". Only
-            // the leading part is upper-cased.
+            // order sorts after every "SMITG" entry made of letters and just before "SMITH". The
+            // whole value is upper-cased.
             var fromText = searchValue.Substring(0, searchValue.Length - 1).ToUpper();
-            var lastLetter = searchValue[searchValue.Length - 1];
+            var lastLetter = Char.ToUpper(searchValue[searchValue.Length - 1]);
             --lastLetter;
             fromText += lastLetter.ToString() + "~";
             LoadTwoPages(fromText, PagedDataConstants.Direction.Down);
