@@ -173,9 +173,10 @@ namespace galdaTix.ViewModel
               if (opResult.StatusOk.HasValue && !opResult.StatusOk.Value)
               {
                 MessageBox.Show(opResult.ErrorMessage);
+                return;
               }
-              // Reloads whatever the outcome. This leaves edit mode and drops the displayed
-              // record, so a failed save loses the unsaved edits.
+              // Reloads unless the save explicitly failed. This leaves edit mode and drops the
+              // displayed record.
               LoadPatient();
             },
           _ =>
