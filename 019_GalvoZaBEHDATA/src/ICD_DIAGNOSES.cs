@@ -126,7 +126,9 @@ namespace GalvoZa.BEH.DATA
                     FieldArray = Utility.ParseData(RecordArray[i], "^", RecordDelimiter, true);
                     if (FieldArray == null || FieldArray.Count == 0)
                     {
-                        oRetStruc = null;
+                        oRetStruc[i].strDXCode = "";
+                        oRetStruc[i].strDXDescription = "";
+                        oRetStruc[i].strDXIEN = "";
                     }
                     else
                     {
