@@ -131,10 +131,7 @@ namespace GalvoZa.BEH.DATA
 
                     if (scParts2 == null || scParts2.Count == 0)
                     {
-                        // Any empty record discards the whole result, and the loop keeps going, so
-                        // a later record reaches a null array and the resulting exception is
-                        // caught below.
-                        arrCPTLIST = null;
+                        continue;
                     }
                     else
                     {
@@ -160,7 +157,7 @@ namespace GalvoZa.BEH.DATA
             catch (Exception excep)
             {
                 // Errors are shown here and not rethrown, so callers get the array as it stood:
-                // the empty initial array, a partly filled array, or null.
+                // the empty initial array or a partly filled array.
                 Utility.ShowError(ModuleName + ":GETCPTLIST : " + excep.Message);
                 return arrCPTLIST;
             }
