@@ -129,7 +129,7 @@ namespace GalvoZa.BEH.DATA
 
 					if (Fields == null || Fields.Count == 0)
 					{
-						Return_Values = null;
+						continue;
 
 					}
 
