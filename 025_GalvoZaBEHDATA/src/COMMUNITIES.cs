@@ -102,7 +102,7 @@ namespace GalvoZa.BEH.DATA
      arrFields = FENLEVEL.VC.Common.Utility.ParseData(strRecords[i], CARROT, rpcDelimiter, true);
      if ((arrFields == null) || arrFields.Count == 0)
      {
-      retParms = null;
+      continue;
      }
      else
      {
