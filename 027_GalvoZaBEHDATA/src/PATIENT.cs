@@ -133,6 +133,10 @@ namespace GalvoZa.BEH.DATA
                                 // MCD has its own layout, so the whole raw record is kept and
                                 // taken apart in the second switch.
                                 strData5 = strRec;
+                                // The MCD header has no row count; the count is set from the
+                                // parsed rows in the second switch.
+                                strDataTypeHead = "0";
+                                iDetailRecordCount = 1;
                                 break;
                             case "REGS":
                                 strData1 = null;
