@@ -85,7 +85,7 @@ namespace GalvoZa.BEH.DATA
                     // Build the return fields:
                     if (Fields == null || Fields.Count == 0)
                     {
-                        f = null;
+                        continue;
                     }//if no fields
                     else
                     {
@@ -174,7 +174,7 @@ namespace GalvoZa.BEH.DATA
                     // Build the return fields:
                     if (Fields == null || Fields.Count == 0)
                     {
-                        f = null;
+                        continue;
                     }//if no fields
                     else
                     {
