@@ -447,7 +447,7 @@ namespace GalvoZa.BEH.MDAO
 				// The Medicaid section depends on the ID being present and the eligibility date
 				// array holding at least one entry. That array sets the count for the term dates
 				// and coverage types read alongside it.
-				if(Patient.GFD_57_MCD_strMedicaidID != null && Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0) >= 0)
+				if(Patient.GFD_57_MCD_strMedicaidID != null && Patient.GFD_58_MCD_strEligibilityDates != null && Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0) >= 0)
 					{
 					intMaxSubscript = Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0); // total number of entries
 					strPrintData += strReturn2;
@@ -472,7 +472,7 @@ namespace GalvoZa.BEH.MDAO
 
 				// Medicare follows the same rules as Medicaid. The eligibility date array sets the
 				// count for the term dates and coverage types.
-				if(Patient.GFD_62_MCR_strMedicareID != null && Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0) >= 0)
+				if(Patient.GFD_62_MCR_strMedicareID != null && Patient.GFD_63_MCR_strEligibilityDates != null && Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0) >= 0)
 					{
 					intMaxSubscript = Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0);
 					strPrintData += strReturn2;
@@ -743,7 +743,7 @@ namespace GalvoZa.BEH.MDAO
 
 				// Eligibility dates set the Medicaid count. Term dates and coverage types must be
 				// at least as long.
-				if(Patient.GFD_57_MCD_strMedicaidID != null && Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0) >= 0)
+				if(Patient.GFD_57_MCD_strMedicaidID != null && Patient.GFD_58_MCD_strEligibilityDates != null && Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0) >= 0)
 					{
 					intMaxSubscript = Patient.GFD_58_MCD_strEligibilityDates.GetUpperBound(0);
 					Collection1.Add(strPrefix2);
@@ -766,7 +766,7 @@ namespace GalvoZa.BEH.MDAO
 
 				// Eligibility dates set the Medicare count. Term dates and coverage types must be
 				// at least as long.
-				if(Patient.GFD_62_MCR_strMedicareID != null && Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0) >= 0)
+				if(Patient.GFD_62_MCR_strMedicareID != null && Patient.GFD_63_MCR_strEligibilityDates != null && Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0) >= 0)
 					{
 					intMaxSubscript = Patient.GFD_63_MCR_strEligibilityDates.GetUpperBound(0);
 					Collection1.Add(strPrefix2);
