@@ -98,6 +98,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
                 txtTextBox.Font = DefaultControlFont;
                 lblLabel.Font = DefaultControlFont;
                 genericchooserinfo = GenericChooserInfo;
+                allowmultiselect = blAllowMultiSelect;
                 ControlMode = "GENERIC";
                 // InitControl runs after the structure is stored, because it validates
                 // genericchooserinfo for the GENERIC mode.
@@ -119,6 +120,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
                 txtTextBox.Font = DefaultControlFont;
                 lblLabel.Font = DefaultControlFont;
                 datatype = ChooserDataType;
+                allowmultiselect = blAllowMultiSelect;
                 ControlMode = "PREDEFINED";
                 // The data type is stored before InitControl, which resets the results for the new
                 // mode.
@@ -135,10 +137,12 @@ namespace GalvoZa.BEH.MDAO.FORMS
         {
             try
             { 
+                InitializeComponent();
                 // The mode and list are set before InitControl, which validates against
                 // ControlMode.
                 ControlMode = "DATALIST";
                 datalist = DataListValues;
+                allowmultiselect = blAllowMultiSelect;
                 InitControl();
             }
             catch (Exception ex)
