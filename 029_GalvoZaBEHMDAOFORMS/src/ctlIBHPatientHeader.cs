@@ -230,7 +230,7 @@ namespace GalvoZa.BEH.MDAO.FORMS {
                     lblDOB.Text = "DOB " +
                         xPatient.DOB.ToShortDateString();
                     lblAge.Text = "Age " +
-                        xPatient.Age.ToString("###");
+                        xPatient.Age.ToString("##0");
                     lblHRN.Text = "HRN " + xPatient.HRN;
                     lblSSN.Text = "SSN " + xPatient.SSN;
                     // This makes the control repaint whenever it is resized, keeping the banner
