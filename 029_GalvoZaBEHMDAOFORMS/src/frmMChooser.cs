@@ -1719,7 +1719,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 						this.FileAttributes.FileName = "INSTITUTION";
 						this.FileAttributes.XRef = new string[1];
 						FileAttributes.XRef[0] = "B";
-						this.FileAttributes.FieldCount = 2;
+						this.FileAttributes.FieldCount = 3;
 						FileAttributes.FieldName = new string[FileAttributes.FieldCount];
 						FileAttributes.FieldIndex = new string[FileAttributes.FieldCount];
 						FileAttributes.FieldLength = new Int32[FileAttributes.FieldCount];
@@ -1733,17 +1733,17 @@ namespace GalvoZa.BEH.MDAO.FORMS
 						FileAttributes.ColumnWidth[0] = 0;
 						FileAttributes.ColumnTitle[0] = "IEN";
 
-						FileAttributes.FieldName[0] = "CODE";
-						FileAttributes.FieldIndex[0] = "CODE";
-						FileAttributes.FieldLength[0] = 10;
-						FileAttributes.ColumnWidth[0] = 25;
-						FileAttributes.ColumnTitle[0] = "IEN";
+						FileAttributes.FieldName[1] = "CODE";
+						FileAttributes.FieldIndex[1] = "CODE";
+						FileAttributes.FieldLength[1] = 10;
+						FileAttributes.ColumnWidth[1] = 25;
+						FileAttributes.ColumnTitle[1] = "IEN";
 
-						FileAttributes.FieldIndex[1] = ".01";
-						FileAttributes.FieldName[1] = "NAME";
-						FileAttributes.FieldLength[1] = 80;
-						FileAttributes.ColumnWidth[1] = 400;
-						FileAttributes.ColumnTitle[1] = "Location";
+						FileAttributes.FieldIndex[2] = ".01";
+						FileAttributes.FieldName[2] = "NAME";
+						FileAttributes.FieldLength[2] = 80;
+						FileAttributes.ColumnWidth[2] = 400;
+						FileAttributes.ColumnTitle[2] = "Location";
 
 						break;
 					case CommonFormFunctions.ChooserDataType.MHSSActivities:
