@@ -48,7 +48,7 @@ namespace GalvoZa.BEH
         private MDAOFunctions.MultiChooserType DataType;
         /// <summary>
         /// Keys are IENs and each value is "code|description|notes". When set, it is copied into
-        /// the selected list on every load of the data list.
+        /// the selected list on the first load of the data list that returns rows.
         /// </summary>
         private System.Collections.Specialized.HybridDictionary InputData = null;
         private string strGroup1Caption = null;
@@ -129,10 +129,9 @@ namespace GalvoZa.BEH
         protected override void Dispose(bool disposing)
         {
             // The session is a COM object shared with the caller through the ref parameter.
-            // Releasing it here lowers the count on the same wrapper the caller holds.
+            // The caller owns that wrapper, so only this form's reference is dropped here.
             if (xSession != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
                 xSession = null;
             }
             if (disposing)
@@ -581,6 +580,7 @@ namespace GalvoZa.BEH
                                     lvItem.SubItems.Add(strNotes);
                                 }
                                 lvSelected.Refresh();
+                                this.InputData = null;
                             }
                         }
                         break;
@@ -600,6 +600,7 @@ namespace GalvoZa.BEH
                             lvItem = lvData.Items.Add("-1");
                             lvItem.SubItems.Add("");
                             lvItem.SubItems.Add("No ICD records found");
+                            lvData.Enabled = false;
                             return;
                         }
                         else
@@ -629,6 +630,7 @@ namespace GalvoZa.BEH
                             {
                                 btnMore.Enabled = true;
                             }
+                            lvData.Enabled = true;
                             lvData.Refresh();
                             //refresh the selected list if input data was passed
                             if (this.InputData != null && this.InputData.Count > 0)
@@ -648,6 +650,7 @@ namespace GalvoZa.BEH
                                     lvItem.SubItems.Add(strNotes);
                                 }
                                 lvSelected.Refresh();
+                                this.InputData = null;
                             }
                         }
 
