@@ -341,7 +341,7 @@ namespace GalvoZa.BEH
                         return true;
                     }
                 }
-                else { PatientHasMRU = false; }
+                else { PatientHasMRU = false; WPValues = ""; }
 
 
                 if (!GLOBALObj.Connect())
