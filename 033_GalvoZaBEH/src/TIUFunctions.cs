@@ -649,16 +649,16 @@ namespace GalvoZa.BEH
 					// in the RPC array.
 					DataArrayForLen = FENLEVEL.VC.Common.MFunctions.FormatSubscriptedParameterArray("TEXT",DataArray);	// Builds unique keys
 
-					// The text entries are appended after the first five formatted field entries.
-					GenericParameterListWithText = new object[5 + DataArrayForLen.Length];
-					for (int j = 0; j <= 4; j++)
+					// The text entries are appended after all the formatted field entries.
+					GenericParameterListWithText = new object[GenericParameterList.Length + DataArrayForLen.Length];
+					for (int j = 0; j <= GenericParameterList.Length - 1; j++)
 					{
 						GenericParameterListWithText[j] = GenericParameterList[j];
 					}
 
 					for (int j = 0; j <= ArrayCount - 1; j++)
 					{
-						GenericParameterListWithText[j + 5] = DataArrayForLen[j];
+						GenericParameterListWithText[j + GenericParameterList.Length] = DataArrayForLen[j];
 					}	// for (j)
 				}	// if (ArrayCount
 
