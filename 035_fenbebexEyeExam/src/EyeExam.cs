@@ -199,10 +199,13 @@ namespace fenbebexEyeExam
 
         private void GetEyeExam()
         {
-            // Handle 0 means no patient is selected. Returning here skips UpdateControls, so the
-            // buttons keep their previous state.
+            // Handle 0 means no patient is selected. The buttons are updated before returning, so
+            // they are disabled.
             if (VCInit.VCPatient().Handle == 0)
+            {
+                UpdateControls();
                 return; //if no patient, we're done
+            }
 
 	        // The RPC gets the patient IEN and an empty second argument. The encounter handle is
 	        // read but not sent.
@@ -225,10 +228,10 @@ namespace fenbebexEyeExam
                 m_bHasData = true;
 				// A row counts as an error only when it starts with "-" and contains the U
 				// delimiter after the first character. A plain negative value such as "-1" with no
-				// delimiter is parsed as data. When ErrorCheck reports the error, the method
-				// returns before UpdateControls runs.
+				// delimiter is parsed as data. When ErrorCheck reports the error, the buttons are
+				// updated and the method returns.
 				if ((results[0].ToString().StartsWith("-")) && (results[0].ToString().IndexOf(MFunctions.U) > 0))
-					if (ModShared.ErrorCheck(results[0].ToString(), "Result Error")) return;
+					if (ModShared.ErrorCheck(results[0].ToString(), "Result Error")) { UpdateControls(); return; }
 
 				try 
 				{
