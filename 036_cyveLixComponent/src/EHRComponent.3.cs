@@ -119,6 +119,7 @@ namespace cyveLix.Component
       {
         this.components.Dispose();
       }
+      base.Dispose(disposing);
       GC.Collect();
     }//end of Dispose
 
