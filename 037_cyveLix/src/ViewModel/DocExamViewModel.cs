@@ -108,6 +108,8 @@ namespace cyveLix.ViewModel
                            {
                               Exam.IEN = pr.IEN;
                               Exam.Name = pr.Item;
+                              Results = SuperBillRepository.GetResults(Exam.IEN);
+                              SelectedIndex = 0;
                            }
                         };
                      // ShowDialog blocks until the callback above closes the dialog.
