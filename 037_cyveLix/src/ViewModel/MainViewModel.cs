@@ -760,9 +760,9 @@ namespace cyveLix.ViewModel {
 					if (!String.IsNullOrEmpty(MonitoredPccEvent)) {
 						Session.EventSubscribe(MonitoredPccEvent, this);
 					}
-					// HasEncounter is set when the patient changes, even if no visit has been
-					// chosen.
-					HasEncounter = true;
+					// HasEncounter is updated when the patient changes, and is true only when a
+					// visit has been chosen.
+					HasEncounter = MonitoredVisitIEN != 0;
 				}
 				GetDressedSuperBills(ShowAll);
 			} catch (Exception ex) {
