@@ -851,6 +851,10 @@ namespace GalvoZa.BEH.IBH.SUICIDE
                 Utility.ShowError(exc.Message, ModuleName);
                 return;
             }
+            finally
+            {
+                RowSwitching = false;
+            }
         }
         private void SetEditButton()
         {
