@@ -255,11 +255,8 @@ namespace GalvoZa.BEH.IBH.SUICIDE {
 					_mhssSuicideFormsRecord.strMethodOverdosedCodes = new string[intCount];
 					_mhssSuicideFormsRecord.strMethodOverdosedText = new string[intCount];
 					String strIENS = oFile.get_IENS("MethodOverdosed");
-					// When there is no IENS list, the method returns true at once. The arrays are
-					// left allocated but empty, and FormIENs below is not set.
-					if(strIENS == null || strIENS.Trim() == "")
-						return(true);
-
+					// When there is no IENS list, the arrays are left allocated but empty.
+					if(strIENS != null && strIENS.Trim() != "") {
 					StringCollection sColl = Utility.ParseData(strIENS, "^", CRLF, false);
 					for(int i = 0; i <= sColl.Count - 1; i++) {
 						_mhssSuicideFormsRecord.strMethodOverdosedCodes[i] = oFile.get_Value("MethodOverdosed-P", sColl[i]);
@@ -268,6 +265,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE {
 							sEx.Add(oFile.get_Value("MethodOverdosedText", sColl[i]));
 							}
 						}
+					}
 
 					if(sEx.Count > 0) {
 						_mhssSuicideFormsRecord.strMethodOverdosedOtherText = new string[sEx.Count];
