@@ -423,11 +423,12 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 
                 String strError = mFile.LastError;
 
-                // An error reported by Update is only shown, and the method still returns true, so
-                // the form is then marked as saved.
+                // An error reported by Update is shown and the method returns false, so the form
+                // is not marked as saved.
                 if (strError != "")
                 {
                     MessageBox.Show(this, "Error adding the Substance Used nodes: " + strError);
+                    return false;
                 }
 
                 return true;
