@@ -136,6 +136,7 @@ public class TvcCover : TvcListView, IvcCover, CSS_Patient.ICSS_PatientEvents, S
 		}
 		set
 		{
+			Splitter.Panel2Collapsed = !value;
 			AdjustView();
 		}
 	}
