@@ -420,8 +420,8 @@ namespace FENLEVEL.VC.Controls
 
 		public string GetDisplayName() 
         {
-			// Only an empty string falls back to the column's Name.
-			if (FColumnName == "") return Name; 
+			// A null or empty string falls back to the column's Name.
+			if (string.IsNullOrEmpty(FColumnName)) return Name; 
             else return FColumnName;
 		}
 
@@ -462,14 +462,14 @@ namespace FENLEVEL.VC.Controls
         public void SetColumnName(string value) 
         {
             FColumnName = value;
-            // Only row 0 is repainted for a name change; other rows are left as drawn.
-            Grid.InvalidateRow(0);
+            // The whole grid is repainted for a name change.
+            Grid.Invalidate();
         }
 
 		public void SetHeaderAlign(HorizontalAlignment value) 
         {
 			FHeaderAlign = value; 
-            Grid.InvalidateRow(0);
+            Grid.Invalidate();
 		}
 
 		public void SetMaxWidth(int value) 
