@@ -39,17 +39,16 @@ namespace FENLEVEL.VC.Controls
 		/// <param name="e"></param>
 		private void vcAutoPanel_Layout(object sender, System.Windows.Forms.LayoutEventArgs e)
 		{
-			// Ratios come from integer division of child bounds by the client size, so any child
-			// smaller than the panel gives 0. The loop bound is FSizes.Count, which starts at 0,
-			// so on first layout nothing is added.
+			// Ratios are computed in floating point from child bounds and the client size, once
+			// for each child that has no ratio yet.
 			if (DesignMode) return;
 			int	height = this.ClientSize.Height;
 			int	width = this.ClientSize.Width;
-			for (int x = 0; x < FSizes.Count; x ++)
+			for (int x = FSizes.Count; x < Controls.Count; x ++)
 				FSizes.Add(new TSizeRatio(
-					Controls[x].Left / width, Controls[x].Top / height,
-					Controls[x].Width / width, Controls[x].Height / height));
-			DrawText();
+					(double)Controls[x].Left / width, (double)Controls[x].Top / height,
+					(double)Controls[x].Width / width, (double)Controls[x].Height / height));
+			Invalidate();
 		}
 
 		/// <summary>
@@ -102,14 +101,14 @@ namespace FENLEVEL.VC.Controls
 					Controls[x].SetBounds(
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CLeft * width),
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CTop * height),
-						Width,	Height);
+						Controls[x].Width,	Controls[x].Height);
 				else
 					Controls[x].SetBounds(
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CLeft * width),
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CTop * height),
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CWidth * width),
 						(int)System.Math.Round((FSizes[x] as TSizeRatio).CHeight * height));
-			DrawText();
+			Invalidate();
 		}
 
 		#endregion
@@ -152,16 +151,16 @@ namespace FENLEVEL.VC.Controls
 		}
 
 		/// <summary>
-		/// Loads last paint's graphic instance for redrawing purposes.
+		/// Draws the text with this paint's graphic instance.
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
 		private void vcAutoPanel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			// The Graphics object is only valid during this Paint event, but it is stored so that
-			// the Layout and Resize handlers can draw with it later.
+			// The Graphics object is only valid during this Paint event, so it is released after drawing.
 			FGraphics = e.Graphics;
 			DrawText();
+			FGraphics = null;
 		}
 
 		/// <summary>
