@@ -37,9 +37,9 @@ namespace FENLEVEL.VC.Controls {
         }
 
         /// <summary>
-        /// This constructor leaves every index at 0, so the first image in the list is used.
+        /// This constructor starts every index at -1, so the built-in glyphs are used.
         /// </summary>
-        public TvcCBImageIndexes(IContainer container) {
+        public TvcCBImageIndexes(IContainer container) : this((Component)null) {
             container.Add(this);
         }
 
