@@ -326,7 +326,7 @@ namespace FENLEVEL.VC.Controls {
 
         private void UpdateAssociate() {
             if (FAssociate != null)
-                EnableCtrl(FAssociate, false);
+                EnableCtrl(FAssociate, true);
         }
 
         protected TvcCBImageIndexes CustomImages {
@@ -350,7 +350,8 @@ namespace FENLEVEL.VC.Controls {
 
             try {
                 bool tempBitmap;
-                GetDrawData(FGraphics, out bitmap, ref attrRect, ref clientRect, ref strDrawOptions, out tempBitmap);
+                using (Graphics measureGraphics = this.CreateGraphics())
+                    GetDrawData(measureGraphics, out bitmap, ref attrRect, ref clientRect, ref strDrawOptions, out tempBitmap);
                 // Resizes only when the measured text rectangle differs from the client area, so a
                 // box that already fits keeps its size.
                 if (clientRect.Left != attrRect.Left ||
