@@ -31,13 +31,19 @@ namespace FENLEVEL.VC.Controls {
             }
         }
 
+        private TvcComboBox FindCombo() {
+            Control c = Parent;
+            while (c != null && !(c is TvcComboBox)) c = c.Parent;
+            return c as TvcComboBox;
+        }
+
         /// <summary>
-        /// Only a TvcComboBox sender with check boxes and an edit panel gets its panel marked
+        /// Only an owning TvcComboBox with check boxes and an edit panel gets its panel marked
         /// focused and redrawn.
         /// </summary>
         private void vcComboEdit_Enter(object sender, EventArgs e) {
-            if (sender is TvcComboBox) {
-                TvcComboBox combo = sender as TvcComboBox;
+            TvcComboBox combo = FindCombo();
+            if (combo != null) {
                 if (combo.CheckBoxes && combo.EditPanel != null) {
                     combo.EditPanel.FFocused = true;
                     combo.EditPanel.Invalidate();
@@ -46,8 +52,8 @@ namespace FENLEVEL.VC.Controls {
         }
 
         private void vcComboEdit_Leave(object sender, EventArgs e) {
-            if (sender is TvcComboBox) {
-                TvcComboBox combo = sender as TvcComboBox;
+            TvcComboBox combo = FindCombo();
+            if (combo != null) {
                 // Focus is cleared only when there is no drop button, so a combo with a drop
                 // button keeps the panel drawn as focused.
                 if ((combo.CheckBoxes) && (combo.EditPanel != null) && (combo.DropBtn == null)) {
