@@ -35,7 +35,7 @@ namespace FENLEVEL.VC.Controls
 			FFormat = "dd-MMM-yyyy hh:mm|dd-MMM-yyyy";
 			FButton = new TvcSpeedButton();
 			FButton.Parent = this;
-			FButton.Tag = this.Width;
+			FButton.Tag = this.Height - 2;
 			FButton.TabStop = false;
 			FButton.Cursor = Cursors.Arrow;
 			FButton.Left = this.Width - this.Height - 2;
@@ -129,7 +129,7 @@ namespace FENLEVEL.VC.Controls
 				}
 				else
 				{
-					// Restores the width stored in Tag by the constructor, which is the control's
+					// Restores the width stored in Tag by the constructor, which is the button's
 					// width at construction time.
 					FButton.Width = (int)FButton.Tag;
 					Height = height + ADJ_VERT_SIZE;
