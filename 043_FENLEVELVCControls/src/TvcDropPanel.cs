@@ -34,9 +34,9 @@ namespace FENLEVEL.VC.Controls
 				System.Windows.Forms.CreateParams result = base.CreateParams; 
 				if (!DesignMode) 
 				{ 
-					// Bits are ORed into the default window style, so nothing already set is
+					// Bits are masked out of the default window style, so the masked bits are
 					// cleared; design mode keeps the plain panel.
-					result.Style |= unchecked((int)0xF9FCFFFF);
+					result.Style &= unchecked((int)0xF9FCFFFF);
 					result.ClassStyle |= 0x800; 
 					if (TopLevelControl != null) 
 						result.Parent = TopLevelControl.Handle; 
@@ -104,6 +104,8 @@ namespace FENLEVEL.VC.Controls
 				{
 					FOKButton = new TvcSpeedButton("OK");
 					FCancelButton = new TvcSpeedButton("Cancel");
+					Controls.Add(FOKButton);
+					Controls.Add(FCancelButton);
 				}
 				ResizePanel();
 			}
@@ -112,8 +114,8 @@ namespace FENLEVEL.VC.Controls
 		private void vcDropPanel_Leave(object sender, System.EventArgs e)
 		{
 			TvcComboBox _combo;
-			// Only acts when the sender is a combo box.
-			_combo = sender as TvcComboBox;
+			// Only acts when the parent is a combo box.
+			_combo = Parent as TvcComboBox;
 			if (_combo != null)
 				_combo.DroppedDown = false;
 		}
