@@ -115,8 +115,8 @@ namespace FENLEVEL.VC.Controls
         }
 
         /// <summary>
-        /// Background is filled only when opaque; text starts at the offsets and wraps only when
-        /// WordWrap is set.
+        /// Background is filled with BackColor when opaque and repainted as usual when transparent;
+        /// text starts at the offsets and wraps only when WordWrap is set.
         /// </summary>
         private void vcOffsetLabel_Paint(object sender, PaintEventArgs e)
         {
@@ -124,6 +124,10 @@ namespace FENLEVEL.VC.Controls
             {
                 SolidBrush brush = new SolidBrush(BackColor);
                 e.Graphics.FillRectangle(brush, ClientRectangle);
+            }
+            else
+            {
+                InvokePaintBackground(this, e);
             }
             Rectangle rect = this.ClientRectangle;
             rect.X += FHorzOffset; rect.Y += FVertOffset;
