@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace FENLEVEL.VC.Controls
@@ -10,8 +11,7 @@ namespace FENLEVEL.VC.Controls
     public class TvcTreeView : System.Windows.Forms.TreeView
     {
         /// <summary>
-        /// Only this constructor sets the "^" delimiter and turns scrolling on; the container
-        /// constructor leaves FDelim null until NodeDelim is set.
+        /// Only this constructor turns scrolling on; both constructors set the "^" delimiter.
         /// </summary>
         public TvcTreeView()
         {
@@ -28,6 +28,7 @@ namespace FENLEVEL.VC.Controls
             ///
             container.Add(this);
             InitializeComponent();
+            FDelim = "^";
             // Designer-hosted trees get a single-line border instead of the default.
             BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         }
@@ -277,9 +278,8 @@ namespace FENLEVEL.VC.Controls
         {
           if ( value < 0 )
             value = 0;
-          // Offset is applied to the copy returned by AutoScrollOffset, so the control's own value
-          // is not changed here.
-          AutoScrollOffset.Offset( value, 0 );
+          // The horizontal part of AutoScrollOffset is replaced; the vertical part is kept.
+          AutoScrollOffset = new Point( value, AutoScrollOffset.Y );
         }
 
         public void SetNodePiece( int value )
@@ -295,7 +295,7 @@ namespace FENLEVEL.VC.Controls
         {
           if ( value < 0 )
             value = 0;
-          AutoScrollOffset.Offset( 0, value );
+          AutoScrollOffset = new Point( AutoScrollOffset.X, value );
         }
 
         public string GetNodeID( TvcTreeNode node, string parentDelim )
