@@ -88,17 +88,15 @@ namespace TorneRex.Model
                 var ien = _cssPatient.Handle.ToString();
 
                 // Only a different ien counts as a change, so recommitting the same patient raises
-                // nothing. With no subscriber, _patient stays as it was.
+                // nothing.
                 if (_patient == null || _patient.Ien != ien) 
                 {
+                    var newPatient = new StringId(_cssPatient.Name, ien);
+                    // The args capture the old patient before _patient is overwritten.
+                    var eventArgs = new PatientSelectionChangedEventArgs(_patient, newPatient);
+                    _patient = newPatient;
                     if (this.PatientSelectionChanged != null) 
-                    {
-                        var newPatient = new StringId(_cssPatient.Name, ien);
-                        // The args capture the old patient before _patient is overwritten.
-                        var eventArgs = new PatientSelectionChangedEventArgs(_patient, newPatient);
-                        _patient = newPatient;
                         this.PatientSelectionChanged(this, eventArgs);
-                    }
                 }
             }
             else

@@ -90,13 +90,13 @@ namespace TorneRex.Model {
 				parts = _kRecs.GetKeyedValues(splits);
 				switch (splits[0]) {
 					case "A": {
-						sr.ArrivalDateTime = DateFunctions.FMStringToDate(parts["ArrivalDateTime"]);
+						sr.ArrivalDateTime = string.IsNullOrEmpty(parts["ArrivalDateTime"]) ? (DateTime?)null : DateFunctions.FMStringToDate(parts["ArrivalDateTime"]);
 						sr.Patient = patient;
 						sr.Visit = new Visit(){ Ien = parts["Visit"] };
 						sr.Handedness = Handedness.FromCode(parts["Handedness"]);
 						sr.Clinic = new StringId("", parts["Clinic"]);
 						sr.EncounterProvider = _plRepo.GetProvider(parts["EncounterProvider"]) ?? new StringId("", parts["EncounterProvider"]);
-						sr.EventDateTime = DateFunctions.FMStringToDate(parts["EventDateTime"]);
+						sr.EventDateTime = string.IsNullOrEmpty(parts["EventDateTime"]) ? (DateTime?)null : DateFunctions.FMStringToDate(parts["EventDateTime"]);
 						break;
 					}
 					case "AT": {

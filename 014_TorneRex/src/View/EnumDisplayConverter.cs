@@ -52,10 +52,9 @@ namespace TorneRex.View
                         }
                         // Add to the cross reference.
                         _enumXRef.Add(value, s);
-                        // Add throws on a duplicate key, so two enum values with the same display
-                        // text, or a text equal to an already cached value, fail on the second
-                        // conversion.
-                        _enumXRef.Add(s, value);
+                        // When two enum values share a display text, the text maps back to the
+                        // value converted most recently.
+                        _enumXRef[s] = value;
                     }
                 }
                 else throw

@@ -203,11 +203,12 @@ namespace TorneRex.ViewModel
                                    result = _strokeRepo.UpdateStrokeRecord(DisplayedRecord);
                                 }
 
-                                // A failed save is only reported. The reload after it ends edit
-                                // mode and discards unsaved input in either case.
+                                // A failed save is reported and edit mode is kept. The reload
+                                // after a save ends edit mode.
                                 if (!result.StatusOk.Value)
                                 {
                                    MessageBox.Show(result.ErrorMessage);
+                                   return;
                                 }
                                 this.LoadPatient();
                              },
