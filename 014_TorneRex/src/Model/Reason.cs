@@ -10,16 +10,15 @@ namespace TorneRex.Model
 
         }
         /// <summary>
-        /// Hash and equality both follow SNOMEDCode; with no code, identity hashing is used, while
-        /// Equals still matches two reasons whose codes are both null.
+        /// Hash and equality both follow SNOMEDCode; reasons with no code hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            if (!string.IsNullOrEmpty(SNOMEDCode))
+            if (SNOMEDCode != null)
             {
                 return SNOMEDCode.GetHashCode();
             }
-            return base.GetHashCode();
+            return 0;
         }
         public override bool Equals(object obj)
         {

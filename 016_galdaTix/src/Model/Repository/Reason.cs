@@ -13,7 +13,7 @@ namespace galdaTix.Model.Repository
 
         public override int GetHashCode()
         {
-            return String.IsNullOrEmpty(SNOMEDCode) ? base.GetHashCode() : SNOMEDCode.GetHashCode();
+            return SNOMEDCode == null ? 0 : SNOMEDCode.GetHashCode();
         }
 
         public override bool Equals(object obj)
