@@ -210,9 +210,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 				lblName.Text = xPatient.Name;
 				lblSex.Text = xPatient.Sex;
 				lblDOB.Text = "DOB " + xPatient.DOB.ToShortDateString();
-				// With the "###" format an age of zero gives an empty string, so the label shows
-				// only "Age ".
-				lblAge.Text = "Age " + xPatient.Age.ToString("###");
+				lblAge.Text = "Age " + xPatient.Age.ToString("##0");
 				lblHRN.Text = "HRN " + xPatient.HRN;
 
 				// Placed 8 px in from the parent's left and 64 px up from its bottom, 32 px
