@@ -679,15 +679,14 @@ namespace GalvoZa.BEH.MDAO.FORMS
 		}
 
 		/// <summary>
-		/// The COM session reference is released whatever the value of disposing, and the field is
-		/// nulled so a second Dispose does not release it again.
+		/// The session is the caller's, so only this form's reference is dropped, whatever the
+		/// value of disposing.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 
 			if( this.xSession != null)
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(this.xSession);
 				this.xSession = null;
 			}
 			if( disposing )

@@ -117,13 +117,10 @@ namespace GalvoZa.BEH.MDAO.FORMS
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-            // Release the patient session
+            // The session is the caller's, passed in by reference, so only this form's reference
+            // is dropped here.
             if (xSession != null)
             {
-                // Decrements the runtime callable wrapper's count for the session passed in by
-                // reference, so a caller holding the same wrapper must not use it after this form
-                // is disposed.
-                if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
                 xSession = null;
             }
 

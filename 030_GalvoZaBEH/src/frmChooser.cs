@@ -1012,15 +1012,13 @@ namespace GalvoZa.BEH
 		#endregion
 
 		/// <summary>
-		/// Releases the session before the base disposal. ReleaseComObject lowers the count on the
-		/// runtime callable wrapper, which the caller's reference to the same object shares.
-		/// Setting the field to null makes a second Dispose skip the release.
+		/// Drops this form's reference to the session before the base disposal. The session is
+		/// the caller's, so it is not released here.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (xSession != null)
 			{
-				if (System.Runtime.InteropServices.Marshal.IsComObject(xSession)) System.Runtime.InteropServices.Marshal.ReleaseComObject(xSession);
 				xSession = null;
 			}
 
