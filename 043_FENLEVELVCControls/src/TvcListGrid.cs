@@ -486,7 +486,7 @@ namespace FENLEVEL.VC.Controls
                 FClickCoord = MouseCell(e);
                 if (FClickCoord.Y == 0)
                 {
-                    InvalidateRow(0);
+                    Invalidate();
                     ((Control)sender).Capture = true;
                 }
             }
@@ -545,7 +545,7 @@ namespace FENLEVEL.VC.Controls
                             }
                         }
             }
-            if ((FClickCoord.Y == 0) && (FClickCoord.X >= 0)) InvalidateRow(0);
+            if ((FClickCoord.Y == 0) && (FClickCoord.X >= 0)) Invalidate();
             FClickCoord.X = -1; FClickCoord.Y = -1;
         }
 
