@@ -29,13 +29,11 @@ namespace FENLEVEL.VC.Common {
 		/// </summary>
 		public static DateTime FMStringToDate(this string s) {
 			try {
-				// A ".24" time is rewritten by adding .76, so 3240115.24 becomes 3240116, midnight
-				// at the start of the next day.
-				if(s.EndsWith(".24")) {
-					float f = Single.Parse(s);
-					f += (float).76;
-					s = f.ToString();
-				}
+				// A ".24" time is midnight at the start of the next day, so 3240115.24 becomes
+				// 3240116.
+				if(s.EndsWith(".24"))
+					return new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)),
+																Convert.ToInt32(s.Substring(5, 2))).AddDays(1);
 				DateTime dateTime;
 				dateTime = new DateTime(Convert.ToInt32(s.Substring(0, 3)) + 1700, Convert.ToInt32(s.Substring(3, 2)),
 																Convert.ToInt32(s.Substring(5, 2)));
