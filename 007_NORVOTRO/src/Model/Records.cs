@@ -33,6 +33,7 @@ namespace NORVOTRO.Model
 
         public int CompareTo(StringId other)
         {
+            if (other == null) return 1;
             int result = string.CompareOrdinal(Str, other.Str);
             return result != 0 ? result : string.CompareOrdinal(SIEN, other.SIEN);
         }

@@ -90,7 +90,7 @@ namespace PagedDataHandler
             get
             {
                 //Data source is empty, so return true. Meaning nothing more to be loaded
-                if (RowCount == 0)
+                if (RowCount == 0 || _firstListItem == null)
                     return true;
 
                 //Check what is fetched contains the properties "FirstItem" and "LastItem"

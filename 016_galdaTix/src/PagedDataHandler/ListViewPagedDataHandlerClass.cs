@@ -138,8 +138,19 @@ namespace PagedDataHandler
 
             // With virtualization on, the panel's offset and viewport are counted in items, so
             // they give row numbers directly.
-            return (int) ((VisualTreeHelper.GetParent(lv.ItemContainerGenerator.ContainerFromIndex(0) as ListViewItem) as
-                     VirtualizingStackPanel)).VerticalOffset;
+            return (int) ListView_ItemsPanel(lv).VerticalOffset;
+        }
+
+        private VirtualizingStackPanel ListView_ItemsPanel(ListView lv)
+        {
+            for (int i = 0; i < lv.Items.Count; i++)
+            {
+                var container = lv.ItemContainerGenerator.ContainerFromIndex(i) as ListViewItem;
+                if (container != null)
+                    return VisualTreeHelper.GetParent(container) as VirtualizingStackPanel;
+            }
+
+            return null;
         }
 
         private bool ListView_IsItemVisible(ListView lv, int index)
@@ -159,8 +170,7 @@ namespace PagedDataHandler
             if (lv.Items.Count == 0)
                 return 0;
 
-            return (int) ((VisualTreeHelper.GetParent(lv.ItemContainerGenerator.ContainerFromIndex(0) as ListViewItem) as
-                           VirtualizingStackPanel)).ViewportHeight;
+            return (int) ListView_ItemsPanel(lv).ViewportHeight;
         }
 
         public void InitializeItems()
