@@ -38,9 +38,9 @@ namespace Tests
         }
 
         /// <summary>The sample with its service URL, save folder and mail port pointed at this test's stand-ins.</summary>
-        private void Start(string url = null)
+        private void Start(string url = null, string[] data = null)
         {
-            Container.StartWith(Sample.Select(l => l.StartsWith("http://127.0.0.1:8090/") ? url ?? service.Url : l == "/tmp" ? folder : l == "2525" ? mail.Port.ToString() : l).ToArray());
+            Container.StartWith((data ?? Sample).Select(l => l.StartsWith("http://127.0.0.1:8090/") ? url ?? service.Url : l == "/tmp" ? folder : l == "2525" ? mail.Port.ToString() : l).ToArray());
             VCInit.ReleaseAll();
             Environment.SetEnvironmentVariable("BEHDIRECT_INTERNET_CHECK_URL", mail.WebUrl);
             Keys.EncounterManagement.CurrentVisitString = VCInit.VCEncounter().VisitStr;
@@ -263,6 +263,26 @@ namespace Tests
                     string xml = Document("ClinicalSummary", "5678");
                     Assert.Contains("</content>; low salt<content", xml);
                     Assert.Contains("</content>; walk daily</text>", xml);
+                }
+            });
+        }
+
+        [Fact]
+        public void A_provider_without_a_role_and_an_item_of_adjacent_parts_keep_the_document()
+        {
+            Ui.Do(() =>
+            {
+                string[] data = Sample.Select(l => l == "77^SMITH,JOHN^1" ? "77^SMITH,JOHN"
+                    : l.Replace("<content ID=\"M1_S\">take one tablet daily</content>", "<content ID=\"M1_S\">take one tablet</content><content ID=\"M1_T\">daily</content>")).ToArray();
+                using (var other = new CcdaService(data))
+                {
+                    Start(other.Url, data);
+                    Container.Queue("dump", "click OK");
+                    string xml = Document("ClinicalSummary", "5678");
+                    Assert.Contains("SMITH", xml);
+                    var document = new CcdaDocument(new CcdaDocumentService().RemoveMscidAttributes(xml));
+                    Assert.Contains(new TreeViewSvc().FillTree(document).Single().Children, n => n.Text == "MEDICATIONS");
+                    Assert.DoesNotContain("message:", Ui.Output.ToString());
                 }
             });
         }

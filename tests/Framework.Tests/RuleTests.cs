@@ -49,6 +49,7 @@ namespace Tests
                 Assert.Equal(new DateTime(2026, 12, 10, 10, 0, 0), DateFunctions.FMDateToDate(3261210.1));
                 Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMDateToDate(3261210.101530));
                 Assert.Equal(new DateTime(2026, 12, 11), DateFunctions.FMStringToDate("3261210.24"));
+                Assert.Equal(new DateTime(2027, 1, 1), DateFunctions.FMStringToDate("3261231.24"));
                 Assert.Equal(new DateTime(2026, 12, 10, 10, 15, 30), DateFunctions.FMStringToDate("3261210.10153"));
                 Assert.Equal("10-Dec-2026 14:30", DateFunctions.DefaultDateFormat(3261210.143));
                 Assert.Equal("10-Dec-2026", DateFunctions.DefaultFMDateFormat("3261210"));

@@ -51,18 +51,21 @@ namespace Tests
         }
 
         [Fact]
-        public void A_count_of_zero_gives_null_and_a_failed_call_shows_the_server_text()
+        public void A_count_of_zero_gives_null_an_empty_record_keeps_the_others_and_a_failed_call_shows_the_server_text()
         {
             Ui.Do(() =>
             {
                 Start("[rpc BEHORC GETPROVIDERS]", "0",
                     "[rpc BEHORC2 GETDXLST]", "-1", "Filter too short", "\\",
-                    "[rpc BEHORC1 GETDRGLIST]", "3", "SEPSIS^871");
+                    "[rpc BEHORC1 GETDRGLIST]", "3", "SEPSIS^871",
+                    "[rpc BEH GETCOMMUNITIES]", "3", "44^TUBA CITY^AZ", "\\", "45^KAYENTA^AZ");
                 Assert.Null(new PROVIDERS().GETPROVIDERS(ref session, new D.PROVIDERS.GETPROVIDERS_Call_Parameters()));
                 var dx = BehData.Modal(() => new ICD_DIAGNOSES().GETDXLIST(ref session, new D.ICD_DIAGNOSES.GETDXLIST_Call_Parameters()), "dump", "click OK");
                 Assert.Empty(dx);
                 var drg = BehData.Modal(() => new DRG().GETDRGLIST(ref session, new D.DRG.GETDRGLIST_Call_Parameters()), "dump", "click OK");
                 Assert.Null(drg[0].strDRGIEN);
+                var communities = BehData.Modal(() => new COMMUNITIES().GETCOMMUNITIES(ref session, new D.COMMUNITIES.GETCOMMUNITIES_Call_Parameters()), "click OK");
+                Assert.Equal(new[] { "TUBA CITY", null, "KAYENTA" }, communities.Select(c => c.GC_01_strCommunityName));
                 Assert.Contains("message: CIAI_DATA_ICD_DIAGNOSES: GETDXLIST: Filter too short", Ui.Output.ToString());
                 Assert.Contains("Reported record count does not match", Ui.Output.ToString());
             });

@@ -23,6 +23,10 @@ namespace Tests
                 Assert.Equal(new[] { "99214", "99213" }, list.Select(x => x.CODE));
                 Assert.Equal(new[] { "OFFICE VISIT EST MOD", "OFFICE VISIT EST" }, list.Select(x => x.DESC));
                 Assert.Empty(new MRUFunctions().GetMRUList(MRUFunctions.MRUDataType.CPT, MRUFunctions.MRULookupType.PERSON, "6"));
+                var mru = new MRUFunctions();
+                mru.GetMRUList(MRUFunctions.MRUDataType.CPT, MRUFunctions.MRULookupType.USER, "6");
+                Assert.True(mru.UpdateMRUList(MRUFunctions.MRUDataType.CPT, MRUFunctions.MRULookupType.USER, "7", "99214"));
+                Assert.Equal(new[] { "99214" }, new MRUFunctions().GetMRUList(MRUFunctions.MRUDataType.CPT, MRUFunctions.MRULookupType.USER, "7").Select(x => x.CODE));
             });
         }
 

@@ -99,13 +99,10 @@ namespace Tests
             Assert.False(rows[0].IsSelected);
         }
 
-        [Fact]
-        public void Lookups_page_two_pages_at_a_time_and_search_from_just_before_the_text()
+        /// <summary>Answers as PickListRepos' lookups do: a blank row, then the rows from the start text on.</summary>
+        private static NeedDataHandler Lookup(List<string> asked, params string[] names)
         {
-            var names = new[] { "CARDIOLOGY", "CLINIC", "DENTAL", "EYE", "WALK-IN" };
-            var asked = new List<string>();
-            // Answers as PickListRepos' lookups do: a blank row, then the rows from the start text on.
-            NeedDataHandler lookup = (sender, e) =>
+            return (sender, e) =>
             {
                 asked.Add(e.StartFrom + "|" + e.Direction + "|" + e.MaxRows);
                 var rows = e.Direction == PagedDataConstants.Direction.Up
@@ -113,7 +110,13 @@ namespace Tests
                     : names.Where(n => string.CompareOrdinal(n, e.StartFrom) >= 0);
                 return new[] { new StringId() }.Concat(rows.Take(e.MaxRows).Select(n => new StringId(n, Array.IndexOf(names, n) + 1))).ToList();
             };
-            var cache = new Cache(new StringIdDataRetriever(lookup), 2);
+        }
+
+        [Fact]
+        public void Lookups_page_two_pages_at_a_time_and_search_from_just_before_the_text()
+        {
+            var asked = new List<string>();
+            var cache = new Cache(new StringIdDataRetriever(Lookup(asked, "CARDIOLOGY", "CLINIC", "DENTAL", "EYE", "WALK-IN")), 2);
             cache.LoadFirstTwoPages();
             Assert.Equal(new[] { "|Up|1", "|Down|1", "|Down|2", "CLINIC|Down|3" }, asked);
             Assert.Equal(new[] { "", "CARDIOLOGY", "CLINIC", "DENTAL", "EYE" }, cache.ItemList.Select(i => i.Str));
@@ -125,6 +128,19 @@ namespace Tests
             cache.SearchForElement("DE");
             Assert.Equal("DD~|Down|2", asked[5]);
             Assert.Equal(new[] { "DENTAL", "EYE", "WALK-IN" }, cache.ItemList.Select(i => i.Str));
+        }
+
+        [Fact]
+        public void A_search_near_the_end_scrolls_back_up_and_an_empty_lookup_is_all_cached()
+        {
+            var cache = new Cache(new StringIdDataRetriever(Lookup(new List<string>(), "CARDIOLOGY", "CLINIC", "DENTAL", "EYE", "WALK-IN")), 2);
+            cache.SearchForElement("WA");
+            Assert.True(cache.UpdateList("WALK-IN", PagedDataConstants.Direction.Up));
+            Assert.Contains("EYE", cache.ItemList.Select(i => i.Str));
+
+            var empty = new Cache(new StringIdDataRetriever((sender, e) => new List<StringId>()), 2);
+            empty.LoadFirstTwoPages();
+            Assert.True(empty.EntireListCached);
         }
 
         [Fact]

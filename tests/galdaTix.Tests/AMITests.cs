@@ -101,6 +101,16 @@ namespace Tests
         }
 
         [Fact]
+        public void A_record_without_arrival_or_onset_dates_leaves_them_empty()
+        {
+            AMIRecordsRepository repository = Start("[rpc BGOVAMI GET]", "1", "402^13^0", "A^^8^5001^5", "O^");
+            repository.GetAMIRecords(Patient);
+            AMIRecord record = repository.GetAMIRecords(Patient).Single();
+            Assert.Null(record.ArrivalDateTime);
+            Assert.Null(record.OnsetSymptomsDate);
+        }
+
+        [Fact]
         public void A_new_record_gets_its_visit_and_is_saved_as_SET_rows()
         {
             AMIRecordsRepository repository = Start("[rpc BGOVAMI SET]", "1");
