@@ -18,7 +18,7 @@ namespace GalvoZa.BEH.IBH.SUICIDE
 		
 		// --- Data Structure --- //
 
-#if OTHER_VERSION // another FormIENsDefinition: the one in frmSuicideInfo.5.cs is the one the code reads
+#if OTHER_VERSION // another FormIENsDefinition: the one in frmSuicideInfo.EventHandlers.cs is the one the code reads
 		public struct FormIENsDefinition
 		{
 			public string IEN;      // Suicide form's IEN
