@@ -36,7 +36,7 @@ namespace NORVOTRO.VueCentric.Rpc
         public IAsyncResult BeginCallString(string rpc, object[] args, AsyncCallback callback, object asyncState)
         {
             // The result argument ensures that if the call backs too fast we will have the instance in the dictionary
-            var result = new RpcAsyncResult<string>(callback, asyncState, s => s);
+            var result = new RpcAsyncResult<string>(callback, asyncState, s => string.Join("\r\n", GetList(s)));
             Session.CallRPCAsync(rpc, args, result, false);
             return result;
         }
@@ -120,14 +120,14 @@ namespace NORVOTRO.VueCentric.Rpc
 
         void ICSS_SessionEvents.RPCCallback(int handle, string data)
         {
-            // Both kinds of reply are parsed as a list; a string caller gets only the first
-            // element.
+            // Both kinds of reply are parsed as a list; a string caller gets its rows joined into
+            // lines, as CallString returns them.
             var value = GetList(data);
             if (_stringCallbacks.ContainsKey(handle))
             {
                 var callback = _stringCallbacks[handle];
                 _stringCallbacks.Remove(handle);
-                callback(value[0]);
+                callback(string.Join("\r\n", value));
             }
             else if (_listCallbacks.ContainsKey(handle))
             {
@@ -139,9 +139,20 @@ namespace NORVOTRO.VueCentric.Rpc
 
         void ICSS_SessionEvents.RPCCallbackError(int handle, int errorCode, string errorText)
         {
-            // A failed call in this path throws instead of calling the stored callback, and its
-            // entry stays in the dictionary.
-            throw new Exception(errorText);
+            // A failed call hands its stored callback no data (null), as EndCall* does, and drops
+            // its entry.
+            if (_stringCallbacks.ContainsKey(handle))
+            {
+                var callback = _stringCallbacks[handle];
+                _stringCallbacks.Remove(handle);
+                callback(null);
+            }
+            else if (_listCallbacks.ContainsKey(handle))
+            {
+                var callback = _listCallbacks[handle];
+                _listCallbacks.Remove(handle);
+                callback(null);
+            }
         }
     }
 }
