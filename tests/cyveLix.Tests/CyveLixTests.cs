@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Forms;
 using cyveLix.Model;
 using cyveLix.Repository;
 using cyveLix.ViewModel;
+using cyveLix.VueCentric.Rpc;
 using Host;
 using HostStandIn;
 using Xunit;
@@ -50,6 +54,44 @@ namespace Tests
         private static RpcCall Last(string rpc)
         {
             return RpcServer.Calls.Last(c => c.Name == rpc);
+        }
+
+        /// <summary>
+        /// Two string calls (a reply of two lines, an empty one) and a list call that fails on the
+        /// server, answered through the session's callbacks on the UI thread; what each callback got.
+        /// </summary>
+        private static string[] CallBack(SELNONEX.ICSS_SessionEvents client, Action<Action<string>, string> callString, Action<Action<IList<string>>> callList)
+        {
+            Container.StartWith(Data.Concat(new[] { "[rpc BGOVPED GETOS]", "Patient understands the need for immunizations.", "Side effects reviewed" }).ToArray());
+            var got = new List<string>();
+            // The session numbers its calls in turn: the list call is the third after this one.
+            int handle = FENLEVEL.VC.Common.VCInit.VCSession().CallRPCAsync("BGOCPTPR GETMGRS", "12", null, false) + 3;
+            callString(s => got.Add(s), "BGOVPED GETOS");
+            callString(s => got.Add(s), "BGOCPTPR SETNAME");
+            callList(l => got.Add(l == null ? "no data" : string.Join("|", l)));
+            client.RPCCallbackError(handle, 1, "Category is locked");
+            Application.DoEvents();
+            return got.ToArray();
+        }
+
+        [Fact]
+        public void Calls_answered_later_get_the_whole_reply_and_a_failed_one_gets_no_data()
+        {
+            Ui.Do(() =>
+            {
+                var expected = new[] { "no data", "Patient understands the need for immunizations.\r\nSide effects reviewed", "" };
+                var client = new RpcClient();
+                Assert.Equal(expected, CallBack(client, (s, rpc) => client.CallStringAsync(s, rpc), l => client.CallListAsync(l, "BGOCPTPR GETMGRS", "12")));
+                IAsyncResult pending = client.BeginCallString("BGOVPED GETOS", new string[0], null, null);
+                Application.DoEvents();
+                Assert.Equal(expected[1], client.EndCallString(pending));
+
+                var shared = new NORVOTRO.VueCentric.Rpc.RpcClient();
+                Assert.Equal(expected, CallBack(shared, (s, rpc) => shared.CallStringAsync(s, rpc), l => shared.CallListAsync(l, "BGOCPTPR GETMGRS", "12")));
+                pending = shared.BeginCallString("BGOVPED GETOS", new object[0], null, null);
+                Application.DoEvents();
+                Assert.Equal(expected[1], shared.EndCallString(pending));
+            });
         }
 
         [Fact]

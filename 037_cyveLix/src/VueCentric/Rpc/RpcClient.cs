@@ -48,9 +48,9 @@ namespace cyveLix.VueCentric.Rpc
 
         public IAsyncResult BeginCallString(string rpc, string[] args, AsyncCallback callback, object asyncState)
         {
-            // The result object itself receives the session events; strings pass through
-            // unchanged.
-            var pendingResult = new RpcAsyncResult<string>(callback, asyncState, s => s); ;
+            // The result object itself receives the session events; the comma text reply is
+            // joined into lines, as CallString returns it.
+            var pendingResult = new RpcAsyncResult<string>(callback, asyncState, s => string.Join("\r\n", GetList(s))); ;
             Session.CallRPCAsync(rpc, args, pendingResult, false);
             return pendingResult;
         }
@@ -140,14 +140,14 @@ namespace cyveLix.VueCentric.Rpc
 
         void ICSS_SessionEvents.RPCCallback(int handle, string data)
         {
-            // Every reply is split as comma text, so a string caller gets only the first element.
+            // Every reply is comma text; a string caller gets its rows joined into lines, as
+            // CallString returns them, so an empty reply gives an empty string.
             var outputList = GetList(data);
             if (_stringCallbacks.ContainsKey(handle))
             {
                 var callback = _stringCallbacks[handle];
                 _stringCallbacks.Remove(handle);
-                // Fails on an empty reply, because element zero does not exist.
-                callback(outputList[0]);
+                callback(string.Join("\r\n", outputList));
             }
             else if (_listCallbacks.ContainsKey(handle))
             {
@@ -159,9 +159,20 @@ namespace cyveLix.VueCentric.Rpc
 
         void ICSS_SessionEvents.RPCCallbackError(int handle, int errorCode, string errorText)
         {
-            // The error is raised on whatever thread delivers the event; the pending callback for
-            // this handle stays registered.
-            throw new Exception(errorText);
+            // The pending callback for this handle is dropped and gets no data (null), as EndCall*
+            // does for a failed call.
+            if (_stringCallbacks.ContainsKey(handle))
+            {
+                var callback = _stringCallbacks[handle];
+                _stringCallbacks.Remove(handle);
+                callback(null);
+            }
+            else if (_listCallbacks.ContainsKey(handle))
+            {
+                var callback = _listCallbacks[handle];
+                _listCallbacks.Remove(handle);
+                callback(null);
+            }
         }
         #endregion
     }
