@@ -10,6 +10,7 @@ using cyveLix.VueCentric.Rpc;
 using cyveLix.Model;
 using cyveLix.Util;
 using NORVOTRO.Util;
+using TorneRex.Util;
 using StringId = NORVOTRO.Model.StringId;
 
 namespace cyveLix.Repository
@@ -295,7 +296,7 @@ namespace cyveLix.Repository
 
             if (searchString != null)
             {
-                searchString = searchString.ToUpper();
+                searchString = searchString.ToUpper().UnCaret();
             }
 
             try
@@ -608,7 +609,7 @@ namespace cyveLix.Repository
 
             if (searchString != null)
             {
-                searchString = searchString.ToUpper();
+                searchString = searchString.ToUpper().UnCaret();
             }
 
             try
@@ -695,7 +696,7 @@ namespace cyveLix.Repository
             var immunizations = new ObservableCollection<VaccineRecord>();
             if (searchString != null)
             {
-                searchString = searchString.ToUpper();
+                searchString = searchString.ToUpper().UnCaret();
             }
 
             try
@@ -793,7 +794,8 @@ namespace cyveLix.Repository
                     }
                 }
 
-                assocs[0].IsReadOnly = true;
+                if (assocs.Count > 0)
+                    assocs[0].IsReadOnly = true;
             }
             catch (Exception exp)
             {
