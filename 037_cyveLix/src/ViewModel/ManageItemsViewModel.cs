@@ -537,11 +537,12 @@ namespace cyveLix.ViewModel
                                     Assocs = csLine[10],
                                     IsSelected = true
                                 };
-                                // The associations field can span more than one line. Characters
-                                // are read one at a time until a double quote (34) and appended to
-                                // Assocs. If the end of the file comes first, Read returns -1, and
-                                // Convert.ToChar(-1) throws; this lands in the per-line catch.
-                                bool sucess = false;
+                                // The associations field can span more than one line: while its
+                                // quote is left open, characters are read one at a time until a
+                                // double quote (34) and appended to Assocs. If the end of the file
+                                // comes first, Read returns -1, and Convert.ToChar(-1) throws; this
+                                // lands in the per-line catch.
+                                bool sucess = record.Assocs.Count(c => c == '"') % 2 == 0;
                                 while (!sucess)
                                 {
                                     int ch = sr.Read();
