@@ -234,6 +234,11 @@ namespace NORVOTRO.Model
         public bool IsLocked { get; set; }
         public bool IsSelected { get; set; }
         public bool Delete { get; set; }
+
+        public TreatmentRecord DeepCopy()
+        {
+            return (TreatmentRecord)MemberwiseClone();
+        }
     }
 
     /// <summary>A patient education given for a problem.</summary>
