@@ -3,6 +3,7 @@ using Host;
 using HostStandIn;
 using NORVOTRO.Model;
 using NORVOTRO.Model.Repository;
+using NORVOTRO.ViewModel;
 using Xunit;
 
 namespace Tests
@@ -21,6 +22,7 @@ namespace Tests
             "[rpc BGOVVI SET]", "43",
             "[rpc BGOCPLAN SET]", "42",
             "[rpc BGOVVI SIGN]", "1", "[rpc BGOCPLAN SIGN]", "1", "[rpc BGOVOB SIGN]", "1",
+            "[rpc BGOSNLK TREAT]", "Stretching exercises^301^229070002^^A^EXERCISE", "Diet education^302^61310001^^A^DIET",
         };
 
         private static void Start()
@@ -75,6 +77,27 @@ namespace Tests
             ProblemRepos.SignOBNote(44);
             Assert.Equal(new[] { "BGOCPLAN SIGN 42,5", "BGOCPLAN SIGN 41,5", "BGOVVI SIGN 43,5", "BGOVOB SIGN 44,5" },
                 RpcServer.Calls.Where(c => c.Name.EndsWith(" SIGN")).Select(c => c.Name + " " + string.Join(",", c.Args)));
+        }
+
+        [Fact]
+        public void Cancelling_the_treatment_dialog_leaves_the_problems_treatments_as_they_were()
+        {
+            Start();
+            // A treatment already on the problem, as BGOPROB GET's T row gives it.
+            var given = new TreatmentRecord { IEN = 31, SNOMEDConceptID = "229070002", SNOMEDDesc = "Stretching exercises", IsSelected = true };
+            var problem = new ProblemRecord { IEN = 77230 };
+            problem.Treatments.Add(given);
+            var vm = new TreatmentSelectViewModel { Problem = problem };
+            vm.Treatments.Single(t => t.SNOMEDConceptID == "229070002").IsSelected = false;
+            vm.CloseCommand.Execute(null);
+            Assert.True(given.IsSelected);
+
+            // Opened again, the dialog shows it ticked, and OK returns it with its IEN.
+            var again = new TreatmentSelectViewModel { Problem = problem };
+            System.Collections.Generic.List<TreatmentRecord> chosen = null;
+            again.CloseCallback = cr => chosen = cr;
+            again.SaveCommand.Execute(null);
+            Assert.Equal(31, chosen.Single(t => t.IsSelected).IEN);
         }
     }
 }

@@ -74,10 +74,10 @@ namespace NORVOTRO.ViewModel
                                 ic = _treatments[i].ICD;
                                 desc = _treatments[i].SNOMEDDescID;
 
-                                // The problem's own record object goes into the list, so the
-                                // Group, ICD and SNOMEDDescID copied back below also change that
-                                // record.
-                                _treatments[i] = t;
+                                // A copy of the problem's record goes into the list, so
+                                // cancelling the dialog leaves the problem's treatments
+                                // unchanged.
+                                _treatments[i] = t.DeepCopy();
 
                                 // set values to preserved ones
                                 _treatments[i].Group = sn;
