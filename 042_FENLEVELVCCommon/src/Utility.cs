@@ -786,7 +786,7 @@ namespace FENLEVEL.VC.Common
                     // and "b".
                     endPos = text.IndexOf(Utility.CRLF);
 
-                    if (endPos > 0)
+                    if (endPos >= 0)
                     {
                         // --- We are on a regular field in the string.
                         line = text.Substring(0, endPos);
@@ -1347,7 +1347,7 @@ namespace FENLEVEL.VC.Common
                         string halfWay = work.Substring(0, lineWidth);
 
                         // --- Remove the line we are about to add to the result collection from the work buffer
-                        work = work.Length > lineWidth ? work.Substring(lineWidth + 1) : "";
+                        work = work.Length > lineWidth ? work.Substring(lineWidth) : "";
 
                         // --- Add the line to the result collection
                         retVal.Add(halfWay);
