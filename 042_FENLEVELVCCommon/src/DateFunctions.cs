@@ -324,21 +324,18 @@ namespace FENLEVEL.VC.Common {
 			if (date.Length == 0) return "";
 
 			DateTime dt;
-			// Seven characters, or a dot at index 6, is treated as a host date; adding 17000000
-			// and scaling by a million gives a digit string whose year, month, day and time parts
-			// are cut out by position.
-			if (date.Length == 7 || (date.Length > 6 && date[6] == '.')) {
+			// Seven characters, or a dot at index 7, is treated as a host date; adding 17000000
+			// and scaling by a million gives the digits yyyyMMddHHmmss.
+			if (date.Length == 7 || (date.Length > 7 && date[7] == '.')) {
 				date = ((Convert.ToDouble(DateFunctions.FMDateStrToFMDate(date)) + 17000000) * 1000000).ToString();
-				dt = Convert.ToDateTime(date.Substring(1, 4) + date.Substring(5, 2) +
-					date.Substring(7, 2) + "." + date.Substring(9, 2) + date.Substring(11, 2) +
-					date.Substring(13, 2));
+				dt = DateTime.ParseExact(date.Substring(0, 14), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else {
 				date = MFunctions.Xlate(date, "@", " ");
 				if (!DateTime.TryParse(date, out dt)) return "";
 			}
-			// "hh" is the 12-hour clock with no AM/PM marker, so 14:30 prints as 02:30.
-			if (includeTime) return dt.ToString("MM/dd/yyyy hh:mm");
+			// The time is on the 24-hour clock, so 14:30 prints as 14:30.
+			if (includeTime) return dt.ToString("MM/dd/yyyy HH:mm");
 			else return dt.ToString("MM/dd/yyyy");
 		}
 
