@@ -200,7 +200,8 @@ namespace FENLEVEL.VC.Common
     public System.DateTime MaxDate
     {
       get { return _maxdate; }
-      set { _maxdate = value; dtpDate.MaxDate = _maxdate;}
+      // Entry is checked by date only, so the picker takes any time of the last day.
+      set { _maxdate = value; dtpDate.MaxDate = _maxdate.Date.AddDays(1).AddTicks(-1);}
     }
 
     #endregion   // public System.DateTime MaxDate
