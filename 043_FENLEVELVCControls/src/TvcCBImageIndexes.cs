@@ -16,14 +16,16 @@ namespace FENLEVEL.VC.Controls {
         private int FGrayedDisabledIndex;
         private int FGrayedEnabledIndex;
         public ImageList FImages;
+        private Component FOwner;
         private int FUncheckedDisabledIndex;
         private int FUncheckedEnabledIndex;
 
         /// <summary>
-        /// aOwner is not stored; every index starts at -1, so the built-in glyphs are used until an
-        /// index is set.
+        /// aOwner is repainted when an index or the image list changes; every index starts at -1, so
+        /// the built-in glyphs are used until an index is set.
         /// </summary>
         public TvcCBImageIndexes(Component aOwner) : base() {
+            FOwner = aOwner;
             FCheckedEnabledIndex = -1;
             FCheckedDisabledIndex = -1;
             FGrayedEnabledIndex = -1;
@@ -133,7 +135,7 @@ namespace FENLEVEL.VC.Controls {
         //------------------------------------------------
 
         protected void ImageListChanged(Object sender) {
-            if(sender is Control) (sender as UserControl).Invalidate();
+            if(FOwner is Control) (FOwner as Control).Invalidate();
         }
 
         /// <summary>
