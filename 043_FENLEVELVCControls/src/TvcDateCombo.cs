@@ -730,7 +730,7 @@ namespace FENLEVEL.VC.Controls
 			if ((("0123456789").IndexOf(e.KeyChar) > 0) && (FYearEdit.Text == "    "))
 			{
 				FYearEdit.Text = e.KeyChar + "   ";
-				e.KeyChar = char.Parse("");
+				e.Handled = true;
 				FYearEdit.Select();
 			}
 		}
