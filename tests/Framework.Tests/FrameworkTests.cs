@@ -232,6 +232,51 @@ namespace Tests
         }
 
         [Fact]
+        public void Masked_date_picker_without_future_dates_takes_today_with_a_time()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls");
+                var form = (frmControls)Container.Find("frmControls");
+                form.mdpReview.AllowFutureDates = false;
+                Container.Run("type txtDate " + DateTime.Today.ToString("MM/dd/yyyy") + " 14:00");
+                Assert.Equal(DateTime.Today.AddHours(14), form.mdpReview.dtSelectedDate);
+            });
+        }
+
+        [Fact]
+        public void Date_combo_blank_year_box_takes_a_typed_first_digit_without_an_error()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls");
+                Control year = Container.Find("udYear");
+                year.Controls[1].Text = "    ";
+                var key = new KeyPressEventArgs('2');
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(year, new object[] { key });
+                Assert.True(key.Handled);
+            });
+        }
+
+        [Fact]
+        public void Check_box_repaints_when_its_image_list_changes()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls", "wait 100");
+                var form = (frmControls)Container.Find("frmControls");
+                int paints = 0;
+                form.chkDiabetic.Paint += (s, e) => paints++;
+                form.chkDiabetic.ImageList = new ImageList();
+                Container.Run("wait 100");
+                Assert.True(paints > 0);
+            });
+        }
+
+        [Fact]
         public void Check_boxes_stand_alone_and_a_radio_group_keeps_one_checked()
         {
             Ui.Do(() =>

@@ -54,6 +54,8 @@ namespace Tests
                 Assert.Equal("10-Dec-2026 14:30", DateFunctions.DefaultDateFormat(3261210.143));
                 Assert.Equal("10-Dec-2026", DateFunctions.DefaultFMDateFormat("3261210"));
                 Assert.Equal("3261210.143000", DateFunctions.DateToFMDateStr("12/10/2026 14:30", true));
+                Assert.Equal("12/10/2026", DateFunctions.NormalizeDate("3261210"));
+                Assert.Equal("12/10/2026 14:30", DateFunctions.NormalizeDate("3261210.143", true));
             });
         }
 
@@ -125,6 +127,16 @@ namespace Tests
                 Assert.Equal("H", Utility.GetCode(field, "HOSPITALIZATION"));
                 Assert.Null(Utility.GetCodeValue(field, "Z"));
                 Assert.Equal(new[] { "AMBULATORY", "HOSPITALIZATION" }, Fields(Utility.GetCodeValueList(field)));
+            });
+        }
+
+        [Fact]
+        public void Text_breaks_into_lines_at_the_width_and_at_blank_lines()
+        {
+            Guarded(() =>
+            {
+                Assert.Equal(new[] { "abcd", "efgh", "ij" }, Fields(Utility.FormatPrintTextToLines("abcdefghij", 4)));
+                Assert.Equal(new[] { "a", "", "b", "c" }, Fields(Utility.ParseTextLines("a" + CRLF + CRLF + "b" + CRLF + "c")));
             });
         }
 
