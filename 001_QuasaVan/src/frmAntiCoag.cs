@@ -116,9 +116,10 @@ namespace QuasaVan
             }
             if (ErrorCheck(sRet, sData) == true)
                 return;
-            // --- Save return Data
+            // --- Save return Data; only a saved entry closes the dialog with OK
             m_sVIEN = sRet ;
             btnSave.Enabled = false;
+            DialogResult = DialogResult.OK;
         }
 
         // ----------------------------------------------------------
@@ -550,7 +551,7 @@ namespace QuasaVan
             this.lblWarfarin.TabIndex = 70;
             this.lblWarfarin.Text = "Warfarin indicated";
 
-            this.btnSave.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnSave.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnSave.Enabled = false;
             this.btnSave.Location = new System.Drawing.Point(226, 13);
             this.btnSave.Name = "btnSave";

@@ -59,13 +59,16 @@ namespace Tests
         {
             Ui.Do(() =>
             {
-                Dialog();
-                Container.Run("click rbYes", "select cboINRGoal 0", "select cboDuration 0");
-                Container.Run(PickProvider);
-                Container.Run("set txtComment Weekly INR", "click btnSave", "dump", "click OK", "click btnSave", "dump", "click OK", "click btnSave");
+                // Opened modally: a refused save keeps the dialog open, the saved one closes it with OK.
+                Container.StartWith(Data);
+                var form = (Form)Container.Create("QuasaVan.frmAntiCoag");
+                Container.Queue("click rbYes", "select cboINRGoal 0", "select cboDuration 0");
+                Container.Queue(PickProvider);
+                Container.Queue("set txtComment Weekly INR", "click btnSave", "dump", "click OK", "click btnSave", "dump", "click OK", "click btnSave");
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
                 string record = "^1^8^77^102^2.0 - 3.0^2.0^3.0^3 Months^3270309^" + DateFunctions.DateToFMDateStr(DateTime.Today) + "^1^^0^Weekly INR";
                 Assert.Equal(new[] { record, record, record }, Sets());
-                Assert.Equal("SMITHERS,ANNA NP", Text("txtProvider"));
+                Assert.Equal("SMITHERS,ANNA NP", form.Controls["txtProvider"].Text);
                 string shown = Ui.Output.ToString();
                 Assert.Contains("message: Visit 77 has a goal\r\n\r\nOnly one entry per visit allowed.", shown);
                 Assert.Contains("message: Data: " + record + "  \n\n-1^Provider is inactive", shown);
