@@ -10,8 +10,8 @@ namespace galdaTix.View
         public GetInputWindow()
         {
             this.InitializeComponent();
-            this.DataContext = GetInputViewModel.Get();
             this.DataContextChanged += OnDataContextChanged;
+            this.DataContext = GetInputViewModel.Get();
         }
 
         /// <summary>
