@@ -128,6 +128,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Without_a_check_file_showing_extra_files_starts_no_scan()
+        {
+            Ui.Do(() =>
+            {
+                File.Delete(Path.Combine(_root, "tool", "check.vec"));
+                var vm = new MainViewModel();
+                vm.ShowExtraFiles = true;
+                Assert.False(vm.StartScanCommand.CanExecute(null));
+                Assert.Empty(vm.FilesCollection);
+            });
+        }
+
+        [Fact]
         public void A_check_file_of_another_kind_is_refused_and_the_last_results_stay()
         {
             Ui.Do(() =>

@@ -685,12 +685,12 @@ namespace FENLEVEL.ViewModels
             get { return _showExtraFiles; }
             set
             {
-                // Toggling the checkbox reruns the scan at once. DoEvents first lets the checkbox
-                // repaint.
+                // Toggling the checkbox reruns the scan at once when a scan can run (a check file
+                // and both folders are set). DoEvents first lets the checkbox repaint.
                 _showExtraFiles = value;
                 NotifyPropertyChanged(() => ShowExtraFiles);
                 DoEvents();
-                StartScanCommand.Execute("");
+                if (StartScanCommand.CanExecute("")) StartScanCommand.Execute("");
             }
         }
         #endregion public bool ShowExtraFiles {get; set;}
