@@ -63,10 +63,7 @@ namespace GalvoZa.BEH.MDAO.FORMS
 				if((object)TIULib != null) TIULib = null;
 				if((object)xSession != null)
 				{
-					// The session was passed in by the caller, yet it is released here, so the
-					// caller's reference to the same object must not be used after this form is
-					// disposed.
-					if (Marshal.IsComObject(xSession)) Marshal.ReleaseComObject(xSession);
+					// The session is the caller's, so only this form's reference is dropped.
 					xSession = null;
 				}
 				if(components != null) components.Dispose();
