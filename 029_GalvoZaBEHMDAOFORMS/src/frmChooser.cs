@@ -61,8 +61,8 @@ namespace GalvoZa.BEH.MDAO.FORMS
 		private string strDataTypeDescription;
 		private SELNONEX.ICSS_Session xSession;
 		/// <summary>
-		/// The session is kept in a field and released as a COM object in Dispose. Setup errors are
-		/// reported, then the form is closed.
+		/// The caller's session is kept in a field; Dispose only drops this form's reference. Setup
+		/// errors are reported, then the form is closed.
 		/// </summary>
 		public frmChooser(ref SELNONEX.ICSS_Session InSession,
 			CommonFormFunctions.ChooserDataType DType,
