@@ -78,7 +78,7 @@ namespace GalvoZa.BEH
 		#region Constructor
 
 		/// <summary>
-		/// The session is kept and passed by ref to each data call, and Dispose releases it. The
+		/// The session is kept and passed by ref to each data call; it stays the caller's. The
 		/// list is filled at once, so the first page shows with an empty filter.
 		/// </summary>
 		public frmChooser(ref SELNONEX.ICSS_Session InSession,
