@@ -105,8 +105,9 @@ namespace GalvoZa.BEH
         private CSS_Patient.ICSS_Patient xPatient = null;
         //---The CSS_User.CSS_User object
         private CSS_User.ICSS_User xUser = null;
-        //---Flag indicating form was cancelled
-        public bool Cancelled = false;
+        //---Flag indicating form was cancelled - set until OK hands a note back, so closing the
+        //---window any other way counts as cancelled
+        public bool Cancelled = true;
         //---Flag indicating that a note save was called and the note was changed since the last
         //---save - this should be used to determine refreshes
         public bool NoteChanged = false;
@@ -749,9 +750,10 @@ namespace GalvoZa.BEH
                 NoteData.TIUNoteTitleIEN = FormData.NoteTitleIEN;
 
 
-                //---call the extnote call
+                //---call the extnote call; the note exists now, so a failed call is shown and the
+                //---created note is still handed back rather than left behind or created again
                 if (!this.TIULib.Call_VIM_EXTNOTE(TIUParms))
-                    throw new System.Exception("Error in the EXTNOTE call");
+                    FENLEVEL.VC.Common.Utility.ShowError(ModuleName + ": btnOK_Click: Error in the EXTNOTE call");
                 
                 //---Set the form cancelled property to false                
                 this.Cancelled = false;

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using GalvoZa.BEH;
 using Host;
 using HostStandIn;
@@ -58,6 +59,51 @@ namespace Tests
                 Assert.DoesNotContain(RpcServer.Calls, c => c.Name == "TIU CREATE RECORD");
                 Assert.Empty(CSS_SessionClass.Current.FiredEvents);
             });
+        }
+
+        [Fact]
+        public void A_note_the_notes_component_fails_to_open_is_still_handed_back_and_not_created_twice()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start();
+                CSS_SessionClass.Current.EventSubscribe("EXTNOTE", new FailingNotes());
+                var dialog = (frmTIUHeaderInfo)Container.Create("GalvoZa.BEH.frmTIUHeaderInfo", "null", "MHSSRecord1108", "2026-12-14", "2026-12-14 10:30", "null");
+                dialog.Show();
+                Container.Run("select cboNoteTitle 0", "click btnOK", "click OK", "click OK");
+                Assert.False(dialog.Visible);
+                Assert.False(dialog.Cancelled);
+                Assert.Equal("5001", dialog.NoteData.TIUNoteIEN);
+                Assert.Single(RpcServer.Calls, c => c.Name == "TIU CREATE RECORD");
+            });
+        }
+
+        [Fact]
+        public void Closing_the_note_dialog_by_its_window_creates_nothing_and_reports_it_cancelled()
+        {
+            Ui.Do(() =>
+            {
+                BehData.Start();
+                Container.Create("GalvoZa.BEH.ctlTIUHeader", "null", "ADD");
+                var closeBox = new Timer { Interval = 100 };
+                closeBox.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.OfType<frmTIUHeaderInfo>().FirstOrDefault(f => f.Visible);
+                    if (dialog != null) { closeBox.Stop(); dialog.Close(); }
+                };
+                closeBox.Start();
+                Container.Run("click btnTIUAction", "wait 2000", "dump", "click OK", "dump");
+                Assert.Contains("message: Creation of the TIU note was cancelled", Ui.Output.ToString());
+                Assert.Contains("btnTIUAction: Create Note", Ui.Output.ToString());
+            });
+        }
+
+        /// <summary>A notes component that fails on every EXTNOTE.</summary>
+        private class FailingNotes : ICSS_SessionEvents
+        {
+            public void EventCallback(string EventType, string EventStub) { throw new System.InvalidOperationException("notes component failed"); }
+            public void RPCCallback(int Handle, string Data) { }
+            public void RPCCallbackError(int Handle, int ErrorCode, string ErrorText) { }
         }
 
         [Fact]
