@@ -5,6 +5,7 @@ using NORVOTRO.Interface.ViewModel;
 using NORVOTRO.Util;
 using cyveLix.Model;
 using cyveLix.Repository;
+using TorneRex.Util;
 
 namespace cyveLix.ViewModel
 {
@@ -46,7 +47,7 @@ namespace cyveLix.ViewModel
                     {
                         // The lookup takes the FileMan lookup's pieces: file (none), search text,
                         // start, direction and the most rows.
-                        Items = SuperBillRepository.GetCPTs(SuperBillRepository.Params("", SearchValue.ToUpper(), "", "", "250"), OptUpperCase, OptShortText);
+                        Items = SuperBillRepository.GetCPTs(SuperBillRepository.Params("", SearchValue.ToUpper().UnCaret(), "", "", "250"), OptUpperCase, OptShortText);
                     }
                 }, param => !string.IsNullOrEmpty(SearchValue));
             }
