@@ -723,7 +723,7 @@ namespace FENLEVEL.VC.Common
 
                                 if (pos > 0)
                                 {
-                                    field = data;
+                                    field = data.Substring(0, pos);
                                     data = "";
                                 }
                                 else

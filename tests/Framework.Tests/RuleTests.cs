@@ -100,6 +100,7 @@ namespace Tests
                 Assert.Equal(new[] { "a", "b", "" }, Fields(Utility.ParseData("a^b^", "^", CRLF, true)));
                 Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b^", "^", CRLF, false)));
                 Assert.Equal(new[] { "a", "b" }, Fields(Utility.SplitRecords("a;b;", ";")));
+                Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b" + CRLF, "^", CRLF, false)));
                 Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.SplitRecords("a;;b", ";")));
                 Assert.Equal(new[] { "a" }, Fields(Utility.SplitRecords("a", ";")));
             });
