@@ -325,10 +325,12 @@ namespace FENLEVEL.VC.Common {
 
 			DateTime dt;
 			// Seven characters, or a dot at index 7, is treated as a host date; adding 17000000
-			// and scaling by a million gives the digits yyyyMMddHHmmss.
+			// and scaling by a million gives the digits yyyyMMddHHmmss. The time is added to the
+			// day, so a ".24" time is midnight at the start of the next day.
 			if (date.Length == 7 || (date.Length > 7 && date[7] == '.')) {
 				date = ((Convert.ToDouble(DateFunctions.FMDateStrToFMDate(date)) + 17000000) * 1000000).ToString();
-				dt = DateTime.ParseExact(date.Substring(0, 14), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+				dt = DateTime.ParseExact(date.Substring(0, 8), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture).AddHours(Convert.ToDouble(date.Substring(8, 2)))
+					.AddMinutes(Convert.ToDouble(date.Substring(10, 2))).AddSeconds(Convert.ToDouble(date.Substring(12, 2)));
 			}
 			else {
 				date = MFunctions.Xlate(date, "@", " ");

@@ -56,6 +56,7 @@ namespace Tests
                 Assert.Equal("3261210.143000", DateFunctions.DateToFMDateStr("12/10/2026 14:30", true));
                 Assert.Equal("12/10/2026", DateFunctions.NormalizeDate("3261210"));
                 Assert.Equal("12/10/2026 14:30", DateFunctions.NormalizeDate("3261210.143", true));
+                Assert.Equal("12/11/2026 00:00", DateFunctions.NormalizeDate("3261210.24", true));
             });
         }
 
@@ -99,8 +100,8 @@ namespace Tests
                 Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.ParseData("a^^b", "^", CRLF, false)));
                 Assert.Equal(new[] { "a", "b", "" }, Fields(Utility.ParseData("a^b^", "^", CRLF, true)));
                 Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b^", "^", CRLF, false)));
-                Assert.Equal(new[] { "a", "b" }, Fields(Utility.SplitRecords("a;b;", ";")));
                 Assert.Equal(new[] { "a", "b" }, Fields(Utility.ParseData("a^b" + CRLF, "^", CRLF, false)));
+                Assert.Equal(new[] { "a", "b" }, Fields(Utility.SplitRecords("a;b;", ";")));
                 Assert.Equal(new[] { "a", "", "b" }, Fields(Utility.SplitRecords("a;;b", ";")));
                 Assert.Equal(new[] { "a" }, Fields(Utility.SplitRecords("a", ";")));
             });
