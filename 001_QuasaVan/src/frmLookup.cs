@@ -540,10 +540,13 @@ namespace QuasaVan
                     }
                 }
 
+                // A full-row grid cannot select a column, so the column's cell in the first row becomes current.
+                if (dgvData.RowCount == 0)
+                    return;
                 if (m_eRefTable != rtRefTable.rtCPTModifier)
-                    dgvData.Columns[2].Selected = true;
+                    dgvData.CurrentCell = dgvData[2, 0];
                 else
-                    dgvData.Columns[1].Selected = true;
+                    dgvData.CurrentCell = dgvData[1, 0];
             } catch (System.Exception ex) {
                 Utility.ShowError("frmLookupLoadGrid" + ex.Message);
             }
