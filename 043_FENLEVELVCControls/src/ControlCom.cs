@@ -524,15 +524,15 @@ namespace FENLEVEL.VC.Controls
 
         private void TGridColumns_CollectionChange(object sender, CollectionChangeEventArgs e)
         {
-            DataGridViewTextBoxColumn column = (DataGridViewTextBoxColumn)e.Element;
+            DataGridViewColumn column = (DataGridViewColumn)e.Element;
             int index = column.Index;
 
             for (int i = 0; i < FGrid.RowCount; i++)
-                if (index < this.Count )
+                if (index < FGrid.GetRowAttributes(i).FRow.Count )
                     if ( e.Action == CollectionChangeAction.Add )
-                        Insert(index, new GridColumn(this));
+                        FGrid.GetRowAttributes(i).FRow.Insert(index, "");
                     else
-                        RemoveAt(index);
+                        FGrid.GetRowAttributes(i).FRow.RemoveAt(index);
 
             if ( e.Action == CollectionChangeAction.Add )
                 FGrid.ColumnCount = index;

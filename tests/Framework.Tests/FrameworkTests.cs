@@ -311,6 +311,19 @@ namespace Tests
         }
 
         [Fact]
+        public void List_grid_adds_columns_while_it_has_rows()
+        {
+            Ui.Do(() =>
+            {
+                var grid = new FENLEVEL.VC.Controls.TvcListGrid();
+                grid.RowCount = 2;
+                grid.Columns.Add("Code", "Code");
+                grid.Columns.Add(new DataGridViewCheckBoxColumn());
+                Assert.Equal(3, grid.Columns.Count);
+            });
+        }
+
+        [Fact]
         public void Tree_keeps_its_expanded_nodes_over_a_reload()
         {
             Ui.Do(() =>
