@@ -331,7 +331,7 @@ namespace FENLEVEL.VC.Controls
 
         private void vcListGrid_ColumnHeaderMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (this.HitTest(e.X, e.Y).RowY > 0) base.OnColumnHeaderMouseDoubleClick(e);
+            if (e.RowIndex >= 0) base.OnColumnHeaderMouseDoubleClick(e);
             if (FClickCoord.X != -1)
             {
                 FClickCoord.X = -1; FClickCoord.Y = -1;
@@ -340,6 +340,7 @@ namespace FENLEVEL.VC.Controls
 
         private void DeleteRow(int row)
         {
+            GetRowAttributes(row).Selected = false;
             FRows.RemoveAt(row);
             SetRowCount(GetRowCount());
         }
@@ -441,17 +442,18 @@ namespace FENLEVEL.VC.Controls
 
         /// <summary>
         /// Draws each cell in measuring mode at the given height, then applies the result to the
-        /// DataGridView row of the same index.
+        /// column header for row 0, else to DataGridView row row - 1.
         /// </summary>
         private void MeasureRowHeight(int row, int rowHeight)
         {
             for (int i = 0; i < Columns.Count; i++)
             {
                 DrawCell(i, row, new Rectangle(0, 0, Columns[i].Width, rowHeight)); 
-                rowHeight = Columns[i].CellTemplate.Size.Height;
+                rowHeight = (row == 0) ? FColumns.FHeight : ((TRow)FRows[row - 1]).FHeight;
             }
 
-            Rows[row].Height = rowHeight;
+            if (row == 0) ColumnHeadersHeight = rowHeight;
+            else Rows[row - 1].Height = rowHeight;
         }
 
 
@@ -577,7 +579,7 @@ namespace FENLEVEL.VC.Controls
                 int meWidth = 0; // width of all other columns
                 for (int i = 0; i < Columns.Count; i++) 
                     if (i != FAutoColumn) // this auto-col's width is variable
-                        meWidth += Columns[i].Width + this.Size.Width;
+                        meWidth += Columns[i].Width;
                 Columns[FAutoColumn].Width = this.Width - meWidth;
             }
         }

@@ -311,15 +311,54 @@ namespace Tests
         }
 
         [Fact]
-        public void List_grid_adds_columns_while_it_has_rows()
+        public void List_grid_takes_a_header_double_click_once()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls");
+                var problems = (FENLEVEL.VC.Controls.TvcListGrid)Container.Find("grdProblems");
+                int doubleClicks = 0;
+                problems.ColumnHeaderMouseDoubleClick += (s, e) => doubleClicks++;
+                typeof(DataGridView).GetMethod("OnColumnHeaderMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(problems, new object[] { new DataGridViewCellMouseEventArgs(1, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 2, 150, 8, 0)) });
+                Assert.Equal(1, doubleClicks);
+            });
+        }
+
+        [Fact]
+        public void List_grid_rows_take_their_measured_heights_and_a_cleared_selected_row_leaves_the_count()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls");
+                var problems = (FENLEVEL.VC.Controls.TvcListGrid)Container.Find("grdProblems");
+                var rows = ((DataGridView)problems).Rows;
+                rows[1].Cells[0].Value = "I10\nprimary";
+                problems.RowCount = 3;
+                Container.Run("wait 100");
+                Assert.Equal(rows[0].Height, rows[2].Height);
+                Assert.True(rows[1].Height > rows[0].Height + 8, rows[0].Height + " " + rows[1].Height);
+                problems.GetRowAttributes(0).Selected = true;
+                problems.Clear();
+                Assert.Equal(0, problems.SelCount);
+            });
+        }
+
+        [Fact]
+        public void List_grid_adds_columns_while_it_has_rows_and_gives_the_auto_column_the_width_left()
         {
             Ui.Do(() =>
             {
                 var grid = new FENLEVEL.VC.Controls.TvcListGrid();
+                grid.Width = 300;
                 grid.RowCount = 2;
                 grid.Columns.Add("Code", "Code");
                 grid.Columns.Add(new DataGridViewCheckBoxColumn());
                 Assert.Equal(3, grid.Columns.Count);
+                grid.AutoColumn = 1;
+                Assert.Equal(300 - grid.Columns[0].Width - grid.Columns[2].Width, grid.Columns[1].Width);
             });
         }
 
