@@ -95,6 +95,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Calls_answered_before_they_return_still_reach_their_callback()
+        {
+            Container.StartWith(Data);
+            var got = new List<string>();
+            // Off a UI thread the session answers before the call returns its handle.
+            var caller = new System.Threading.Thread(() =>
+            {
+                var shared = new NORVOTRO.VueCentric.Rpc.RpcClient();
+                shared.CallStringAsync(s => got.Add(s), "BGOCPTPR SETASSOC");
+                shared.CallListAsync(l => got.Add(string.Join("|", l)), "BGOCPTPR VSTASSOC");
+            });
+            caller.Start();
+            caller.Join();
+            var assocs = "3^88^CPT^90658 FLU VACCINE|1^301^Immunization^INFLUENZA";
+            Assert.Equal(new[] { "7", assocs }, got);
+        }
+
+        [Fact]
         public void Startup_reads_the_rights_and_keeps_the_parameters_in_the_session()
         {
             Container.StartWith(Data);

@@ -13,6 +13,8 @@ namespace NORVOTRO.VueCentric.Rpc
 
         private readonly Dictionary<int, Action<IList<string>>> _listCallbacks = 
             new Dictionary<int, Action<IList<string>>>();
+
+        private readonly Dictionary<int, Action> _earlyReplies = new Dictionary<int, Action>();
         
         private ICSS_Session Session
         {
@@ -28,9 +30,10 @@ namespace NORVOTRO.VueCentric.Rpc
         public void CallStringAsync(Action<string> callback, string rpc, params object[] args)
         {
             // Unlike the sync calls this skips EnsureSession; the callback is stored after the
-            // call returns, so a very fast reply finds no entry and is dropped.
+            // call returns, so a reply that came before then is handed to it now.
             var handle = Session.CallRPCAsync(rpc, args, this, false);
             _stringCallbacks[handle] = callback;
+            DeliverEarlyReply(handle);
         }
 
         public IAsyncResult BeginCallString(string rpc, object[] args, AsyncCallback callback, object asyncState)
@@ -69,6 +72,7 @@ namespace NORVOTRO.VueCentric.Rpc
         {
             var handle = Session.CallRPCAsync(rpc, args, this, false);
             _listCallbacks[handle] = callback;
+            DeliverEarlyReply(handle);
         }
 
         public IAsyncResult BeginCallList(string rpc, object[] args, AsyncCallback callback, object asyncState)
@@ -114,6 +118,16 @@ namespace NORVOTRO.VueCentric.Rpc
             return (string[]) result.ToArray(typeof (string));
         }
 
+        private void DeliverEarlyReply(int handle)
+        {
+            Action reply;
+            if (_earlyReplies.TryGetValue(handle, out reply))
+            {
+                _earlyReplies.Remove(handle);
+                reply();
+            }
+        }
+
         void ICSS_SessionEvents.EventCallback(string eventType, string eventStub)
         {
         }
@@ -135,6 +149,11 @@ namespace NORVOTRO.VueCentric.Rpc
                 _listCallbacks.Remove(handle);
                 callback(value);
             }
+            else
+            {
+                // The reply came before its callback was stored; it is kept until it is.
+                _earlyReplies[handle] = () => ((ICSS_SessionEvents) this).RPCCallback(handle, data);
+            }
         }
 
         void ICSS_SessionEvents.RPCCallbackError(int handle, int errorCode, string errorText)
@@ -152,6 +171,10 @@ namespace NORVOTRO.VueCentric.Rpc
                 var callback = _listCallbacks[handle];
                 _listCallbacks.Remove(handle);
                 callback(null);
+            }
+            else
+            {
+                _earlyReplies[handle] = () => ((ICSS_SessionEvents) this).RPCCallbackError(handle, errorCode, errorText);
             }
         }
     }
