@@ -102,6 +102,9 @@ namespace Tests
             // Off a UI thread the session answers before the call returns its handle.
             var caller = new System.Threading.Thread(() =>
             {
+                var client = new RpcClient();
+                client.CallStringAsync(s => got.Add(s), "BGOCPTPR SETASSOC");
+                client.CallListAsync(l => got.Add(string.Join("|", l)), "BGOCPTPR VSTASSOC");
                 var shared = new NORVOTRO.VueCentric.Rpc.RpcClient();
                 shared.CallStringAsync(s => got.Add(s), "BGOCPTPR SETASSOC");
                 shared.CallListAsync(l => got.Add(string.Join("|", l)), "BGOCPTPR VSTASSOC");
@@ -109,7 +112,7 @@ namespace Tests
             caller.Start();
             caller.Join();
             var assocs = "3^88^CPT^90658 FLU VACCINE|1^301^Immunization^INFLUENZA";
-            Assert.Equal(new[] { "7", assocs }, got);
+            Assert.Equal(new[] { "7", assocs, "7", assocs }, got);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace cyveLix.VueCentric.Rpc
         /// </summary>
         readonly Dictionary<int, Action<string>> _stringCallbacks = new Dictionary<int, Action<string>>();
         readonly Dictionary<int, Action<IList<string>>> _listCallbacks = new Dictionary<int, Action<IList<string>>>();
+        readonly Dictionary<int, Action> _earlyReplies = new Dictionary<int, Action>();
 
         public ICSS_Session Session
         {
@@ -41,9 +42,10 @@ namespace cyveLix.VueCentric.Rpc
         public void CallStringAsync(Action<string> callback, string rpc, params object[] args)
         {
             var handle = Session.CallRPCAsync(rpc, args, this, false);
-            // The handle is stored only after the call is issued, so the session events must
-            // arrive later for the callback to be found.
+            // The handle is stored only after the call is issued, so a reply that came before
+            // then is handed to the callback now.
             _stringCallbacks[handle] = callback;
+            DeliverEarlyReply(handle);
         }
 
         public IAsyncResult BeginCallString(string rpc, string[] args, AsyncCallback callback, object asyncState)
@@ -83,6 +85,7 @@ namespace cyveLix.VueCentric.Rpc
         {
             var handle = Session.CallRPCAsync(rpc, args, this, false);
             _listCallbacks[handle] = callback;
+            DeliverEarlyReply(handle);
         }
 
         public IAsyncResult BeginCallList(string rpc, object[] args, AsyncCallback callback, object asyncState)
@@ -130,6 +133,16 @@ namespace cyveLix.VueCentric.Rpc
             Utility.CommaTextToList(data, list);
             return (string[])list.ToArray(typeof (string));
         }
+
+        private void DeliverEarlyReply(int handle)
+        {
+            Action reply;
+            if (_earlyReplies.TryGetValue(handle, out reply))
+            {
+                _earlyReplies.Remove(handle);
+                reply();
+            }
+        }
         #endregion
 
         #region ICSS_SessionEvents
@@ -155,6 +168,11 @@ namespace cyveLix.VueCentric.Rpc
                 _listCallbacks.Remove(handle);
                 callback(outputList);
             }
+            else
+            {
+                // The reply came before its callback was stored; it is kept until it is.
+                _earlyReplies[handle] = () => ((ICSS_SessionEvents)this).RPCCallback(handle, data);
+            }
         }
 
         void ICSS_SessionEvents.RPCCallbackError(int handle, int errorCode, string errorText)
@@ -172,6 +190,10 @@ namespace cyveLix.VueCentric.Rpc
                 var callback = _listCallbacks[handle];
                 _listCallbacks.Remove(handle);
                 callback(null);
+            }
+            else
+            {
+                _earlyReplies[handle] = () => ((ICSS_SessionEvents)this).RPCCallbackError(handle, errorCode, errorText);
             }
         }
         #endregion
