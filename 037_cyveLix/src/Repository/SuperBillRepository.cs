@@ -1363,16 +1363,11 @@ namespace cyveLix.Repository
         }
 
         /// <summary>
-        /// Disposing any instance clears the shared static client. Every static method here uses
-        /// RPCClient afterwards, so they would all hit a null client until it is set again.
+        /// The client is shared by all callers through the static field, so disposing an instance
+        /// leaves it to the static methods.
         /// </summary>
         public void Dispose()
         {
-            if (RPCClient != null)
-            {
-                RPCClient.Dispose();
-                RPCClient = null;
-            }
         }
 
         public static ObservableCollection<ReactionRecord> GetReactions()
