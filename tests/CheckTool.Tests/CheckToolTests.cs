@@ -109,6 +109,36 @@ namespace Tests
         }
 
         [Fact]
+        public void A_check_file_that_begins_with_an_xml_declaration_is_read()
+        {
+            Ui.Do(() =>
+            {
+                var vec = Path.Combine(_root, "tool", "check.vec");
+                File.WriteAllText(vec, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" + File.ReadAllText(vec));
+                var vm = new MainViewModel();
+                vm.StartScanCommand.Execute(null);
+                Assert.Equal(6, vm.FilesCollection.Count);
+            });
+        }
+
+        [Fact]
+        public void An_entry_with_an_empty_partial_or_missing_version_does_not_pass()
+        {
+            Ui.Do(() =>
+            {
+                File.Copy(_dll, Path.Combine(_root, "bin", "new.dll"));
+                var partial = DllVersion.Substring(0, DllVersion.LastIndexOf('.'));
+                WriteVec("check.vec", "rpms_ehr_environment_checker", "<application_repository>",
+                         App("ok.dll", "", Md5("ok.dll")), App("old.dll", partial, Md5("ok.dll")),
+                         "<app><appname>new.dll</appname><md5>" + Md5("ok.dll") + "</md5></app>",
+                         "</application_repository>");
+                var vm = new MainViewModel();
+                vm.StartScanCommand.Execute(null);
+                Assert.Equal("Application ok.dll Version | Application old.dll Version | Application new.dll Version", Rows(vm));
+            });
+        }
+
+        [Fact]
         public void Showing_extra_files_rescans_and_adds_the_files_the_check_file_does_not_list_for_that_folder()
         {
             Ui.Do(() =>

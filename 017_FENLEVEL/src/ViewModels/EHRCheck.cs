@@ -484,7 +484,7 @@ namespace FENLEVEL.ViewModels
                         if (jarVersion.FileVersion != null)
                         {
                             var fileVersion = jarVersion.FileMajorPart + "." + jarVersion.FileMinorPart + "." + jarVersion.FileBuildPart + "." + jarVersion.FilePrivatePart;
-                            if (fileVersion == fileData.Version.Trim() || fileVersion.Contains(fileData.Version))
+                            if (fileVersion == (fileData.Version ?? "").Trim())
                             {
                                 fileData.Result = "Passed";
                                 fileData.Status = "Passed";
@@ -581,8 +581,8 @@ namespace FENLEVEL.ViewModels
             var collection = new ObservableCollection<FileData>();
             var data = new FileData();
             string repository = "";
-            // Fragment conformance with comments and whitespace skipped means the first Read must
-            // land on the root element.
+            // Fragment conformance with comments and whitespace skipped; the reader moves past an
+            // XML declaration to the first element, which must be the root element.
             var settings = new XmlReaderSettings
                            {
                                ConformanceLevel = ConformanceLevel.Fragment,
@@ -592,7 +592,7 @@ namespace FENLEVEL.ViewModels
             var xs = XmlReader.Create(envCheckFile, settings);
             try
             {
-                xs.Read();
+                xs.MoveToContent();
             }
             catch (Exception e)
             {
