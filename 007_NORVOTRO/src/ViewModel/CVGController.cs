@@ -560,7 +560,7 @@ namespace NORVOTRO.ViewModel
             // Names the step in progress, so a caught exception reports which stage failed.
             var toRun = "";
             // Exceptions from the lookup and from the sign dialogs are shown to the user and not
-            // rethrown. The method still returns true.
+            // rethrown. The method still goes on to the second switch and returns true.
             try
             {
                 szText = "";
@@ -609,8 +609,8 @@ namespace NORVOTRO.ViewModel
                             break;
                         }
                 }
-                // This return sits inside the try block, so an unknown IEN signs nothing and
-                // returns false.
+                // This return sits inside the try block, so an unknown IEN skips the second switch
+                // entirely and returns false.
                 if (found == false)
                 {
                     MessageBox.Show("IEN: " + cvgIEN + " was not found.  Check the CarePlan Type Provided: " + mvm.SelectedProblemViewModel.SelectedGridColumn,
@@ -641,8 +641,8 @@ namespace NORVOTRO.ViewModel
                             {
                                 mvm.SelectedProblemViewModel.SelectedCarePlan = newCp;
                                 toRun = "Execute the Sign Dialog";
-                                // The sign runs through mvm's problem view model, which holds the
-                                // rebuilt entry.
+                                // The first sign run goes through mvm's problem view model, which
+                                // holds the rebuilt entry.
                                 mvm.SelectedProblemViewModel.SignCPCommand.Execute(null);
                             }
                             else if (selectedGridColumn == "GN")
@@ -706,6 +706,28 @@ namespace NORVOTRO.ViewModel
             catch (Exception e)
             {
                Utility.ShowError("SignCVG error in section " + toRun + "  Error: " + e.Message + "\r\n\r\nStack Trace: " + e.StackTrace, "SignCVG"); 
+            }
+
+            // Runs after the try/catch whether or not an exception was caught. It executes the
+            // sign command for the type on cvgVm.PVM, whose entry selections were not set by this
+            // method.
+            switch (selectedGridColumn)
+            {
+                case "CP":
+                    cvgVm.PVM.SignCPCommand.Execute(null);
+                    break;
+
+                case "GN":
+                    cvgVm.PVM.SignGNCommand.Execute(null);
+                    break;
+
+                case "VI":
+                    cvgVm.PVM.SignVICommand.Execute(null);
+                    break;
+
+                case "OB":
+                    cvgVm.PVM.SignOBCommand.Execute(null);
+                    break;
             }
                         
             return true;
