@@ -442,7 +442,8 @@ namespace FENLEVEL.VC.Controls
 
         /// <summary>
         /// Draws each cell in measuring mode at the given height, then applies the result to the
-        /// column header for row 0, else to DataGridView row row - 1.
+        /// column header for row 0 (which only grows, keeping the largest height seen), else to
+        /// DataGridView row row - 1.
         /// </summary>
         private void MeasureRowHeight(int row, int rowHeight)
         {
@@ -452,7 +453,7 @@ namespace FENLEVEL.VC.Controls
                 rowHeight = (row == 0) ? FColumns.FHeight : ((TRow)FRows[row - 1]).FHeight;
             }
 
-            if (row == 0) ColumnHeadersHeight = rowHeight;
+            if (row == 0) ColumnHeadersHeight = Math.Max(ColumnHeadersHeight, rowHeight);
             else Rows[row - 1].Height = rowHeight;
         }
 
