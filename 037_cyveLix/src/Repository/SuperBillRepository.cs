@@ -1363,11 +1363,16 @@ namespace cyveLix.Repository
         }
 
         /// <summary>
-        /// The client is shared by all callers through the static field, so disposing an instance
-        /// leaves it to the static methods.
+        /// Disposing any instance disposes the shared static client and puts a new one in its
+        /// place, as every static method here uses RPCClient afterwards.
         /// </summary>
         public void Dispose()
         {
+            if (RPCClient != null)
+            {
+                RPCClient.Dispose();
+                RPCClient = new RpcClient();
+            }
         }
 
         public static ObservableCollection<ReactionRecord> GetReactions()
