@@ -359,12 +359,12 @@ namespace FENLEVEL.VC.Controls
 						try
 						{
 							// Year 0 is below Minimum (1799), so assigning it throws. The catch
-							// then shows the current year instead, while FYear stays 0.
+							// then shows a blank year box, while FYear stays 0.
 							FYearEdit.Value = Year;
 						}
 						catch
 						{
-							FYearEdit.Value = System.DateTime.Now.Year;
+							FYearEdit.Text = "    ";
 							FMonthCombo.Enabled = true;
 						}
 
@@ -532,9 +532,8 @@ namespace FENLEVEL.VC.Controls
 		{
 			if (FYear != value)
 			{
-				// Non-positive years are ignored, so SetYear(0) leaves the year unchanged. The
-				// FYear == 0 branch below therefore never runs from here.
-				if (value > 0)
+				// Negative years are ignored; SetYear(0) clears the year and blanks the year box.
+				if (value >= 0)
 				{
 					FYear = value;
 					// FYearChanging keeps the text write from re-entering through YearUDChange,
@@ -545,7 +544,11 @@ namespace FENLEVEL.VC.Controls
 						try
 						{
 							if (FYear == 0)
+							{
+								// The box's value goes back to "no year", so a year typed next is taken.
+								FYearEdit.Value = FYearEdit.Minimum;
 								FYearEdit.Text = "    ";
+							}
 							else
 								FYearEdit.Text = FYear.ToString();
 						}
@@ -702,8 +705,7 @@ namespace FENLEVEL.VC.Controls
 				if ( calendar.Execute() )
 				{
 					// The fields are cleared first so SetFMDate's setters see changes and raise
-					// events even if the dialog returns the same date. SetYear(0) is ignored, so
-					// the year itself is not cleared.
+					// events even if the dialog returns the same date.
 					Year = 0;
 					Month = 0;
 					Day = 0;
@@ -711,8 +713,8 @@ namespace FENLEVEL.VC.Controls
 				}
 				else
 				{
-					// On cancel the values from before the defaults are restored. SetYear(0) is
-					// ignored, so a year filled in from today stays.
+					// On cancel the values from before the defaults are restored, a year of 0
+					// included.
 					SetYear(saveYear);
 					SetMonth(saveMonth);
 					SetDay(saveDay);

@@ -218,6 +218,23 @@ namespace Tests
         }
 
         [Fact]
+        public void Date_combo_starts_without_a_date_and_a_zero_date_clears_it()
+        {
+            Ui.Do(() =>
+            {
+                Open();
+                Container.Run("click btnControls");
+                var combo = ((frmControls)Container.Find("frmControls")).dtcOnset;
+                Assert.Equal(0, combo.FMDate);
+                Container.Run("set udYear 2025", "select cboMonth 3");
+                combo.FMDate = 0;
+                Assert.Equal(0, combo.FMDate);
+                Container.Run("set udYear 2025");
+                Assert.Equal("Onset 2025 3250000", Text("lblResult"));
+            });
+        }
+
+        [Fact]
         public void Masked_date_picker_takes_a_typed_date_up_to_the_host_date_and_an_erased_one_as_none()
         {
             Ui.Do(() =>
