@@ -128,6 +128,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Cover_says_no_visits_found_when_none_come_back()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith("[session]", "HostDateTime=2026-12-14 10:30", "[patient]", "Handle=8", "DOB=1980-06-15");
+                Container.Create("FrameworkExample.Example");
+                Container.Run("wait 300", "wait 0");
+                Assert.Equal("No Visits Found", Text("pnlStatus"));
+            });
+        }
+
+        [Fact]
+        public void Cover_scrolls_to_visits_beyond_its_view()
+        {
+            Ui.Do(() =>
+            {
+                Container.StartWith(new[] { "[session]", "HostDateTime=2026-12-14 10:30", "[patient]", "Handle=8", "DOB=1980-06-15", "[rpc EXAMPLE VISITS]" }
+                    .Concat(Enumerable.Range(10, 40).Select(i => i + "^3261201.08^CLINIC " + i + "^A")).ToArray());
+                Container.Create("FrameworkExample.Example");
+                Container.Run("wait 300", "wait 0");
+                Assert.Equal(40, Rows("lvItems").Length);
+                var list = (ListView)Container.Find("lvItems");
+                ListViewItem last = list.Items[list.Items.Count - 1];
+                last.EnsureVisible();
+                Assert.True(list.ClientRectangle.Contains(last.Bounds), last.Bounds + " " + list.ClientRectangle);
+            });
+        }
+
+        [Fact]
         public void Cover_shows_the_detail_of_a_list_error_on_a_click_on_its_status()
         {
             Ui.Do(() =>

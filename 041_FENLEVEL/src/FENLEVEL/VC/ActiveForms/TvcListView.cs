@@ -149,7 +149,7 @@ namespace FENLEVEL.VC.ActiveForms
             lvItems.Location = new System.Drawing.Point(0, 0);
             lvItems.MultiSelect = false;
             lvItems.Name = "lvItems";
-            lvItems.Scrollable = false;
+            lvItems.Scrollable = true;
             lvItems.Size = new System.Drawing.Size(276, 389);
             lvItems.Sorting = System.Windows.Forms.SortOrder.Ascending;
             lvItems.TabIndex = 6;
@@ -395,16 +395,17 @@ namespace FENLEVEL.VC.ActiveForms
 			for(int x = 0; x < ItemList.Count; x++)
 				AddRow(x);
 
-			if(lvItems.Items.Count == 0)
-				Status("No " + FDataName + " Found");
-			else
-				Status("");
-
 			lvItems.Sort();
 			for(int x = 0; x < lvItems.Columns.Count; x++)
 				lvItems.Columns[x].Width = this.Width / FColCount;
 
 			lvItems.EndUpdate();
+			// The status is set once the update has ended: its DoEvents must not paint the list
+			// while its rows are still being laid out.
+			if(lvItems.Items.Count == 0)
+				Status("No " + FDataName + " Found");
+			else
+				Status("");
 			// Docking is released and the width is nudged by one pixel to force the list to
 			// re-layout.
 			lvItems.Dock = DockStyle.None; //if not, the bottom line showing cells is cut-off
@@ -498,8 +499,6 @@ namespace FENLEVEL.VC.ActiveForms
 			// Replies with an older or cancelled handle are ignored, so only the latest request
 			// fills the list.
 			if(AsyncHandle != Handle) return;
-			// An empty reply keeps the handle pending and leaves the list unchanged.
-			if(String.IsNullOrEmpty(Data)) return;
 			AsyncHandle = 0;
 			// The reply is comma text, with one record per element (quoted where it holds a
 			// comma or space).
