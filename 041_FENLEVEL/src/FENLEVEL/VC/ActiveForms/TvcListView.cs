@@ -499,6 +499,8 @@ namespace FENLEVEL.VC.ActiveForms
 			// Replies with an older or cancelled handle are ignored, so only the latest request
 			// fills the list.
 			if(AsyncHandle != Handle) return;
+			// No reply at all keeps the handle pending; an empty one is an empty list.
+			if(Data == null) return;
 			AsyncHandle = 0;
 			// The reply is comma text, with one record per element (quoted where it holds a
 			// comma or space).
