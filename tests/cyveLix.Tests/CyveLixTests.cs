@@ -127,7 +127,7 @@ namespace Tests
             Assert.Equal("2", SuperBillRepository.GetParam("CptPL-Cols", "2"));
             Assert.Equal("2", SuperBillRepository.GetParam("CptPL-Cols", "2"));
             Assert.Single(RpcServer.Calls, c => c.Name == "BGOUTL GETPARM");
-            // An instance's end leaves the client the static calls share.
+            // Disposing an instance leaves the static calls a working client.
             new SuperBillRepository().Dispose();
             SuperBillRepository.SetParam("CptPL-Cols", 3);
             Assert.Equal(new[] { "CptPL-Cols^3" }, Last("BGOUTL SETPARM").Args);
