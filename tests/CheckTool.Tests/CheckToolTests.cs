@@ -158,6 +158,19 @@ namespace Tests
         }
 
         [Fact]
+        public void A_missing_folder_shows_its_listed_files_as_not_found()
+        {
+            Ui.Do(() =>
+            {
+                Directory.Delete(Path.Combine(_root, "lib"), true);
+                var vm = new MainViewModel();
+                vm.ShowExtraFiles = true;
+                Assert.Equal("Object lib.txt File not found", Rows(vm).Split('|').Last().Trim());
+                Assert.Equal(100, vm.ProgressBarValue);
+            });
+        }
+
+        [Fact]
         public void Without_a_check_file_showing_extra_files_starts_no_scan()
         {
             Ui.Do(() =>

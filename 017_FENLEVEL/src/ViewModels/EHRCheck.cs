@@ -438,6 +438,7 @@ namespace FENLEVEL.ViewModels
         private int DirectoryFileCount(string dir)
         {
             var dirInfo = new DirectoryInfo(dir);
+            if (!dirInfo.Exists) return 0;
             var filesInDirs = dirInfo.GetFileSystemInfos("*.*", SearchOption.TopDirectoryOnly);
             return filesInDirs.Count(fiTemp => !fiTemp.Attributes.HasFlag(FileAttributes.Directory));
         }
@@ -524,8 +525,8 @@ namespace FENLEVEL.ViewModels
                 NotifyPropertyChanged(() => FilesCollection);
             }
 
-            // Unlisted files are reported only when ShowExtraFiles is on.
-            if (!ShowExtraFiles) return;
+            // Unlisted files are reported only when ShowExtraFiles is on and the folder is there.
+            if (!ShowExtraFiles || !Directory.Exists(dir)) return;
             var dirInfo = new DirectoryInfo(dir);
             var filesInDirs = dirInfo.GetFileSystemInfos("*.*", SearchOption.TopDirectoryOnly);
             foreach (var file in filesInDirs)
