@@ -259,11 +259,11 @@ namespace FENLEVEL.VC.Controls
         }
 
         /// <summary>
-        /// One is subtracted because row numbers here count the header as row 0.
+        /// One is added because row numbers here count the header as row 0.
         /// </summary>
         private int GetTopRow()
         {
-            return this.FirstDisplayedScrollingRowIndex - 1;
+            return this.FirstDisplayedScrollingRowIndex + 1;
         }
 
         private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -369,7 +369,7 @@ namespace FENLEVEL.VC.Controls
             } 
             else 
             {
-                stringValue = Rows[row -1].Cells[col].Value.ToString();
+                stringValue = Convert.ToString(Rows[row -1].Cells[col].Value);
                 if (GetRowAttributes(row - 1).Selected) 
                 {
                     brush.Color = GetRowAttributes(row - 1).SelForeColor;
@@ -401,7 +401,8 @@ namespace FENLEVEL.VC.Controls
             else
             {
                 rect.Inflate(-2, -2);
-                graphics.DrawString(stringValue, Font, brush, rect, GetFormatFlags(col, (row == 0)));
+                using (StringFormat format = GetFormatFlags(col, (row == 0)))
+                    graphics.DrawString(stringValue, Font, brush, rect, format);
                 // Four pixels are added to cover the two pixel inset on each side from the Inflate
                 // above; e.g. text 14 high gives 18.
                 Size sizeMeasured = graphics.MeasureString(stringValue, Font).ToSize(); 
@@ -414,6 +415,8 @@ namespace FENLEVEL.VC.Controls
                         ((TRow)FRows[row - 1]).FHeight = Math.Max(sizeMeasured.Height, ((TRow)FRows[row - 1]).FHeight); 
                 }
             }
+            brush.Dispose();
+            graphics.Dispose();
         }
 
         private void InsertRow(int row)

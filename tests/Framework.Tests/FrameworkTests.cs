@@ -382,10 +382,13 @@ namespace Tests
                 var problems = (FENLEVEL.VC.Controls.TvcListGrid)Container.Find("grdProblems");
                 var rows = ((DataGridView)problems).Rows;
                 rows[1].Cells[0].Value = "I10\nprimary";
-                problems.RowCount = 3;
+                // A row added with no values yet is measured too.
+                rows.Add();
+                problems.RowCount = 4;
                 Container.Run("wait 100");
                 Assert.Equal(rows[0].Height, rows[2].Height);
                 Assert.True(rows[1].Height > rows[0].Height + 8, rows[0].Height + " " + rows[1].Height);
+                Assert.Equal(1, problems.TopRow);
                 problems.GetRowAttributes(0).Selected = true;
                 problems.Clear();
                 Assert.Equal(0, problems.SelCount);
